@@ -1,0 +1,44 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+using Object = UnityEngine.Object;
+
+
+[Serializable]
+public class windowCredits : ui_window
+{
+	
+	[NonSerialized]
+	public static windowCredits instance;
+	
+	public override void Awake()
+	{
+		instance = this;
+	}
+
+	public override void Start()
+	{
+		if (!Application.isPlaying)
+		{
+			return;
+		}
+		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = (Action)Ok;
+	}
+
+	public override void Show()
+	{
+		clickManager.instance.Lock(transform);
+		base.Show();
+	}
+
+	public override void Hide()
+	{
+		clickManager.instance.Unlock();
+		base.Hide();
+	}
+
+	public override void Ok()
+	{
+		Hide();
+	}
+}

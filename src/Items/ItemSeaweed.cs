@@ -1,0 +1,34 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+public class ItemSeaweed : Building, INeutral {
+	#region implemented abstract members of Building
+	public override void Initialize () {
+		ObjectLevels = null; // массив объектов, которые меняются при работе
+	}
+	public override void AerinReached () {
+		base.AerinReached ();
+		var aerin = UnitsController.instance.MyAerin;
+		aerin.CurrentState = Aerin.UnitState.Pickup;
+		StartCoroutine(ReturnAfterWork());
+	}
+	public override System.Collections.IEnumerator ReturnAfterWork() {
+		yield return new WaitForSeconds (1f);
+		AerinFinished();
+	}
+	public override void AerinFinished () {
+		base.AerinFinished ();
+		Inventory.instance.Add("seaweed");
+		BuildingsController.instance.Delete(this);
+		Tasks.instance.CheckEvent(this.GetType()+":DELETE");
+		if(FindObjectsOfType(this.GetType()).Length-1==0) Tasks.instance.CheckEvent(this.GetType()+":DELETE:ALL");
+	}
+	public override int[] NeedToUpgrade () {
+		return new int[4];
+	}
+	public override int TimeToUpgrade () {
+		throw new System.NotImplementedException ();
+	}
+	#endregion
+}

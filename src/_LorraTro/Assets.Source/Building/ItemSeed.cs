@@ -1,0 +1,52 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+
+public class ItemSeed : Building, INeutral
+{
+	private int _timeToUpgrade;
+	
+	public override void  Start (){
+		base.Start ();
+		_timeToUpgrade = 1;
+	}
+	
+	public override void  AerinReached (){
+		base.AerinReached ();
+		Aerin aerin = UnitsController.instance.MyAerin;
+		aerin.CurrentState = Aerin.UnitState.Pickup;
+		StartCoroutine (ReturnAfterWork());
+	}
+
+	public override IEnumerator  ReturnAfterWork (){
+		yield return new WaitForSeconds( TimeToUpgrade() );
+		AerinFinished();
+	}
+	
+	public override void  AerinFinished (){
+		base.AerinFinished ();
+		BuildingsController.instance.Delete(this);
+		windowItem.instance.Show("seed");
+	}	
+	
+	public override void UpdateSelect (){
+		 base.UpdateSelect ();
+		if (EditorController.EditMode) return; 
+		  
+		if (!iUI.instance.LevelLoaded) return; 
+		
+		ReachableType reachable = TryReach();
+		if (reachable != ReachableType.nopath) {
+			Dialogue.instance.Show( LevelController.instance.LevelName+":"+GetType()+":REACHABLE" );
+		}
+	}
+	
+	override public int TimeToUpgrade (){
+		return _timeToUpgrade;
+	}
+
+	override public int[] NeedToUpgrade(){
+		return new int[4];
+	}
+}

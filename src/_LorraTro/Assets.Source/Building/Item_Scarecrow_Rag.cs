@@ -1,0 +1,40 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+
+public class Item_Scarecrow_Rag : Building, INeutral
+{
+	private int _timeToUpgrade;
+	
+	public override void  Start (){
+		base.Start ();
+		_timeToUpgrade = 1;
+	}
+	
+	public override void  AerinReached (){
+		base.AerinReached ();
+		Aerin aerin = UnitsController.instance.MyAerin;
+		aerin.CurrentState = Aerin.UnitState.Pickup;
+		StartCoroutine (ReturnAfterWork());
+	}
+
+	public override IEnumerator  ReturnAfterWork (){
+		yield return new WaitForSeconds( TimeToUpgrade() );
+		AerinFinished();
+	}
+	
+	public override void  AerinFinished (){
+		base.AerinFinished ();
+		BuildingsController.instance.Delete(this);
+		Inventory.instance.Add("scarecrow_rag");
+	}												
+
+	override public int TimeToUpgrade (){
+		return _timeToUpgrade;
+	}
+
+	override public int[] NeedToUpgrade(){
+		return new int[4];
+	}
+}

@@ -20,12 +20,12 @@ public class Renewable : Building, IResourcePostament
     {
     }
 
-    public override void saveWorker(Worker worker)
+    public virtual void saveWorker(Worker worker)
     {
         saveWorkserForTutorial = worker;
     }
 
-    public override void WorkerBringResource(Worker worker)
+    public virtual void WorkerBringResource(Worker worker)
     {
         if(saveWorkserForTutorial == worker) {            
             saveWorkserForTutorial = null;
@@ -40,18 +40,18 @@ public class Renewable : Building, IResourcePostament
     }
 
     // запустить/остановить анимацию для алтаря и эффекта
-    public override System.Collections.IEnumerator animKostil(bool b)
+    public virtual System.Collections.IEnumerator animKostil(bool b)
     {
         yield return null;
         if (b) t1(); else t2();
     }
 
-    public override void t1()
+    public virtual void t1()
     {
         animator.SetBool(renewHash, true);
         animator_fx.SetBool(renewHash, false);
     }
-    public override void t2()
+    public virtual void t2()
     {
         animator.SetBool(renewHash, false);
         animator_fx.SetBool(renewHash, true);
@@ -127,7 +127,7 @@ public class Renewable : Building, IResourcePostament
         else((ParticleSystem)transform.FindChild("altar_time_effect_parent/altar_particles_cycle").GetComponent(typeof(ParticleSystem))).Play();
     }
 
-    public override System.Collections.IEnumerator AnimFade(bool fadein)
+    public virtual System.Collections.IEnumerator AnimFade(bool fadein)
     {
         if (animating)
         {
@@ -162,7 +162,7 @@ public class Renewable : Building, IResourcePostament
             Renew(); // обновление ресурса
     }
 
-    public override void Renew()
+    public virtual void Renew()
     {
         timer = renewable_generate_time;
         Level = 1;

@@ -86,7 +86,7 @@ public class Aerin : Unit
 		CurrentState = unitState;
 	}
 
-	public override UnitState CurrentState
+	public virtual UnitState CurrentState
 	{
 		get
 		{
@@ -291,7 +291,7 @@ public class Aerin : Unit
 		transform.FindChild("ModelHolder").localEulerAngles = new Vector3(0f, 180f, 0f);
 	}
 
-	public override bool GoTo(WayPoint pos2)
+	public virtual bool GoTo(WayPoint pos2)
 	{
 		WayPoint start = currentPosition;
 		path = WayPointsController.instance.GetShortestPath(start, pos2);
@@ -418,7 +418,7 @@ public class Aerin : Unit
 		return false;
 	}
 
-	public override IEnumerator TargetRaeched()
+	public virtual IEnumerator TargetRaeched()
 	{
 		Building[] connected = BuildingsController.instance.GetConnected(targetPosition);
 		if (connected.Length > 1)

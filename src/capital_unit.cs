@@ -56,13 +56,13 @@ public class CapitalUnit : Unit
 		CurrentState = UnitState.Idle;
 	}
 
-	public override void TargetRaeched()
+	public virtual void TargetRaeched()
 	{
 		CurrentState = UnitState.Idle;
 		waitTmr = UnityEngine.Random.value * 1f;
 	}
 
-	public override UnitState CurrentState
+	public virtual UnitState CurrentState
 	{
 		get
 		{
@@ -194,7 +194,7 @@ public class CapitalUnit : Unit
 		}
 	}
 
-	public override void GoTo(WayPoint pos2)
+	public virtual void GoTo(WayPoint pos2)
 	{
 		WayPoint start = currentPosition;
 		path = WPControllerCapital.instance.GetShortestPath(unitpath, start, pos2);

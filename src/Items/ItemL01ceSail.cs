@@ -27,7 +27,7 @@ public class ItemL01ceSail : Building, INeutral {
 		var iconTaskAnim = GetComponentInChildren(typeof(icon_task_anim)) as icon_task_anim;
 		if(iconTaskAnim) StartCoroutine(iconTaskAnim.Delete());
 	}
-	public override void Inv () {
+	public virtual void Inv () {
 		windowItemMulty.instance.Show("L01ceSail");
 	}
 	public override int[] NeedToUpgrade () {

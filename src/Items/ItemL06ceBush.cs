@@ -28,7 +28,7 @@ public class ItemL06ceBush : Building, INeutral {
 		var iconTaskAnim = GetComponentInChildren(typeof(icon_task_anim)) as icon_task_anim;
 		if(iconTaskAnim) StartCoroutine(iconTaskAnim.Delete());
 	}
-	public override void Inv () {
+	public virtual void Inv () {
 		int count = 0;
 		foreach (var construction in BuildingsController.instance.Buildings) if(construction as ItemL06ceBush && construction.Level==0) count++;
 		windowItemMulty.instance.Show("L06ceBush"+(4-count).ToString());

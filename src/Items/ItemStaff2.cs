@@ -28,7 +28,7 @@ public class ItemStaff2 : Building, INeutral {
 		var iconTaskAnim = GetComponentInChildren(typeof(icon_task_anim)) as icon_task_anim;
 		if(iconTaskAnim) StartCoroutine(iconTaskAnim.Delete());
 	}
-	public override void Inv () {
+	public virtual void Inv () {
 		windowItemMulty.instance.Show("staff2");
 	}
 	public override int[] NeedToUpgrade () {

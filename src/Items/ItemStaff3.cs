@@ -28,7 +28,7 @@ public class ItemStaff3 : Building, INeutral {
 		var iconTaskAnim = GetComponentInChildren(typeof(icon_task_anim)) as icon_task_anim;
 		if(iconTaskAnim) StartCoroutine(iconTaskAnim.Delete());
 	}
-	public override void Inv () {
+	public virtual void Inv () {
 		windowItemMulty.instance.Show("staff3");
 	}
 	public override int[] NeedToUpgrade () {

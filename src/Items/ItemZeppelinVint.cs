@@ -5,7 +5,7 @@ using System.Collections;
 public class ItemZeppelinVint : Building, INeutral {
 	public enum VintType { t1, t2, t3 };
 	int _vintType;
-	public override VintType vintType {
+	public virtual VintType vintType {
 		get { return (VintType)_vintType; }
 		set { _vintType = (int)value;
 			transform.FindChild("Worked/img1").active = _vintType==0;

@@ -4,7 +4,7 @@ using UnityEngine;
 using CompilerGenerated;
 
 [System.Serializable]
-public class Building : UnityEngine.MonoBehaviour {
+public partial class Building : UnityEngine.MonoBehaviour {
 	public Unit _waitingFor;
 	public apn OnLevelChange;
 	public cursor.CursorState CursorState;
@@ -465,7 +465,7 @@ public class Building : UnityEngine.MonoBehaviour {
 	{
 		get
 		{
-			return ((this as MainBuilding || this as Sawmill || this as Farm || this as Mine || this as Well || this as NeutralPit || this as BlockerAnimal) ? this.MaxAccessLevels : this._levelmax);
+			return ((this as MainBuilding || this as Sawmill || this as Farm || this as Mine || this as Well || this as NeutralPit || this as BlockerAnimal || this._levelmax == 0) ? this.MaxAccessLevels : this._levelmax);
 		}
 		set
 		{
@@ -1346,7 +1346,7 @@ public class Building : UnityEngine.MonoBehaviour {
 		if (BuildingsController.instance.ForMirtessa(this))
 		{
 			CursorState = cursor.CursorState.mirtessa;
-			return mirtessa ? ((BuildingsController.instance.GetMirtessaPlace() as MirtessaPlace2) ? Building.ReachableType.nomirtessa : (UnitsController.instance.CanRun(this, typeof(Mirtessa)) ? ((this as BlockerAnimal && Inventory.instance.GetCount("grass") - mirtessa.grassBlocked == 0) ? Building.ReachableType.notready : ((BuildingsController.instance.IsEnoughResourcesForUpgrade(this) || inUpStack) ? ((mirtessa.CurrentState == Mirtessa.UnitState.Heal || mirtessa.CurrentState == Mirtessa.UnitState.Walk || mirtessa.CurrentState == Mirtessa.UnitState.Pickup) ? Building.ReachableType.reachable : Building.ReachableType.buisy) : Building.ReachableType.noresouces)) : Building.ReachableType.nopath)) : (!UnitsController.instance.IsBuildingInStack(this) ? Building.ReachableType.nomirtessa : ((mirtessa.CurrentState == Mirtessa.UnitState.Idle) ? Building.ReachableType.reachable : Building.ReachableType.buisy));
+			return mirtessa ? ((BuildingsController.instance.GetMirtessaPlace() as MirtessaPlace2) ? Building.ReachableType.nomirtessa : (UnitsController.instance.CanRun(this, typeof(Mirtessa)) ? ((this as BlockerAnimal && Inventory.instance.GetCount("grass") - mirtessa.grassBlocked == 0) ? Building.ReachableType.notready : ((BuildingsController.instance.IsEnoughResourcesForUpgrade(this) || inUpStack) ? ((mirtessa.CurrentState == Mirtessa.UnitState.Heal || mirtessa.CurrentState == Mirtessa.UnitState.Walk || mirtessa.CurrentState == Mirtessa.UnitState.Pickup) ? Building.ReachableType.buisy : Building.ReachableType.reachable) : Building.ReachableType.noresouces)) : Building.ReachableType.nopath)) : (!UnitsController.instance.IsBuildingInStack(this) ? Building.ReachableType.nomirtessa : ((mirtessa.CurrentState == Mirtessa.UnitState.Idle) ? Building.ReachableType.reachable : Building.ReachableType.buisy));
 		}
 		if (BuildingsController.instance.ForGryphon(this))
 		{
@@ -1358,7 +1358,7 @@ public class Building : UnityEngine.MonoBehaviour {
 				return Building.ReachableType.noplacereadygryphon;
 			else
 				return Building.ReachableType.nomirtessa;
-			return UnitsController.instance.CanRun(this, typeof(Gryphon)) ? ((BuildingsController.instance.IsEnoughResourcesForUpgrade(this) || inUpStack) ? ((gryphon.CurrentState == Gryphon.UnitState.Attack || gryphon.CurrentState == Gryphon.UnitState.AttackIdle || gryphon.CurrentState == Gryphon.UnitState.Fly) ? Building.ReachableType.reachable : Building.ReachableType.buisy) : Building.ReachableType.noresouces) : Building.ReachableType.nomirtessa;
+			return UnitsController.instance.CanRun(this, typeof(Gryphon)) ? ((BuildingsController.instance.IsEnoughResourcesForUpgrade(this) || inUpStack) ? ((gryphon.CurrentState == Gryphon.UnitState.Attack || gryphon.CurrentState == Gryphon.UnitState.AttackIdle || gryphon.CurrentState == Gryphon.UnitState.Fly) ? Building.ReachableType.buisy : Building.ReachableType.reachable) : Building.ReachableType.noresouces) : Building.ReachableType.nomirtessa;
 		}
 		if (BuildingsController.instance.ForAerin(this) && aerin) {
 			CursorState = cursor.CursorState.aerin;
@@ -1423,7 +1423,7 @@ public class Building : UnityEngine.MonoBehaviour {
 			if (this as NeutralL01ceRaft && !Inventory.instance.Get("L01ceEquipment")) return Building.ReachableType.nomirtessa;
 			if (this as NeutralL06ceCube && !Inventory.instance.Get("L06ceBerries")) return Building.ReachableType.nomirtessa;
 			if (this as NeutralL07ceSnop && !Inventory.instance.Get("fakel")) return Building.ReachableType.nomirtessa;
-			return ((BuildingsController.instance.IsEnoughResourcesForUpgrade(this) || inUpStack) ? ((aerin.CurrentState == Aerin.UnitState.Pickup || aerin.CurrentState == Aerin.UnitState.Walk || aerin.CurrentState == Aerin.UnitState.Work || aerin.CurrentState == Aerin.UnitState.Speak) ? Building.ReachableType.reachable : Building.ReachableType.buisy) : ((this as NeutralCitizen && !(this as NeutralCitizen).FirstAerinPass) ? Building.ReachableType.buisy : Building.ReachableType.noresouces));
+			return ((BuildingsController.instance.IsEnoughResourcesForUpgrade(this) || inUpStack) ? ((aerin.CurrentState == Aerin.UnitState.Pickup || aerin.CurrentState == Aerin.UnitState.Walk || aerin.CurrentState == Aerin.UnitState.Work || aerin.CurrentState == Aerin.UnitState.Speak) ? Building.ReachableType.buisy : Building.ReachableType.reachable) : ((this as NeutralCitizen && !(this as NeutralCitizen).FirstAerinPass) ? Building.ReachableType.buisy : Building.ReachableType.noresouces));
 		} else if (BuildingsController.instance.ForWorker(this)) {
 			if ((this as NeutralSnow) && (this as NeutralSnow).lavina && !transform.FindChild("Broken/snow").active) return Building.ReachableType.buisy;
 			if ((this as NeutralSnow) && (this as NeutralSnow).stoneblocker && Level == 1) return Building.ReachableType.nomirtessa;

@@ -13,7 +13,7 @@ public class BlockerBigBridge : Building, INeutral {
     base.Start();
   }
   
-  public override int BigdridgeType
+  public virtual int BigdridgeType
   {
     get
     {

@@ -44,17 +44,17 @@ public class Dialogue : MonoBehaviour {
 		_text = (tk2dTextMesh)_bg.FindChild("frame/text").GetComponent(typeof(tk2dTextMesh));
 
 		clickable clck = (clickable)_bg.FindChild("frame/bg").GetComponent(typeof(clickable));
-		clck.OnClick = Next;
+		clck.OnClick = _ => Next();
 
 		//Скип
 		clck = (clickable)_bg.FindChild("btnSkip").GetComponent(typeof(clickable));
 
-        (clck as clickable).OnDown = btnDown;
-        (clck as clickable).OnUp = btnUp;
+        (clck as clickable).OnDown = _ => btnDown();
+        (clck as clickable).OnUp = _ => btnUp();
         (clck as clickable).OnIn = btnIn;
-        (clck as clickable).OnOut = btnOut;
+        (clck as clickable).OnOut = _ => btnOut();
 
-		(clck as clickable).OnClick = Skip;
+		(clck as clickable).OnClick = _ => Skip();
 
 		p_up = transform.parent;
 		p_down = p_up.parent.FindChild("cinema_skip");

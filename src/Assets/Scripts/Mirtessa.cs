@@ -86,7 +86,7 @@ public class Mirtessa : Unit
         }
     }
 
-    public override UnitState CurrentState
+    public virtual UnitState CurrentState
     {
         get
         {
@@ -241,7 +241,7 @@ public class Mirtessa : Unit
         transform.FindChild("ModelHolder").localEulerAngles = new Vector3(0, 180, 0);
     }
 
-    public override bool GoTo(WayPoint pos2)
+    public virtual bool GoTo(WayPoint pos2)
     {
         WayPoint pos1 = currentPosition;
                         
@@ -349,7 +349,7 @@ public class Mirtessa : Unit
         return false;
     }
 
-    public override IEnumerator TargetRaeched()
+    public virtual IEnumerator TargetRaeched()
     {
         Building[] buildings = BuildingsController.instance.GetConnected(targetPosition);
 

@@ -35,7 +35,7 @@ public class Mortessa : Unit
         targetPosition = null;
     }
 
-    public override UnitState CurrentState
+    public virtual UnitState CurrentState
     {
         get
         {
@@ -130,7 +130,7 @@ public class Mortessa : Unit
         transform.FindChild("ModelHolder").localEulerAngles = new Vector3(0, 180, 0);
     }
 
-    public override void GoTo(WayPoint pos2)
+    public virtual void GoTo(WayPoint pos2)
     {
         WayPoint pos1 = currentPosition;
                 
@@ -211,7 +211,7 @@ public class Mortessa : Unit
         return false;
     }
 
-    public override IEnumerator TargetRaeched()
+    public virtual IEnumerator TargetRaeched()
     {
         Building[] buildings = BuildingsController.instance.GetConnected(targetPosition);
 

@@ -31,7 +31,7 @@ public class NeutralAnimal : Building
         StartCoroutine(RandomAnim());
     }
 
-    public override Color color
+    public virtual Color color
     {
         get { return _color; }
         set
@@ -43,7 +43,7 @@ public class NeutralAnimal : Building
         }
     }
 
-    public override AnimalType CurrentAnimalType
+    public virtual AnimalType CurrentAnimalType
     {
         get { return _currentAnimalType; }
         set
@@ -70,7 +70,7 @@ public class NeutralAnimal : Building
         }
     }
 
-    public override IEnumerator RandomAnim()
+    public virtual IEnumerator RandomAnim()
     {
         while (true)
         {
@@ -87,7 +87,7 @@ public class NeutralAnimal : Building
         }
     }
 
-    public override void ClickAnim()
+    public virtual void ClickAnim()
     {
         switch (CurrentAnimalType)
         {

@@ -27,7 +27,7 @@ public class NeutralGate : Building, INeutral
     }
 
     // если вдруг грузится со ствола кат-сцена просмотрена
-    public override void ShowCutScene()
+    public virtual void ShowCutScene()
     {
         showcutscene = true;
         CinemaController.instance.Show("killallmonsters");

@@ -23,7 +23,7 @@ public class NeutralHuman : Building
         CurrentHumanType = HumanType.Man;
     }
 
-    public override HumanType CurrentHumanType
+    public virtual HumanType CurrentHumanType
     {
         get { return _currentHumanType; }
         set
@@ -62,7 +62,7 @@ public class NeutralHuman : Building
         }
     }
 
-    public override void ClickAnim()
+    public virtual void ClickAnim()
     {
         HumanType human = CurrentHumanType;
         if (human == HumanType.Gnom)

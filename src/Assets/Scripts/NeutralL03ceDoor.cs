@@ -10,7 +10,7 @@ public class NeutralL03ceDoor : Building, INeutral
 		this.AccessLevels = new int[] { 0, 1 };
 	}
 	
-	public override System.Collections.IEnumerator OpenDoor()
+	public virtual System.Collections.IEnumerator OpenDoor()
 	{
 		var r = transform.FindChild("r");
 

@@ -44,7 +44,7 @@ public class NeutralL03ceLever : Building, INeutral
 		r.localPosition = poss[Level];
 	}
 	
-	public override System.Collections.IEnumerator AnimLever()
+	public virtual System.Collections.IEnumerator AnimLever()
 	{
 		var r = transform.FindChild("r");
 		

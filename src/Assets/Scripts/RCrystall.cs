@@ -27,7 +27,7 @@ public class RCrystall : Building, IResource
 		yield break;
 	}
 
-    public override System.Collections.IEnumerator AnimGlow()
+    public virtual System.Collections.IEnumerator AnimGlow()
     {
         tk2dSprite glow = transform.FindChild("img_level0/glow").GetComponent(typeof(tk2dSprite)) as tk2dSprite;
         while (true)

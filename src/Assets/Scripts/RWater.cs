@@ -27,7 +27,7 @@ public class RWater : Building, IResource
 		yield break;
 	}
 
-    public override System.Collections.IEnumerator AnimGlow()
+    public virtual System.Collections.IEnumerator AnimGlow()
     {
         Transform glow = transform.FindChild("img_level0/glow");
         while (true)

@@ -303,7 +303,7 @@ public class Tutorial : MonoBehaviour
 		Vector3 clickPosition = click.transform.localPosition;
 		clickPosition.z = -1;
 		click.transform.localPosition = clickPosition;
-		click.OnClick = Close;
+		click.OnClick = _ => Close();
 		click.OnIn = null;
 		click.OnOut = null;
 		text1.text = LanguageManager_js.GetText("Tutorial.L01_4_1");

@@ -123,7 +123,7 @@ public class Well : Building, INeutral, IResourceGenerator {
     return UnityScript.Lang.UnityRuntimeServices.EmptyEnumerator;
   }
 
-  public override void Update() {
+  public virtual void Update() {
     if (!boostFX.isPlaying && BonusController.instance.IsActiveBonus(BonusController.BonusType.incgenerate)) {
       boostFX.Play();
     } else if (boostFX.isPlaying && !BonusController.instance.IsActiveBonus(BonusController.BonusType.incgenerate)) {
@@ -144,7 +144,7 @@ public class Well : Building, INeutral, IResourceGenerator {
     return timer>=Economics.well_generate_time[Level];
   }
 
-  public override int ResourceGet () {
+  public new int ResourceGet () {
     var res = 0;
     if (Level>0) {
       timer = 0f;

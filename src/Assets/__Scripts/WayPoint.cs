@@ -29,7 +29,7 @@ public class WayPoint : UnityEngine.MonoBehaviour
 		 dragable dr= (dragable) colliderTr.GetComponent(typeof(dragable));
 		dr.OnDown = this.MouseDown;
 		dr.OnDragBegin = delegate { this.DragBegin(); };
-		dr.OnDrag = ( ob, v ) => this.Drag( v );
+		dr.OnDrag = v => this.Drag( v );
 		dr.OnDragEnd = delegate { this.DragEnd(); };
 	}
 

@@ -12,7 +12,7 @@ public class NeutralTower : Building, INeutral {
     }
 
     //--------------------------------------------------
-    public override int NeutralTowerType {
+    public virtual int NeutralTowerType {
         get { return _towertype; }
         set {
             _towertype = value;

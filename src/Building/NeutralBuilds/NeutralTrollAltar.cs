@@ -25,7 +25,7 @@ public class NeutralTrollAltar : Building, INeutral {
     }
 
     //--------------------------------------------------
-    public override AltarType altarType {
+    public virtual AltarType altarType {
         get { return _altarType; }
         set {
             _altarType = value;

@@ -19,7 +19,7 @@ public class CEMorph : Building, INeutral
         StartCoroutine(Anim());
     }
 
-    public override IEnumerator Anim()
+    public virtual IEnumerator Anim()
     {
         float tmr = 0;
         bool show = true;
@@ -41,7 +41,7 @@ public class CEMorph : Building, INeutral
         }
     }
 
-    public override int index
+    public virtual int index
     {
         get { return _index; }
         set
@@ -55,7 +55,7 @@ public class CEMorph : Building, INeutral
         }
     }
     
-    public override IEnumerator Delete()
+    public virtual IEnumerator Delete()
     {
         if (spr.color.a >= 0.1f)
         {

@@ -43,7 +43,7 @@ public class NeutralCraken : Building, INeutral
         }
     }
     
-    public override void AnimFear1()
+    public virtual void AnimFear1()
     {
         animated=true;
 
@@ -53,7 +53,7 @@ public class NeutralCraken : Building, INeutral
         StartCoroutine(Slide());
     }
 
-    public override IEnumerator AnimFear2()
+    public virtual IEnumerator AnimFear2()
     {
         animated=true;
 
@@ -70,7 +70,7 @@ public class NeutralCraken : Building, INeutral
         }
     }
     
-    public override IEnumerator Slide()
+    public virtual IEnumerator Slide()
     {
         float tmr = 0;
         int[] slide = new int[] {0,20,40,60,100};
@@ -84,7 +84,7 @@ public class NeutralCraken : Building, INeutral
         animated=false;
     }
     
-    public override IEnumerator AnimAway()
+    public virtual IEnumerator AnimAway()
     {
         Level += 1;
 

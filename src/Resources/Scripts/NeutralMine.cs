@@ -4,7 +4,7 @@ using System.Collections;
 [System.Serializable]
 public class NeutralMine : Building, INeutral
 {
-	public override int NeutralMineType
+	public virtual int NeutralMineType
 	{
 		get { return _neutralminetype; }
 		set

@@ -40,7 +40,7 @@ public class NeutralChamberGates : Building,INeutral {
 		return new object[0].GetEnumerator();
 	}
 
-	public override IEnumerator showCastle () {
+	public virtual IEnumerator showCastle () {
 		var spr = (SpriteRenderer)LevelController.instance.transform.FindChild("Map/level8/castle").GetComponent(typeof(SpriteRenderer));
 		var tmr = (float)0;
 		while(tmr<1) {

@@ -21,7 +21,7 @@ public class NeutralAquariumPlace : Building, INeutral
         StartCoroutine(Anim());
     }
 
-    public override System.Collections.IEnumerator Anim()
+    public virtual System.Collections.IEnumerator Anim()
     {
         spr = (this.transform.FindChild("img").GetComponent(typeof(tk2dSprite))) as tk2dSprite;
         while (true) {
@@ -48,7 +48,7 @@ public class NeutralAquariumPlace : Building, INeutral
         return ReachableType.reachable;
 	}
 
-    public override System.Collections.IEnumerator Run()
+    public virtual System.Collections.IEnumerator Run()
     {
         wagon.state = 1;
         

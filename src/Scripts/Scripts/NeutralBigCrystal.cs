@@ -75,7 +75,7 @@ public class NeutralBigCrystal : Building, INeutral
     }
 	
 	
-	public override void CheckSmallCrystalls()
+	public virtual void CheckSmallCrystalls()
 	{
 			Component[] smallCrystalls=LevelController.instance.GetComponentsInChildren(typeof(NeutralSmallCrystall));
 			foreach(NeutralSmallCrystall bomb in smallCrystalls)

@@ -60,7 +60,7 @@ public class NeutralBigFlowerBush : Building, INeutral
 		StartCoroutine(StartAnimationCycle());
     }
     
-	  public override System.Collections.IEnumerator StartAnimationCycle()
+	  public virtual System.Collections.IEnumerator StartAnimationCycle()
 	  {
 	       animator.Play("garden_trees_grow");
 		   yield return new WaitForSeconds(0.5f);

@@ -54,7 +54,7 @@ public class NeutralBigTree : Building, INeutral
 	
 	
 	
-	  public override System.Collections.IEnumerator MakeGrassGreen()
+	  public virtual System.Collections.IEnumerator MakeGrassGreen()
 	  {
 	      Component [] bigtrees=LevelController.instance.GetComponentsInChildren(typeof(NeutralBigTree));
 		  NeutralBigTree bigtree=null;

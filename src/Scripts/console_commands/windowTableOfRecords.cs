@@ -34,15 +34,15 @@ public class windowTableOfRecords : ui_window
         if (!Application.isPlaying)
             return;
 
-		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = this.Close;
+		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = _ => this.Close();
 	}
 
-    public override void  LoadXml()
+    public virtual void  LoadXml()
     {
         StartCoroutine_Auto(_LoadXml());
     }
 
-    public override IEnumerator _LoadXml()
+    public virtual IEnumerator _LoadXml()
     {
        String appdata = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + LevelSerializer.slash + LevelSerializer.companyName + LevelSerializer.slash +  LevelSerializer.productName + LevelSerializer.slash;
        appdata.Replace("/", "\\");
@@ -199,12 +199,12 @@ public class windowTableOfRecords : ui_window
             CreateFirstList();
     }
 
-    public override void  CreateFirstList()
+    public virtual void  CreateFirstList()
     {
         records = new String[] { "KIRKLAND:9483004", "ANDREW:84534444", "MARK:7983735", "BELLA:989431", "FREDDY:97735", "JESSICA:66346", "MARY:71369" };
     }
 
-    public override void  SaveXml()
+    public virtual void  SaveXml()
     {
         String appdata = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + LevelSerializer.slash + LevelSerializer.companyName + LevelSerializer.slash + LevelSerializer.productName + LevelSerializer.slash;
         appdata.Replace("/", "\\");
@@ -411,7 +411,7 @@ public class windowTableOfRecords : ui_window
         xml.Save(filePath);
     }
 
-    public override void  SetCurrentRecord()
+    public virtual void  SetCurrentRecord()
     {
         for (int i = 0; i < records.Length; i++)
         {
@@ -426,7 +426,7 @@ public class windowTableOfRecords : ui_window
         current = records.Length - 1;    
     }
 
-    public override void  AddScore(int inc)
+    public virtual void  AddScore(int inc)
     {
         if (current == -1)
             SetCurrentRecord();
@@ -436,13 +436,13 @@ public class windowTableOfRecords : ui_window
         records[current] = Players.instance.ActiveUser.name + ":" + (System.Int32.Parse(rec.Substring(rec.IndexOf(":") + 1)) + inc);
     }
 
-    public override void SaveScore()
+    public virtual void SaveScore()
     {
         SaveXml();
     }
 
     //сортировка методом пузырька
-    public override void  Sort()
+    public virtual void  Sort()
     {
         records_sorted = new string[0];
         int i;
@@ -479,7 +479,7 @@ public class windowTableOfRecords : ui_window
         }
     }
     
-    public override void  CreateList()
+    public virtual void  CreateList()
     {
 		 transform.localScale = Vector3.one;
       

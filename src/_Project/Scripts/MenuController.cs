@@ -32,11 +32,11 @@ public class MenuController : MonoBehaviour
         instance = this;
         this.back = this.transform.FindChild("back");
         this.t_txt = (tk2dTextMesh)GameObject.Find("/Intro").transform.FindChild("bottom/txt").GetComponent(typeof(tk2dTextMesh));
-        ((clickable)this.back.FindChild("cheats/c1").GetComponent(typeof(clickable))).OnClick = new clickOB(this.crystalClick);
-        ((clickable)this.back.FindChild("cheats/c2").GetComponent(typeof(clickable))).OnClick = new clickOB(this.crystalClick);
-        ((clickable)this.back.FindChild("cheats/c3").GetComponent(typeof(clickable))).OnClick = new clickOB(this.crystalClick);
-        ((clickable)this.back.FindChild("cheats/c4").GetComponent(typeof(clickable))).OnClick = new clickOB(this.crystalClick);
-        ((clickable)this.back.FindChild("cheats/c5").GetComponent(typeof(clickable))).OnClick = new clickOB(this.crystalClick);
+        ((clickable)this.back.FindChild("cheats/c1").GetComponent(typeof(clickable))).OnClick = this.crystalClick;
+        ((clickable)this.back.FindChild("cheats/c2").GetComponent(typeof(clickable))).OnClick = this.crystalClick;
+        ((clickable)this.back.FindChild("cheats/c3").GetComponent(typeof(clickable))).OnClick = this.crystalClick;
+        ((clickable)this.back.FindChild("cheats/c4").GetComponent(typeof(clickable))).OnClick = this.crystalClick;
+        ((clickable)this.back.FindChild("cheats/c5").GetComponent(typeof(clickable))).OnClick = this.crystalClick;
     }
 
     #pragma warning restore 162
@@ -410,8 +410,8 @@ public class MenuController : MonoBehaviour
         btn.OnClick = ob => this.Exit();
         btn.transform.localPosition = vp[vix++];
         btn = (clickable)this.transform.FindChild("back/buttons/btn_PlayCE").GetComponent(typeof(clickable));
-        btn.OnIn = (clickOB)this.btn_PlayCE_in;
-        btn.OnOut = (clickOB)this.btn_PlayCE_out;
+        btn.OnIn = this.btn_PlayCE_in;
+        btn.OnOut = this.btn_PlayCE_out;
         btn.OnClick = ob => this.PlayCE();
         btn.active = GameModes.instance.CE;
         // user

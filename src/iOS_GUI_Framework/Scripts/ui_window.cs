@@ -4,7 +4,7 @@ using System.Collections;
 
 [System.Serializable]
 [ExecuteInEditMode]
-public class ui_window : MonoBehaviour
+public partial class ui_window : MonoBehaviour
 {
     public Texture2D texture;
     
@@ -302,7 +302,7 @@ public class ui_window : MonoBehaviour
         
         if (createFade)
             if (_fadeClick != null)
-                c.OnClick = _fadeClick;
+                c.OnClick = _ => _fadeClick();
             else
                 c.OnClick = null;
         

@@ -56,7 +56,7 @@ public class NeutralDutch : Building, INeutral
 		StartCoroutine_Auto(DutchFX());
 	}
 
-	public override IEnumerator DutchFX()
+	public virtual IEnumerator DutchFX()
 	{
 		transform.FindChild("mortessa_death_particle").particleSystem.Play();
 		yield return new WaitForSeconds(2);
@@ -90,7 +90,7 @@ public class NeutralDutch : Building, INeutral
 		}
 	}
 
-	public override IEnumerator RemoveShields()
+	public virtual IEnumerator RemoveShields()
 	{
 		((Animator)LevelController.instance.transform.FindChild("Map/level40/5").GetComponent(typeof(Animator))).Play("zap");
 		yield return new WaitForSeconds(0.3f);

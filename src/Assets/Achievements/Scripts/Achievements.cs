@@ -1007,7 +1007,7 @@ public class Achievements : MonoBehaviour {
         if (AchievementsBlock) {
             return;
         }
-        ((clickable)btnMenu.FindChild("box").GetComponent(typeof(clickable))).OnClick = CompilerGenerated.apt.Adapt(new CompilerGenerated.apq(MapOpen));
+        ((clickable)btnMenu.FindChild("box").GetComponent(typeof(clickable))).OnClick = _ => MapOpen();
         transform.GetChild(0).active = true;
         ResetFigures();
         bgMusic.inst.play("music_mainmenu", true);

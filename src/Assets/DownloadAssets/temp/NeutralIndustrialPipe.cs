@@ -8,7 +8,7 @@ public class NeutralIndustrialPipe : Building, INeutral
 {
 	private int _pipetype;
 
-	public override int PipeType
+	public virtual int PipeType
 	{
 		get
 		{

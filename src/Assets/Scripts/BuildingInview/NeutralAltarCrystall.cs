@@ -116,7 +116,7 @@ public class NeutralAltarCrystall : Building, INeutral {
 		else return new int[]{0, 0, 0, 0};
 	}
 	
-	public override IEnumerator AnimBroke()
+	public virtual IEnumerator AnimBroke()
 	{
 		yield return new WaitForSeconds(3.8f);
 		bgMusic.inst.play("cannon_burst");

@@ -40,7 +40,7 @@ public class BlockerBubble : Building ,IBlocker {
 		return UnityScript.Lang.UnityRuntimeServices.EmptyEnumerator;
 	}
 
-	public override IEnumerator DestroyBubble (){		
+	public virtual IEnumerator DestroyBubble (){		
 		((Animator)transform.FindChild("Worked/bubble_dense").GetComponent(typeof(Animator))).SetTrigger("Destroy");		
 		yield return new WaitForSeconds(0.5f);		
 		BuildingsController.instance.Delete(this);

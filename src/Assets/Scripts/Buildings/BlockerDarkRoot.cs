@@ -44,7 +44,7 @@ public class BlockerDarkRoot : Building ,IBlocker {
 		MirtessaFinished();
 	}
 
-	public override IEnumerator AnimRoots (){
+	public virtual IEnumerator AnimRoots (){
 		yield return new WaitForSeconds(1);
 		anim.Play("roots");
 	}

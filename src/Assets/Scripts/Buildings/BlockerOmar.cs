@@ -22,7 +22,7 @@ public class BlockerOmar : Building ,INeutral {
 		AccessLevels=new int[]{0 , 1};
 	}
 
-	public override void  UpdateLeafs (){
+	public virtual void  UpdateLeafs (){
 		NeutralOmarPlace[]  allLeafs = (NeutralOmarPlace[])UnityEngine.Object.FindObjectsOfType(typeof(NeutralOmarPlace));
 		win = true;
 		foreach(NeutralOmarPlace up in allLeafs){
@@ -49,7 +49,7 @@ public class BlockerOmar : Building ,INeutral {
 	}
 
 		#pragma warning disable 162
-	public override IEnumerator Run (){		
+	public virtual IEnumerator Run (){		
 		NeutralOmarPlace  place = (NeutralOmarPlace)UnityEngine.Object.FindObjectOfType(typeof(NeutralOmarPlace));
 		if (!place)  {
 			 print("** улитке некуда идти");

@@ -16,7 +16,7 @@ public class NeutralCrakenAltarPlace : Building, INeutral
 			Level = 0; AccessLevels = new int[]{0,1}; 
 			StartCoroutine(Anim());
 		}
-		public 	override	IEnumerator					Anim				() {
+		public 	virtual	IEnumerator					Anim				() {
 			spr 								= (tk2dSprite)transform.FindChild("img").GetComponent(typeof(tk2dSprite)); 
 			while ( true ) { 
 				float scale						= 0.8f + Mathf.Sin(Time.realtimeSinceStartup * 5) * 0.05f;
@@ -37,7 +37,7 @@ public class NeutralCrakenAltarPlace : Building, INeutral
 														if ( path.Length < 2 )								{	nopath	= ReachableType.nopath;								}
 														else 												{	nopath	= ReachableType.reachable;								}
 														return nopath;	}
-		public	override	IEnumerator					Run					() {	wagon.state 				= 1;
+		public	virtual	IEnumerator					Run					() {	wagon.state 				= 1;
 														float	length		= 0;
 														for (int n	= 1; n < path.Length; n++) {	length	+= Vector3.Distance(path[n].transform.position, path[n-1].transform.position);	}
 														

@@ -104,7 +104,7 @@ public class NeutralDamb1 : Building, INeutral {
 		return new object[0].GetEnumerator();
 	}
 
-	public override IEnumerator AnimWater () {
+	public virtual IEnumerator AnimWater () {
 		tk2dSprite waterBlock = (tk2dSprite)LevelController.instance.transform.FindChild("Map/level14/block1").GetComponent(typeof(tk2dSprite));
 		tk2dSprite waterFree = (tk2dSprite)LevelController.instance.transform.FindChild("Map/level14/block1/free").GetComponent(typeof(tk2dSprite));
 		float tmr = 0;

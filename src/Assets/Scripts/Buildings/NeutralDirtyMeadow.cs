@@ -12,7 +12,7 @@ public class NeutralDirtyMeadow : Building, INeutral
 		public override	void					Start				() {	
 			base.Start();
 		}
-		public override	int						MeadowType			{	get	{
+		public virtual	int						MeadowType			{	get	{
 																			return _meadowtype; }
 																	set {
 																			_meadowtype								= value;

@@ -15,21 +15,21 @@ public class windowTutorial : ui_window {
 		instance = this;
 
 		var bt = (clickable)transform.FindChild("window/header/button_x").GetComponent(typeof(clickable));
-		bt.OnClick = () => Close();
+		bt.OnClick = _ => Close();
 		bt.OnIn = btnIn;
-		bt.OnOut = () => btnOut();
+		bt.OnOut = _ => btnOut();
 
 		checkbox = transform.FindChild("window/content/dontshow/cb");
 		bt = (clickable)checkbox.GetComponent(typeof(clickable));
 		bt.OnIn = btnIn;
-		bt.OnOut = () => btnOut();
-		bt.OnClick = () => Switch();
+		bt.OnOut = _ => btnOut();
+		bt.OnClick = _ => Switch();
 
 		base.OnEnable();
 
 	}
 
-	public override void btnIn(GameObject ob) {
+	public virtual void btnIn(GameObject ob) {
 		if(btn) btnOut();
 		btn = ob.transform;
 		
@@ -38,19 +38,19 @@ public class windowTutorial : ui_window {
 		btn.FindChild("hl").GetComponent<tk2dSprite>().color = c;
 	}
 
-	public override void btnOut() {
+	public virtual void btnOut() {
 		Color c = btn.FindChild("hl").GetComponent<tk2dSprite>().color;
 		c.a = 0;
 		btn.FindChild("hl").GetComponent<tk2dSprite>().color = c;
 		btn = null;
 	}
 
-	public override void Switch() {
+	public virtual void Switch() {
 		Tutorial.instance.dontshowagain = !Tutorial.instance.dontshowagain;
 		Check();
 	}
 
-	public override void Check() {
+	public virtual void Check() {
 		checkbox.FindChild("on").active = Tutorial.instance.dontshowagain;
 		checkbox.FindChild("off").active = !Tutorial.instance.dontshowagain;
 	}

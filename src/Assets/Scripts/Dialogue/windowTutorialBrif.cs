@@ -11,7 +11,7 @@ public class windowTutorialBrif : ui_window {
     }
 
     public override void Start() {
-        ((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = () => Ok();
+        ((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = _ => Ok();
     }
 
     public override void Show() {

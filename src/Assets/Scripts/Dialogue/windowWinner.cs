@@ -15,11 +15,11 @@ public class windowWinner : ui_window {
 	}
 
 	public override void Start() {
-		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = () => Ok();
-		((clickable)transform.FindChild("window/footer/button_replay").GetComponent(typeof(clickable))).OnClick = () => Restart();
+		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = _ => Ok();
+		((clickable)transform.FindChild("window/footer/button_replay").GetComponent(typeof(clickable))).OnClick = _ => Restart();
 	}
 
-	public override void FitButtons() {
+	public virtual void FitButtons() {
 		var cb = transform.FindChild("window/footer/button_ok");
 		var cb2 = transform.FindChild("window/footer/button_replay");
 		var btn = (ui_button)cb.GetComponent(typeof(ui_button));
@@ -47,7 +47,7 @@ public class windowWinner : ui_window {
 		cb2.localPosition = to;
 	}
 
-	public override void Restart() {
+	public virtual void Restart() {
 
 		int num = -1;
 		string splvlname = String.Empty;
@@ -71,7 +71,7 @@ public class windowWinner : ui_window {
 		Hide();
 	}
 
-	public override void LoadLevel () {
+	public virtual void LoadLevel () {
 		Loading.instance.Open();
 	}
 
@@ -152,7 +152,7 @@ public class windowWinner : ui_window {
 		}
 	}
 
-	public override IEnumerator NewAnimStar(Transform t, float tmr, bool show) {
+	public virtual IEnumerator NewAnimStar(Transform t, float tmr, bool show) {
 
 		if(!show) yield break;
 
@@ -161,7 +161,7 @@ public class windowWinner : ui_window {
 
 	}
 
-	public override IEnumerator AnimLine(tk2dTextMesh txt2) {
+	public virtual IEnumerator AnimLine(tk2dTextMesh txt2) {
 		lineCounter++;
 		var txt1 = (tk2dTextMesh)txt2.transform.parent.GetComponent(typeof(tk2dTextMesh));
 		var ps = transform.FindChild("window/content/Resources/particles_line"+lineCounter);
@@ -226,7 +226,7 @@ public class windowWinner : ui_window {
 		transform.FindChild("window/content/Resources/particles_line3").active = false;
 	}
 
-	public override IEnumerator FireWorks() {
+	public virtual IEnumerator FireWorks() {
 		var f1 = transform.FindChild("window/fw1");
 		var f2 = transform.FindChild("window/fw2");
 		var f3 = transform.FindChild("window/fw3");

@@ -14,6 +14,7 @@ public class LevelController : MonoBehaviour
 		fly,
 		inactive
 	}
+	public enum Modes { play = 0, relax = 1, normal = 2, pro = 3 }
 
 	public WayPoint WayOut;
 
@@ -846,7 +847,7 @@ public class LevelController : MonoBehaviour
 		
 		if (EditorController.instance)
 		{
-			(backgroundSprite.AddComponent(typeof(clickable)) as clickable).OnClick = EditorController.instance.backgroundClick;
+			(backgroundSprite.AddComponent(typeof(clickable)) as clickable).OnClick = _ => EditorController.instance.backgroundClick();
 		}
 		
 		background = backgroundSprite;

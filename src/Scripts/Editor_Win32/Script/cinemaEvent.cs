@@ -113,6 +113,7 @@ public enum cinemaTypes
 
 public enum unitTypes
 {
+	aerin, worker, mirtessa, gryphon, mortess, ship, troll, ork, ant, citizen, yeti, duke,
 	climberLeft,
 	climberRight,
     enemy,
@@ -127,6 +128,7 @@ public enum unitTypes
 
 public enum unitAnimTypes
 {
+	stay, go, anim, rotate,
 	stand,
 	walk,
 	fall,

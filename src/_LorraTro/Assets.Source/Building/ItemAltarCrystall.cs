@@ -12,7 +12,7 @@ public class ItemAltarCrystall : Building, INeutral
 	}
 	
 	private bool _showed;
-	public override bool Showed{
+	public virtual bool Showed{
 		get
 		{
 			return _showed;
@@ -24,11 +24,11 @@ public class ItemAltarCrystall : Building, INeutral
 		}
 	}
 
-	public override void Show (){
+	public virtual void Show (){
 		transform.FindChild("Worked").active = (_showed || EditorController.EditMode);
 	}
 
-	public override int ItemCrystallType{
+	public virtual int ItemCrystallType{
 		get
 		{
 			return _itemcrystall;

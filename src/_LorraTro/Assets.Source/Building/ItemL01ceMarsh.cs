@@ -33,7 +33,7 @@ public class ItemL01ceMarsh : Building, INeutral
 		if (itanim) StartCoroutine(itanim.Delete());
 	}												
 
-	override public void Inv() {	
+	virtual public void Inv() {	
 		windowItemMulty.instance.Show("L01ceMarsh");
 	}
 

@@ -8,7 +8,7 @@ public class ItemPosoh5 : Building, INeutral
 	private int _timeToUpgrade;
 
 	public int _chains;
-	public override int chains
+	public virtual int chains
 	{
 		get { return _chains; }
 		set 

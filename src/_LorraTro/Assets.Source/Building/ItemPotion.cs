@@ -13,7 +13,7 @@ public class ItemPotion : Building, INeutral
 		StartCoroutine (Anim());
 	}
 
-	public override IEnumerator  Anim (){
+	public virtual IEnumerator  Anim (){
 		Transform trans = transform.FindChild("Worked/potion");
 		tk2dSprite spr = (tk2dSprite) trans.GetChild(0).GetComponent(typeof(tk2dSprite));
 		while (true) {

@@ -7,13 +7,13 @@ public class RandomResource : Building, IResource {
     private int _resType = 0;
     private int _resAmount;
 
-    public override int resourceAmount
+    public virtual int resourceAmount
     {
         get { return this._resAmount; }
         set { this._resAmount = value; }
     }
 
-    public override int resourceType
+    public virtual int resourceType
     {
         get { return this._resType; }
         set

@@ -13,7 +13,7 @@ public class CEBook : Building, INeutral
 		spr = (tk2dSprite)(transform.FindChild("spr").GetComponent(typeof(tk2dSprite)));
 	}
 
-	public override IEnumerator Delete()
+	public virtual IEnumerator Delete()
 	{
 		iUI.instance.ShowInfoMorph(0);
 		BuildingsController.instance.AnimBulk(this);

@@ -27,7 +27,7 @@ public class NeutralL07ceSnop : Building, INeutral {
 	
 	private tk2dSprite spr;
 
-	public override IEnumerator Anim()
+	public virtual IEnumerator Anim()
 	{
 		Transform root = transform.FindChild("Broken");
 		spr = root.FindChild("img").GetComponent(typeof(tk2dSprite)) as tk2dSprite;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
+using Array = System.Array;
 
 [Serializable]
 public class MechaMonstro : Building, INeutral
@@ -116,7 +117,7 @@ InitPosition();
 }
 }
 
-public override void InitPosition()
+public virtual void InitPosition()
 {
 Building[] array = default(Building[]);
 wps = new WayPoint[0];

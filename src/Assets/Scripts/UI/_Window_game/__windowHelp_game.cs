@@ -14,10 +14,10 @@ public class windowHelp : ui_window {
 		if (!Application.isPlaying) {
 			return;
 		}
-		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = Ok;
-		((clickable)transform.FindChild("window/header/button_x").GetComponent(typeof(clickable))).OnClick = Hide;
-		((clickable)transform.FindChild("window/footer/arrow_left").GetComponent(typeof(clickable))).OnClick = Left;
-		((clickable)transform.FindChild("window/footer/arrow_right").GetComponent(typeof(clickable))).OnClick = Right;
+		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = _ => Ok();
+		((clickable)transform.FindChild("window/header/button_x").GetComponent(typeof(clickable))).OnClick = _ => Hide();
+		((clickable)transform.FindChild("window/footer/arrow_left").GetComponent(typeof(clickable))).OnClick = _ => Left();
+		((clickable)transform.FindChild("window/footer/arrow_right").GetComponent(typeof(clickable))).OnClick = _ => Right();
 	}
 	public override void Show() {
 		clickManager.instance.Lock(transform);
@@ -33,7 +33,7 @@ public class windowHelp : ui_window {
 	public override void Ok() {
 		Hide();
 	}
-	public override void SetScreen() {
+	public virtual void SetScreen() {
 		for (int i = 1; i <= count; i++) {
 			transform.FindChild("window/content/p" + i.ToString()).active = i == p;
 		}
@@ -41,7 +41,7 @@ public class windowHelp : ui_window {
 		tk2dTextMesh.text = p.ToString() + "/" + count.ToString();
 		tk2dTextMesh.Commit();
 	}
-	public override void Right() {
+	public virtual void Right() {
 		if (p < count) {
 			int num;
 			num = p;
@@ -49,7 +49,7 @@ public class windowHelp : ui_window {
 		}
 		SetScreen();
 	}
-	public override void Left() {
+	public virtual void Left() {
 		if (p > 1) {
 			int num;
 			num = p;

@@ -9,13 +9,13 @@ public class windowInGameMenu : ui_window {
 		instance = this;
 	}
 	public override void Start() {
-		((clickable)transform.FindChild("window/content/button_resume").GetComponent(typeof(clickable))).OnClick = Resume;
-		((clickable)transform.FindChild("window/content/button_map").GetComponent(typeof(clickable))).OnClick = Map;
-		((clickable)transform.FindChild("window/content/button_options").GetComponent(typeof(clickable))).OnClick = Options;
-		((clickable)transform.FindChild("window/content/button_records").GetComponent(typeof(clickable))).OnClick = Records;
-		((clickable)transform.FindChild("window/content/button_exit").GetComponent(typeof(clickable))).OnClick = Exit;
-		((clickable)transform.FindChild("window/content/button_replay").GetComponent(typeof(clickable))).OnClick = Replay;
-		((clickable)transform.FindChild("window/content/button_gamemode").GetComponent(typeof(clickable))).OnClick = GameMode;
+		((clickable)transform.FindChild("window/content/button_resume").GetComponent(typeof(clickable))).OnClick = _ => Resume();
+		((clickable)transform.FindChild("window/content/button_map").GetComponent(typeof(clickable))).OnClick = _ => Map();
+		((clickable)transform.FindChild("window/content/button_options").GetComponent(typeof(clickable))).OnClick = _ => Options();
+		((clickable)transform.FindChild("window/content/button_records").GetComponent(typeof(clickable))).OnClick = _ => Records();
+		((clickable)transform.FindChild("window/content/button_exit").GetComponent(typeof(clickable))).OnClick = _ => Exit();
+		((clickable)transform.FindChild("window/content/button_replay").GetComponent(typeof(clickable))).OnClick = _ => Replay();
+		((clickable)transform.FindChild("window/content/button_gamemode").GetComponent(typeof(clickable))).OnClick = _ => GameMode();
 	}
 	public override void Show() {
 		if (LevelController.instance.LevelTime == 0) {
@@ -28,31 +28,31 @@ public class windowInGameMenu : ui_window {
 		clickManager.instance.Unlock();
 		base.Hide();
 	}
-	public override void Resume() {
+	public virtual void Resume() {
 		Hide();
 	}
-	public override void Map() {
+	public virtual void Map() {
 		StartCoroutine(fade.instance.In(new Callback(iUI.instance.MapOpen)));
 		Hide();
 	}
-	public override void Options() {
+	public virtual void Options() {
 		windowOptions.instance.Show();
 	}
-	public override void GameMode() {
+	public virtual void GameMode() {
 		windowMode.instance.Show();
 	}
-	public override void Records() {
+	public virtual void Records() {
 		windowTableOfRecords.instance.Show();
 	}
-	public override void Replay() {
+	public virtual void Replay() {
 		StartCoroutine(fade.instance.In(new Callback(this.LoadLevel)));
 		Hide();
 	}
-	public override void Exit() {
+	public virtual void Exit() {
 		StartCoroutine(fade.instance.In(new Callback(iUI.instance.MenuOpen)));
 		Hide();
 	}
-	public override void LoadLevel() {
+	public virtual void LoadLevel() {
 		Loading.instance.Open();
 	}
 }

@@ -12,9 +12,9 @@ public class windowInfoMorph : ui_window {
 		if (!Application.isPlaying) {
 			return;
 		}
-		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = Ok;
+		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = _ => Ok();
 	}
-	public override void Show(int index) {
+	public virtual void Show(int index) {
 		clickManager.instance.Lock(transform);
 		transform.FindChild("window/content/morph").active = true;
 		transform.FindChild("window/content/book").active = false;
@@ -26,7 +26,7 @@ public class windowInfoMorph : ui_window {
 		transform.FindChild("window/content/morph/img6").active = (int)((index - 1) / 4) == 5;
 		base.Show();
 	}
-	public override void ShowBook() {
+	public virtual void ShowBook() {
 		clickManager.instance.Lock(transform);
 		transform.FindChild("window/content/morph").active = false;
 		transform.FindChild("window/content/book").active = true;

@@ -12,7 +12,7 @@ public class windowInfo : ui_window {
 		if (!Application.isPlaying) {
 			return;
 		}
-		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = Ok;
+		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = _ => Ok();
 	}
 	public override void Show() {
 		clickManager.instance.Lock(transform);

@@ -18,7 +18,7 @@ public class windowItem : ui_window {
 	}
 	public override void Start() {
 		_item = string.Empty;
-		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = Ok;
+		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = _ => Ok();
 	}
 	public override void Show(string item) {
 		_item = item;
@@ -49,7 +49,7 @@ public class windowItem : ui_window {
 	public override void Ok() {
 		Hide();
 	}
-	public override void SetScreen(string i) {
+	public virtual void SetScreen(string i) {
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(transform.FindChild("window/content"));
 		while (enumerator.MoveNext()) {
 			object current = enumerator.Current;
@@ -99,7 +99,7 @@ public class windowItem : ui_window {
 		}
 		_item = string.Empty;
 	}
-	public override IEnumerator _OnShow() {
+	public virtual IEnumerator _OnShow() {
 		Keyframe[] array = new Keyframe[3];
 		array[0] = new Keyframe(0, animItem.localPosition.y);
 		array[1] = new Keyframe(0.5f, animItem.localPosition.y + 500);
@@ -139,7 +139,7 @@ public class windowItem : ui_window {
 		}
 		StartCoroutine(Shake());
 	}
-	public override IEnumerator Shake() {
+	public virtual IEnumerator Shake() {
 		Transform w = this.transform.FindChild("window");
 		tk2dSprite back = (tk2dSprite)w.FindChild("content/box/back1").GetComponent(typeof(tk2dSprite));
 		float tmr = 0;
@@ -166,7 +166,7 @@ public class windowItem : ui_window {
 		w.localPosition = new Vector3((float)0, (float)0, (float)0);
 		StartCoroutine(FireWorks());
 	}
-	public override IEnumerator FireWorks() {
+	public virtual IEnumerator FireWorks() {
 		Transform f1 = transform.FindChild("window/fw1");
 		Transform f2 = transform.FindChild("window/fw2");
 		Transform f3 = transform.FindChild("window/fw3");

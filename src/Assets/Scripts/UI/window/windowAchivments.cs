@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityScript.Lang;
 using Boo.Lang.Runtime;
 using Object = UnityEngine.Object;
+using Array = System.Array;
 
 
 [Serializable]
@@ -56,7 +57,7 @@ public class windowAchivments : ui_window
 		{
 			return;
 		}
-		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = (Action)Close;
+		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = _ => Close();
 		slider = (dragable)transform.FindChild("window/content/slider").GetComponent(typeof(dragable));
 		slider.OnDrag = (Action<Vector2>)Drag;
 		pin = slider.transform.FindChild("pin");
@@ -68,7 +69,7 @@ public class windowAchivments : ui_window
 		Hide();
 	}
 
-	public override void Drag(Vector2 v)
+	public virtual void Drag(Vector2 v)
 	{
 		float y = iUI.instance.camUI.ScreenToWorldPoint(Input.mousePosition).y;
 		Vector3 position = pin.position;
@@ -198,7 +199,7 @@ public class windowAchivments : ui_window
 		StartCoroutine(FadeIn());
 	}
 
-	public override IEnumerator FadeIn()
+	public virtual IEnumerator FadeIn()
 	{
 		float tmr = 0f;
 		Transform[] ttt = new Transform[0];

@@ -22,8 +22,8 @@ public class windowAreYou : ui_window
 		{
 			return;
 		}
-		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = (Action)Ok;
-		((clickable)transform.FindChild("window/footer/button_cancel").GetComponent(typeof(clickable))).OnClick = (Action)Cancel;
+		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = _ => Ok();
+		((clickable)transform.FindChild("window/footer/button_cancel").GetComponent(typeof(clickable))).OnClick = _ => Cancel();
 	}
 
 	public override void Show()

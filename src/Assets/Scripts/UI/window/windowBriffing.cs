@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityScript.Lang;
 using Boo.Lang.Runtime;
 using Object = UnityEngine.Object;
+using Array = System.Array;
 
 
 [Serializable]
@@ -20,7 +21,7 @@ public class windowBriffing : ui_window
 
 	public override void Start()
 	{
-		((clickable)transform.FindChild("window/footer/button").GetComponent(typeof(clickable))).OnClick = (Action)Ok;
+		((clickable)transform.FindChild("window/footer/button").GetComponent(typeof(clickable))).OnClick = _ => Ok();
 	}
 
 	public override void Show()
@@ -98,7 +99,7 @@ public class windowBriffing : ui_window
 		Hide();
 	}
 
-	public override void BonusIn(GameObject ob)
+	public virtual void BonusIn(GameObject ob)
 	{
 		tk2dTextMesh tk2dTextMesh = (tk2dTextMesh)((Component)info.FindChild("text")).GetComponent(typeof(tk2dTextMesh));
 		string text = "bonus_info." + ((object)BonusController.instance.Bonuses[UnityBuiltins.parseInt(((Object)ob).name.Substring(3)) - 1].Type).ToString();
@@ -111,7 +112,7 @@ public class windowBriffing : ui_window
 		((Component)info).active = true;
 	}
 
-	public override void BonusOut(GameObject ob)
+	public virtual void BonusOut(GameObject ob)
 	{
 		((Component)info).active = false;
 	}

@@ -19,11 +19,11 @@ public class windowCreature : ui_window
 
 	public override void Start()
 	{
-		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = (Action)Ok;
-		((clickable)transform.FindChild("window/footer/button_out").GetComponent(typeof(clickable))).OnClick = (Action)Out;
+		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = _ => Ok();
+		((clickable)transform.FindChild("window/footer/button_out").GetComponent(typeof(clickable))).OnClick = _ => Out();
 	}
 
-	public override void Unlock(int n)
+	public virtual void Unlock(int n)
 	{
 		if (Capital.instance.UnlockPage(n))
 		{
@@ -41,7 +41,7 @@ public class windowCreature : ui_window
 		Hide();
 	}
 
-	public override void Out()
+	public virtual void Out()
 	{
 		Hide();
 		StartCoroutine(fade.instance.In(Capital.instance.GameplayOpen));

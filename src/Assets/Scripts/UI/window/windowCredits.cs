@@ -22,7 +22,7 @@ public class windowCredits : ui_window
 		{
 			return;
 		}
-		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = (Action)Ok;
+		((clickable)transform.FindChild("window/footer/button_ok").GetComponent(typeof(clickable))).OnClick = _ => Ok();
 	}
 
 	public override void Show()

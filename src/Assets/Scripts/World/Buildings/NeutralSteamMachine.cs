@@ -37,7 +37,7 @@ public class NeutralSteamMachine : Building, INeutral
 		StartCoroutine(playSndBoom());
 	}
 	
-	public override IEnumerator playSndBoom(){
+	public virtual IEnumerator playSndBoom(){
 		yield return new WaitForSeconds(0.3f);
 		bgMusic.inst.play("destroy_steam_machine");
 	}

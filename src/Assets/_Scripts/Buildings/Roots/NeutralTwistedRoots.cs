@@ -30,7 +30,7 @@ public class @NeutralTwistedRoots : Building, INeutral
 		this.LevelMax = this.MaxAccessLevels;
 	}
 	
-	public override int rootType
+	public virtual int rootType
 	{
 		get
 		{

@@ -30,12 +30,12 @@ public class @NeutralWaterCatapult : Building, INeutral
 		this.AccessLevels = new int[]{0, 1, 2};
 	}
 	
-	public override void Anim()
+	public virtual void Anim()
 	{
 		((Animator) this.GetComponentInChildren(typeof(Animator))).Play("idle");
 	}
 	
-	public override void Attack()
+	public virtual void Attack()
 	{
 		((Animator) this.GetComponentInChildren(typeof(Animator))).Play("attack");
 		this.Level = 1;
@@ -81,7 +81,7 @@ public class @NeutralWaterCatapult : Building, INeutral
 		}
 	}
 	
-	public override IEnumerator AnimGrow(int i)
+	public virtual IEnumerator AnimGrow(int i)
 	{
 		Transform holder = this.transform.FindChild("ModelHolder");
 		if (i == 0)

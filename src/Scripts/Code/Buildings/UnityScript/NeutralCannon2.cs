@@ -96,7 +96,7 @@ public class NeutralCannon2 : Building, INeutral
         return UnityRuntimeServices.EmptyEnumerator;
     }
 
-    public override System.Collections.IEnumerator PlaySound()
+    public virtual System.Collections.IEnumerator PlaySound()
     {
         yield return new UnityEngine.WaitForSeconds(1.1f);
         bgMusic.inst.play("cannon_burst");
@@ -112,7 +112,7 @@ public class NeutralCannon2 : Building, INeutral
         return new int[4];
     }
 
-    public override IEnumerator AnimFire()
+    public virtual IEnumerator AnimFire()
     {
         yield return new UnityEngine.WaitForSeconds(1f);
         ((UnityEngine.Animator)base.GetComponentInChildren(typeof(UnityEngine.Animator))).SetTrigger("shot");

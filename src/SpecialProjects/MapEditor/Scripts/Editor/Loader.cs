@@ -373,7 +373,7 @@ public partial class Loader : MonoBehaviour
 				System.Xml.XmlAttribute att18 = doc.CreateAttribute("resourcetype");
 				att18.Value = (buildings[b] as IResourcePostament).GetResourceType().ToString();
 				node20.Attributes.Append(att18);
-				if ((buildings[b] as IResourcePostament).genTime != 40)
+				if (System.Convert.ToInt32((buildings[b] as IResourcePostament).genTime) != 40)
 				{
 					System.Xml.XmlAttribute att25 = doc.CreateAttribute("resourcetime");
 					att25.Value = (buildings[b] as IResourcePostament).genTime.ToString();

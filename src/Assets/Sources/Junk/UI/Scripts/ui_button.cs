@@ -17,8 +17,8 @@ public class ui_button : MonoBehaviour {
 	public virtual void Start (){
 		cl = (clickable)GetComponent(typeof(clickable));
 		if(cl != null){
-			cl.OnDown = btnDown;
-			cl.OnUp = btnUp;
+			cl.OnDown = _ => btnDown();
+			cl.OnUp = _ => btnUp();
 		}
 	}
 

@@ -10,7 +10,7 @@ public class NeutralSewer : Building, INeutral {
         base.Start();
     }
 
-    public override int PipeType {
+    public virtual int PipeType {
         get { return _pipetype; }
         set {
             _pipetype = value;

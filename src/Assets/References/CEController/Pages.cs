@@ -1,0 +1,9 @@
+[System.Serializable]
+public enum Pages
+{
+	Menu,
+	Morph,
+	Collectables,
+	Encyclopedy,
+	Guide
+}

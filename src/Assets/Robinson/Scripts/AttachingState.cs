@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum AttachingState
+{
+	undefined,
+	TryToAttach,
+	TryToDeattach
+}

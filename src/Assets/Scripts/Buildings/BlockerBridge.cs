@@ -1,0 +1,35 @@
+using UnityEngine;
+using System.Collections;
+
+// A broken bridge (level 0) that a worker mends (level 1)
+[System.Serializable]
+public class BlockerBridge : Building, IBlocker {
+
+	private int _bridgetype = 0;
+
+	public override void Initialize () {
+		AccessLevels = new int[] {0, 1};
+		Transform t0 = transform.FindChild("Broken");
+		Transform t1 = transform.FindChild("Worked");
+		ObjectLevels = new Transform[] { t0, t1 };
+		Level = 0;
+		LevelMax = MaxAccessLevels;
+		BridgeType = 0;
+	}
+
+	// wood, stone, stone2, stone3, stone4, L29
+	public virtual int BridgeType {
+		get { return _bridgetype; }
+		set {
+			_bridgetype = value;
+			for (int i = 0; i < 6; i++) {
+				transform.FindChild("Broken/part" + i).gameObject.SetActive(_bridgetype == i);
+				transform.FindChild("Worked/part" + i).gameObject.SetActive(_bridgetype == i);
+			}
+		}
+	}
+
+	public override int[] NeedToRemove () {
+		return Economics.blocker_bridge_cost;
+	}
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+using System.Collections;
+
+// A monster on the way: the gryphon drives it off (all but Venus)
+[System.Serializable]
+public class BlockerMonster : Building, IBlocker {
+
+	private MonsterType _currentMonsterType = MonsterType.Undefined;
+	private Transform _monster;
+
+	public override void Initialize () {
+		Model3d = true;
+		CurrentMonsterType = MonsterType.Ghost;
+	}
+
+	// shows the model of this monster
+	public virtual MonsterType CurrentMonsterType {
+		get { return _currentMonsterType; }
+		set {
+			if (value == _currentMonsterType) return;
+			if (_monster) _monster.active = false;
+			_currentMonsterType = value;
+			_monster = transform.FindChild("ModelHolder/" + _currentMonsterType.ToString().ToLower());
+			_monster.active = true;
+		}
+	}
+
+	public override int[] NeedToRemove () {
+		return Economics.blocker_monster_cost;
+	}
+
+	// the editor counts from 1
+	[System.Serializable]
+	public enum MonsterType {
+		Undefined,
+		Ghost,
+		Troll,
+		Yeti,
+		Ogr,
+		CaveTroll,
+		Venus,
+		Bandit,
+		Knight,
+		Pirate
+	}
+}

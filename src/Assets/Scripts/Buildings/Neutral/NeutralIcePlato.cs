@@ -1,0 +1,5 @@
+using UnityEngine;
+
+[System.Serializable]
+public class NeutralIcePlato : Building, INeutral {
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+[System.Serializable]
+public class NeutralTrollShaman : Building, INeutral {
+}

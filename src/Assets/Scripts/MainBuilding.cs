@@ -1,0 +1,72 @@
+using UnityEngine;
+using System.Collections;
+
+// The town hall: home of the workers and of Aerin; its level gives the number of workers
+[System.Serializable]
+public class MainBuilding : Building, INeutral {
+  public override void Initialize () {
+    AccessLevels = new int[] {0, 1, 2, 3};
+
+    Transform t0 = transform.FindChild("Broken");
+    Transform t1 = transform.FindChild("Worked1");
+    Transform t2 = transform.FindChild("Worked2");
+    Transform t3 = transform.FindChild("Worked3");
+    ObjectLevels = new Transform[] { t0, t1, t2, t3};
+    Level = 0;
+    LevelMax = 3;
+  }
+
+  public override void LateInitialize () {
+    UnitsController.instance.SetAerin(true);
+  }
+
+  // one worker per level: UnitsController makes the workers up to this number
+  public virtual int WorkerAmount {
+    get { return Level; }
+  }
+
+  public override void WorkerReached(Worker worker) {
+    if (worker.CurrentState == Worker.UnitState.Run) {
+      WaitingFor = worker;
+      base.WorkerReached(worker);
+      worker.CurrentState = Worker.UnitState.WorkWood;
+      StartCoroutine(ReturnAfterWork(worker));
+      return;
+    }
+    base.WorkerReached(worker);
+    if (worker.CurrentState == Worker.UnitState.GoBackWithItem) {
+      int[] res = worker.BringResourceAmount;
+      LevelController.instance.AddResources(res);
+      for (int i = 0; i < 4; i++) LevelController.instance.CollectedResources[i] += res[i];
+      foreach (Building b in BuildingsController.instance.Buildings) {
+        Renewable r = b as Renewable;
+        if (r) r.WorkerBringResource(worker);
+      }
+    }
+    worker.CurrentState = Worker.UnitState.Wait;
+  }
+
+  public override void AerinReached () {
+    base.AerinReached();
+    UnitsController.instance.MyAerin.CurrentState = Aerin.UnitState.Wait;
+  }
+
+  public override IEnumerator WorkerFinished(Worker worker) {
+    StartCoroutine(base.WorkerFinished(worker));
+    WaitingFor = null;
+    WaitASec(worker);
+    Level++;
+    StartCoroutine(AnimFade());
+    BuildingsController.instance.UpdateSelect();
+    if (Level==1) {
+      Achievements.instance.CheckRepairman();
+    } else {
+      Achievements.instance.CheckModernizer();
+    }
+    return UnityScript.Lang.UnityRuntimeServices.EmptyEnumerator;
+  }
+
+  public override int[] NeedToUpgrade () {
+    return Economics.basebuilding_cost[Level + 1];
+  }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using System.Collections;
+
+// The place where Aerin plants the seed of a tree of life
+[System.Serializable]
+public class TreeOfLife_place : Building, INeutral {
+  public override void Initialize () {
+    AccessLevels = new int[] {0, 1};
+    Transform t0 = transform.FindChild("Broken");
+    Transform t1 = transform.FindChild("Worked");
+    ObjectLevels = new Transform[] { t0, t1 };
+    Level = 0;
+    LevelMax = MaxAccessLevels;
+  }
+
+  public override void AerinReached () {
+    base.AerinReached();
+    UnitsController.instance.MyAerin.CurrentState = Aerin.UnitState.Pickup;
+    StartCoroutine(ReturnAfterWork());
+    Inventory.instance.Del("seed");
+  }
+
+  public override void AerinFinished () {
+    base.AerinFinished();
+    Level = 1;
+    StartCoroutine(AnimFade());
+  }
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum Language_js
+{
+	English,
+	Russian,
+	Japanese
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public enum SoundType
+{
+	Music,
+	SFX,
+	Voice
+}

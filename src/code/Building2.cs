@@ -1,0 +1,136 @@
+using UnityEngine;
+using System.Collections;
+
+public partial class Building : UnityEngine.MonoBehaviour {
+	
+	private int _resourceType;
+	private object _genTime = Economics.renewable_generate_time;
+	private int _amount;
+	
+	// ================ COST AND WORK TIME (INeutral, IBlocker)
+	
+	// a building that asks for nothing costs {0,0,0,0} (BuildingsController.GetBuildingCost)
+	public virtual int[] NeedToUpgrade () {
+		return new int[4];
+	}
+	
+	// the work time most buildings set in Start (_timeToUpgrade = 4)
+	public virtual int TimeToUpgrade () {
+		return 4;
+	}
+	
+	public virtual int[] NeedToRemove () {
+		return new int[4];
+	}
+	
+	public virtual int TimeToRemove () {
+		return 4;
+	}
+	
+	// ================ WORK: the unit works the building's time, the progress icon fills, then the unit's *Finished
+	
+	public virtual IEnumerator ReturnAfterWork (Worker worker) {
+		return Work(() => StartCoroutine(WorkerFinished(worker)));
+	}
+	
+	public virtual IEnumerator ReturnAfterWork () {
+		if (WaitingFor && WaitingFor == UnitsController.instance.MyMirtessa) return Work(MirtessaFinished);
+		if (WaitingFor && WaitingFor == UnitsController.instance.MyGryphon) return Work(GryphonFinished);
+		return Work(AerinFinished);
+	}
+	
+	public virtual IEnumerator ReturnAfterWork_a () {
+		return Work(AerinFinished);
+	}
+	
+	public virtual IEnumerator ReturnAfterWork_h () {
+		return Work(MirtessaFinished);
+	}
+	
+	public virtual IEnumerator ReturnAfterWork_m () {
+		return Work(MirtessaFinished);
+	}
+	
+	private IEnumerator Work (System.Action finished) {
+		float time = (this is IBlocker) ? TimeToRemove() : TimeToUpgrade();
+		bool build = transform.FindChild("icons/icon_repair");
+		float tmr = 0;
+		while (tmr < time) {
+			tmr += Time.deltaTime;
+			if (build) UpdateBuildProgress(tmr / time);
+			else UpdateProgress(tmr / time);
+			yield return null;
+		}
+		finished();
+	}
+	
+	// ================ LEVEL CHANGE: the previous level's sprites fade out while the new level's fade in
+	
+	public virtual IEnumerator AnimFade () {
+		Transform oldLevel = ObjectLevels[Level - 1];
+		Transform newLevel = ObjectLevels[Level];
+		oldLevel.gameObject.SetActive(true);
+		Component[] fadeOut = oldLevel.GetComponentsInChildren(typeof(tk2dSprite), true);
+		Component[] fadeIn = newLevel.GetComponentsInChildren(typeof(tk2dSprite), true);
+		Component[] fadeOut_ = oldLevel.GetComponentsInChildren(typeof(SpriteRenderer), true);
+		Component[] fadeIn_ = newLevel.GetComponentsInChildren(typeof(SpriteRenderer), true);
+		float tmr = 0f;
+		while (tmr < 1f) {
+			tmr += Time.deltaTime;
+			foreach (tk2dSprite spr in fadeOut) { Color c = spr.color; c.a = 1f - tmr; spr.color = c; }
+			foreach (tk2dSprite spr in fadeIn) { Color c = spr.color; c.a = tmr; spr.color = c; }
+			foreach (SpriteRenderer spr in fadeOut_) { Color c = spr.color; c.a = 1f - tmr; spr.color = c; }
+			foreach (SpriteRenderer spr in fadeIn_) { Color c = spr.color; c.a = tmr; spr.color = c; }
+			yield return null;
+		}
+		oldLevel.gameObject.SetActive(false);
+	}
+	
+	// ================ RESOURCES (IResource, IResourceGenerator, IResourcePostament, IResourceStorage)
+	// a building that is none of these gives nothing; type, generation time and stored amount are kept as set
+	
+	public virtual int[] ResourceGet () {
+		return new int[4];
+	}
+	
+	public virtual int ResourceForGet () {
+		return 0;
+	}
+	
+	public virtual float ResourceTime () {
+		return 0f;
+	}
+	
+	public virtual float TotalTime () {
+		return System.Convert.ToSingle(genTime);
+	}
+	
+	public virtual bool ResourceAvailable () {
+		return ResourceForGet() > 0 && ResourceTime() >= TotalTime();
+	}
+	
+	public virtual int Resource () {
+		return GetResourceType();
+	}
+	
+	public virtual int GetResourceType () {
+		return _resourceType;
+	}
+	
+	public virtual void SetResourceType (int value) {
+		_resourceType = value;
+	}
+	
+	public virtual object genTime {
+		get { return _genTime; }
+		set { _genTime = value; }
+	}
+	
+	public virtual int GetAmount () {
+		return _amount;
+	}
+	
+	public virtual void SetAmount (int value) {
+		_amount = value;
+	}
+}

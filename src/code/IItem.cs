@@ -1,0 +1,4 @@
+// an item that Aerin picks up (marker)
+public interface IItem
+{
+}

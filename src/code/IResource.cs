@@ -1,0 +1,5 @@
+// a resource on the ground that a worker carries home
+public interface IResource
+{
+	int[] ResourceGet();
+}

@@ -1,0 +1,8 @@
+[System.Serializable]
+public enum WindowState
+{
+	closed = 0,
+	opening,
+	opened,
+	closing
+}

@@ -236,7 +236,7 @@ namespace UnityEngine
         // As Unity logs it: type, message, and the stack down to where the engine called in.
         internal static void LogException(Exception e)
         {
-            var stack = (e.StackTrace ?? "").Split('\n').TakeWhile(l => !l.Contains(" System.Reflection.") && !l.Contains(" UnityEngine.Engine."));
+            var stack = (e.StackTrace ?? "").Split('\n').TakeWhile(l => !l.Contains(" System.Reflection.") && !l.Contains(" InvokeStub_") && !l.Contains(" UnityEngine.Engine."));
             Console.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + string.Join("\n", stack).TrimEnd());
         }
 

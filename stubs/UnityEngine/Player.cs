@@ -75,6 +75,8 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Step();
         }
 
+        public static Vector3 MousePosition { get => Input.mousePosition; set => Input.mousePosition = value; }
+
         // Key down for one frame (runs that frame).
         public static void PressKey(KeyCode key) { Engine.nextKeys.Add(key); Step(); }
         // An input axis ("Mouse ScrollWheel"...) for one frame (runs that frame).

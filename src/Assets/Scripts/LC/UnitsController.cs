@@ -43,6 +43,9 @@ public class UnitsController : MonoBehaviour {
 			}
 		}
 		
+		Worker free = GetFreeWorker();
+		if (free && !AnimHappy)TakeNextJob(free);
+		
 		if (MyAerin)MyAerin.UpdateState();
 		if (MyMirtessa)MyMirtessa.UpdateState();
 		if (MyGryphon)MyGryphon.UpdateState();
@@ -191,15 +194,19 @@ public class UnitsController : MonoBehaviour {
 		return null;
 	}
 	
-	// the worker that has just finished takes the first queued worker job (Worker.WaitASec)
+	// the first queued worker job that can be done now goes to this worker: one that has just finished (Worker.WaitASec)
+	// or one at home (UpdateUnits); like the heroes' queue (Building.MirtessaFinished) through the building's click
 	public virtual bool TakeNextJob (Worker worker) {
 		Building next = buildingStackGet_worker();
 		if (!next)return false;
 		handover = worker;
-		next.MouseClick(null);
+		bool taken = next.TryReach() == Building.ReachableType.reachable;
+		if (taken){
+			next.MouseClick(null);
+			buildingStackDel(next);
+		}
 		handover = null;
-		buildingStackDel(next);
-		return worker.targetPosition;
+		return taken && worker.targetPosition == next.ConnectedPoint;
 	}
 	
 	// a way there exists for that kind of unit

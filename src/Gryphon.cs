@@ -178,8 +178,10 @@ public class Gryphon : Unit
 			CurrentState = UnitState.Idle;
 			return;
 		}
-		CurrentState = UnitState.AttackIdle;
+		// the attack: the target's work time (Building.ReturnAfterWork -> GryphonFinished, which sends the gryphon on)
+		CurrentState = UnitState.Attack;
 		building.GryphonReached();
+		building.StartCoroutine(building.ReturnAfterWork());
 	}
 
 	private Animator Model()

@@ -359,6 +359,10 @@ public class Worker : Unit
 		walking = false;
 		currentPosition = path[path.Length - 1];
 		currentPosition.WorkerStepOn(this);
+		transform.position = currentPosition.transform.position;
+		Vector3 vector = transform.localPosition;
+		vector.z = 0f;
+		transform.localPosition = vector;
 		Building building = target;
 		target = null;
 		targetPosition = null;

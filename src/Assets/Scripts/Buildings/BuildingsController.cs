@@ -37,7 +37,7 @@ public partial class BuildingsController : MonoBehaviour {
 	}
 	
 	public virtual void Clear () {
-		for (int i=0;i<Buildings.Length;i++)Delete(Buildings[i],true);
+		for (int i=Buildings.Length-1;i>=0;i--)Delete(Buildings[i],true);
 		Buildings = new Building[0];
 	}
 	

@@ -269,7 +269,7 @@ namespace UnityEngine
                 var next = cur.children.FirstOrDefault(c => !c.destroyed && c.gameObject.name == parts[i]);
                 if (next == null)
                 {
-                    if (!cur.gameObject.placeholderScope) return null;
+                    if (!cur.gameObject.placeholderScope || cur.gameObject.absent != null && Array.IndexOf(cur.gameObject.absent, parts[i]) >= 0) return null;
                     for (int j = i; j < parts.Length; j++) cur = Placeholder(parts[j], cur);
                     return cur;
                 }
@@ -386,6 +386,7 @@ namespace UnityEngine
         {
             var dst = new GameObject(src.name, parent) { activeSelfFlag = src.activeSelfFlag, layer = src.layer };
             dst.placeholderScope = src.placeholderScope || hostDepth > 0;
+            dst.absent = src.absent;
             var (s, d) = (src.transform, dst.transform);
             d.localPos = s.localPos; d.localRot = s.localRot; d.localScl = s.localScl;
             map[src] = dst; map[s] = d;

@@ -62,6 +62,9 @@ namespace UnityEngine
             foreach (Transform t in go.transform) HostObject(t.gameObject);
         }
 
+        // Children with these names are not in the scene's object (the game's code creates them): FindChild doesn't make them up.
+        public static void Absent(GameObject go, params string[] names) => go.absent = names;
+
         // Gives the null asset fields of a host-built component blank assets, as the scene would have filled them.
         public static void FillAssets(Component component) => Resources.FillAssets(component);
 

@@ -30,6 +30,20 @@ public class tk2dBaseSprite : MonoBehaviour
         SetSprite(name);
     }
 
+    // The sprite's quad in its MeshFilter (corners lower-left, lower-right, upper-left, upper-right), as tk2d builds it.
+    public virtual void Awake()
+    {
+        var filter = (MeshFilter)GetComponent(typeof(MeshFilter));
+        if (!filter || filter.sharedMesh != null && filter.sharedMesh.vertices.Length > 0) return;
+        var b = GetBounds();
+        filter.sharedMesh = new Mesh
+        {
+            vertices = new[] { new Vector3(b.min.x, b.min.y, 0), new Vector3(b.max.x, b.min.y, 0), new Vector3(b.min.x, b.max.y, 0), new Vector3(b.max.x, b.max.y, 0) },
+            uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(1, 1) },
+            triangles = new[] { 0, 2, 1, 2, 3, 1 },
+        };
+    }
+
     internal virtual Vector2 Size => spriteSize;
     internal virtual Vector2 Offset => spriteCenter;
 

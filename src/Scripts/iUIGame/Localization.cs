@@ -22,7 +22,7 @@ public class Localization : MonoBehaviour {
 	
 	public virtual string slash {
 		get {
-			return "\\";
+			return "/";
 		}
 	}
 

@@ -21,15 +21,20 @@ public class fade : MonoBehaviour {
 	}
 
 	public virtual IEnumerator In (Callback f){
-		return Run(() => f());
+		return OnFade(() => f());
 	}
 
 	public virtual IEnumerator In (apq f, int i = 0){
-		return Run(() => f());
+		return OnFade(() => f());
 	}
 
 	public virtual IEnumerator In (faded f, int i = 0){
-		return Run(() => f());
+		return OnFade(() => f());
+	}
+
+	// the fade runs on this object, so it goes on when the callback closes the screen that started it
+	private IEnumerator OnFade (System.Action f){
+		yield return StartCoroutine(Run(f));
 	}
 
 	public virtual IEnumerator Run (System.Action f){

@@ -33,6 +33,7 @@ public partial class BuildingsController : MonoBehaviour {
 	
 	public virtual int[] Diff (int[] r) {
 		LevelController lc = LevelController.instance;
+		if (r == null) return null;
 		int[] d = new int[4];
 		
 		d[0] = lc.treeResource - r[0];

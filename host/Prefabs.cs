@@ -49,17 +49,25 @@ public static class Prefabs
 		colliders.parent = go.transform;
 		Collider(colliders, "c0", new Vector3(0, 60, 0), new Vector3(120, 120, 1));
 		Collider(colliders, "c1", new Vector3(0, 100, 0), new Vector3(60, 40, 1));
+		var model = new GameObject("ModelHolder");	// the model, with the Animator that the code finds by GetComponentInChildren
+		model.transform.parent = go.transform;
+		model.AddComponent<Animator>();
+		Player.HostObject(model);
 		return go;
 	}
 
-	// A picture book: its pages are the children (Cinematic.OpenPage shows them in turn, the text is "Cinematic.<level>.<page>").
+	// A picture book: its pages are the children (Cinematic.OpenPage shows them in turn, the text is "Cinematic.<level>.<page>"),
+	// one a text of the language file, at least one.
 	static GameObject Book(string level)
 	{
 		var go = Player.Prefab(level);
-		var page = new GameObject("0");
-		page.transform.parent = go.transform;
-		page.AddComponent<SpriteRenderer>();
-		page.SetActive(false);
+		for (int n = 0; n == 0 || LanguageManager_js.GetText("Cinematic." + level + "." + n) != "Cinematic." + level + "." + n; n++)
+		{
+			var page = new GameObject(n.ToString());
+			page.transform.parent = go.transform;
+			page.AddComponent<SpriteRenderer>();
+			page.SetActive(false);
+		}
 		return go;
 	}
 

@@ -33,7 +33,7 @@ while (!Player.QuitRequested && (line = Console.ReadLine()) != null)
 		Console.WriteLine("(can't read the command: " + e.Message + ")");
 	}
 }
-if (!Player.QuitRequested) Player.Quit();	// the player stops: OnApplicationQuit (the game's UserSettings then ends the process)
+Player.Quit();	// the player stops (end of input, or the game's Application.Quit): OnApplicationQuit (the game's UserSettings then ends the process)
 return 0;
 
 static void Command(string[] w, string rest)
@@ -48,6 +48,7 @@ static void Command(string[] w, string rest)
 		case "gui": Player.PressGui(rest); break;
 		case "gui-text": Player.SetGuiText(int.Parse(w[1]), rest.Substring(w[1].Length).Trim()); break;
 		case "show": Console.Write(Player.Describe(rest == "" || rest == "/" ? null : rest)); break;
+		case "editor": EditorController.instance.gameObject.active = true; break;	// the level editor: its object activated, as the developers did in the scene
 		case "quit": Player.Quit(); break;
 		default: Console.WriteLine("(commands: wait S, key NAME, click PATH, drag PATH DX DY, gui LABEL, gui-text N TEXT, show [PATH], quit)"); break;
 	}

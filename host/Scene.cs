@@ -92,7 +92,7 @@ public static class Scene
 
 	// Words after the name: "-" starts inactive, "text" is a tk2dTextMesh, @x,y,z the local position,
 	// =Type.field makes the tree an asset (prefab) that fills that field of the scene's component,
-	// +Type.field adds the object to that array field; the rest are component types.
+	// +Type.field adds the object to that array field, !name a child that the game creates or a component the object hasn't (never made up); the rest are component types.
 	static void Make(Node node, Transform parent, List<Component> made, List<(string, GameObject)> lists)
 	{
 		foreach (var name in Names(node.Name))
@@ -108,6 +108,7 @@ public static class Scene
 				else if (w.StartsWith("@")) { var p = w.Substring(1).Split(',').Select(float.Parse).ToArray(); go.transform.localPosition = new Vector3(p[0], p[1], p[2]); }
 				else if (w.StartsWith("\"")) ((tk2dTextMesh)Add(go, typeof(tk2dTextMesh), made)).text = w.Trim('"');
 				else if (w.StartsWith("+")) lists.Add((w.Substring(1), go));
+				else if (w.StartsWith("!")) Player.Absent(go, w.Substring(1));
 				else if (!w.StartsWith("=")) Add(go, TypeOf(w), made);
 			}
 			foreach (var child in node.Children) Make(child, go.transform, made, lists);

@@ -70,8 +70,9 @@ namespace UnityEngine
         {
             if (go == null) return null;
             foreach (var c in go.components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            // a host-built object or placeholder gets a blank component of the asked (concrete) type
-            if (go.placeholderScope && !go.destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
+            // a host-built object or placeholder gets a blank component of the asked (concrete) type, unless the scene says it has none
+            if (go.placeholderScope && !go.destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface
+                && (go.absent == null || Array.IndexOf(go.absent, type.Name) < 0))
                 return AddComponent(go, type);
             return null;
         }

@@ -15,10 +15,10 @@ namespace UnityEngine
         internal static string press;
         internal static readonly Dictionary<int, string> texts = new Dictionary<int, string>();
         internal static readonly Dictionary<int, float> sliders = new Dictionary<int, float>();
-        static int textIndex, sliderIndex;
+        static int textIndex, sliderIndex, imageIndex;
         static bool pressed;
 
-        internal static void BeginPass() { current.Clear(); textIndex = sliderIndex = 0; pressed = false; owner = null; }
+        internal static void BeginPass() { current.Clear(); textIndex = sliderIndex = imageIndex = 0; pressed = false; owner = null; }
         internal static void EndPass()
         {
             if (press != null && !pressed) Console.WriteLine("(no GUI button or toggle \"" + press + "\" was drawn)");
@@ -34,6 +34,8 @@ namespace UnityEngine
             return pressed = true;
         }
         internal static string Name(Texture t) => t ? t.name : "";
+        // A pressable image with no picture (a texture the scene didn't set) is named by its order in the pass: "image#n".
+        internal static string ImageLabel(Texture t) => t && t.name != "" ? t.name : "image#" + imageIndex++;
 
         internal static void Label(string text) => Add(text);
         internal static bool Button(string label) { Add("[" + label + "]"); return Hit(label); }
@@ -103,12 +105,12 @@ namespace UnityEngine
         public static void Label(string text, params GUILayoutOption[] options) => Gui.Label(text);
         public static void Label(Texture image, params GUILayoutOption[] options) => Gui.Label("(image " + Gui.Name(image) + ")");
         public static bool Button(string text, params GUILayoutOption[] options) => Gui.Button(text);
-        public static bool Button(Texture image, params GUILayoutOption[] options) => Gui.Button(Gui.Name(image));
+        public static bool Button(Texture image, params GUILayoutOption[] options) => Gui.Button(Gui.ImageLabel(image));
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => Gui.Toggle(value, text);
         public static string TextField(string text, params GUILayoutOption[] options) => Gui.TextField(text);
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => Gui.Slider(value, leftValue, rightValue);
         public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) => Gui.Choice(selected, texts);
-        public static int SelectionGrid(int selected, Texture[] images, int xCount, params GUILayoutOption[] options) => Gui.Choice(selected, images.Select(Gui.Name).ToArray());
+        public static int SelectionGrid(int selected, Texture[] images, int xCount, params GUILayoutOption[] options) => Gui.Choice(selected, images.Select(Gui.ImageLabel).ToArray());
         public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) => Gui.Choice(selected, texts);
     }
 

@@ -47,7 +47,7 @@ namespace UnityEngine
         internal bool activeSelfFlag = true;
         internal bool isAsset;          // root of a prefab/asset template: never in the scene
         internal bool placeholderScope; // host-built, blank placeholder or their copies: missing children/components are made up
-        internal string[] absent;       // children that the scene doesn't hold, so are never made up (the game creates them)
+        internal string[] absent;       // children (the game creates them) or component types that the scene doesn't hold: never made up
         int layerValue;
 
         public GameObject(string name) : this(name, null) { }

@@ -62,7 +62,7 @@ namespace UnityEngine
             foreach (Transform t in go.transform) HostObject(t.gameObject);
         }
 
-        // Children with these names are not in the scene's object (the game's code creates them): FindChild doesn't make them up.
+        // Children (the game's code creates them) or component types with these names are not on the scene's object: FindChild/GetComponent don't make them up.
         public static void Absent(GameObject go, params string[] names) => go.absent = names;
 
         // Gives the null asset fields of a host-built component blank assets, as the scene would have filled them.
@@ -95,8 +95,9 @@ namespace UnityEngine
             Mouse(target, p, "OnMouseExit");
         }
 
-        // Press on the object, move the cursor by (dx, dy) screen units over several frames, release.
-        public static void Drag(GameObject target, float dx, float dy)
+        // Press on the object, move the cursor by (dx, dy) screen units over several frames, keep the button down there
+        // for `hold` seconds (with `key` pressed on the first of those frames), release.
+        public static void Drag(GameObject target, float dx, float dy, float hold = 0, KeyCode? key = null)
         {
             const int steps = 5;
             var p = ScreenPoint(target);
@@ -104,6 +105,8 @@ namespace UnityEngine
             Mouse(target, p, "OnMouseDown");
             for (int i = 1; i <= steps; i++) Mouse(target, p + new Vector3(dx, dy, 0) * ((float)i / steps), "OnMouseDrag");
             var end = p + new Vector3(dx, dy, 0);
+            if (key != null) Engine.nextKeys.Add(key.Value);
+            for (int i = 0; i < (int)Math.Ceiling(hold / FrameStep - 1e-4); i++) Mouse(target, end, "OnMouseDrag");
             Mouse(target, end, "OnMouseUp");
             Mouse(target, end, "OnMouseExit");
         }

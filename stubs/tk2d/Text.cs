@@ -5,7 +5,8 @@ using UnityEngine;
 public class tk2dTextMesh : MonoBehaviour
 {
     string textValue = "";
-    internal string shown = ""; // what the mesh shows: the text as of the last Commit (or Awake)
+    // what the mesh shows: tk2d 2.x commits a changed text itself at the end of the frame (tk2dUpdateManager), Commit() only does it at once
+    internal string shown => textValue;
     Color top = Color.white, bottom = Color.white;
     tk2dFontData fontData;
 
@@ -14,8 +15,7 @@ public class tk2dTextMesh : MonoBehaviour
     public Color color2 { get => bottom; set => bottom = value; }
     public tk2dFontData font { get => fontData; set => fontData = value; }
 
-    void Awake() => shown = textValue;
-    public void Commit() => shown = textValue;
+    public void Commit() { }
 
     // Lines of the font's line height; characters half a line wide (the blank font has no glyph widths).
     public Bounds GetEstimatedMeshBoundsForString(string str)

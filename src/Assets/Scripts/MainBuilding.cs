@@ -38,7 +38,8 @@ public class MainBuilding : Building, INeutral {
       int[] res = worker.BringResourceAmount;
       LevelController.instance.AddResources(res);
       for (int i = 0; i < 4; i++) LevelController.instance.CollectedResources[i] += res[i];
-      foreach (Building b in BuildingsController.instance.Buildings) {
+      // the altar's tutorial step (Renewable.saveWorker) belongs to the first level's tips
+      if (Tutorial.instance.show && LevelController.instance.LevelName == "L01") foreach (Building b in BuildingsController.instance.Buildings) {
         Renewable r = b as Renewable;
         if (r) r.WorkerBringResource(worker);
       }

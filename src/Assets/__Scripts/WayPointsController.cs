@@ -34,7 +34,7 @@ public class WayPointsController : WPControllerCapital
 		BoxCollider box = (BoxCollider)col.AddComponent(typeof(BoxCollider));
 		box.size = new Vector3(30, 30, 1);
 		box.enabled = EditorController.EditMode;
-		col.AddComponent(typeof(dragable));
+		((dragable)col.AddComponent(typeof(dragable))).freezed = true;	// WayPoint.Drag moves the point itself
 
 		WayPoint wp = (WayPoint)ob.AddComponent(typeof(WayPoint));
 		wp.ConnectedWayPoints = new WayPoint[0];

@@ -202,6 +202,7 @@ public class windowTableOfRecords : ui_window
     public virtual void  CreateFirstList()
     {
         records = new String[] { "KIRKLAND:9483004", "ANDREW:84534444", "MARK:7983735", "BELLA:989431", "FREDDY:97735", "JESSICA:66346", "MARY:71369" };
+        current = -1;
     }
 
     public virtual void  SaveXml()

@@ -35,7 +35,7 @@ public class MapController : MonoBehaviour {
 				_clickable.OnOut = LocOut;
 				Locations[LocationCount].name = name;
 				Locations[LocationCount].locked = (i!=1);
-				Locations[LocationCount].stars = 0;
+				Locations[LocationCount].stars = 0; Locations[LocationCount].score = 0;
 				Locations[LocationCount].developerscore = developerscores[i-1];
 				LocationCount++;
 			}
@@ -185,7 +185,7 @@ public class MapController : MonoBehaviour {
 		if (GameModes.instance.Survey && SurveyOpen) {
 			StartCoroutine(fade.instance.In(Survey.instance.Open));
 			SurveyOpen = false;
-		} else
+		}
 		if (OutroOpen) {
 			StartCoroutine(fade.instance.In(Outro));
 			OutroOpen = false;

@@ -1,9 +1,11 @@
 using UnityEngine;
 
-// the editor's mark under a waypoint or building: shown while it is picked or being connected
+// the editor's mark under each waypoint and building (BuildingsController/WayPointsController.AddCircle put it there
+// in edit mode): tinted while its object is picked, being connected (SetColor) or has a building attached
 [System.Serializable]
 public class circle : MonoBehaviour {
-	public Color activeColor = Color.white;
+	public Color normalColor = Color.white;
+	public Color activeColor = Color.red;
 	public Color connectedColor = new Color(0, 1, 0, 1);
 
 	public virtual void Activate (){
@@ -11,7 +13,7 @@ public class circle : MonoBehaviour {
 	}
 
 	public virtual void Deactivate (){
-		gameObject.active = false;
+		SetColor(normalColor);
 	}
 
 	public virtual void Connected (){
@@ -23,7 +25,6 @@ public class circle : MonoBehaviour {
 	}
 
 	public virtual void SetColor (Color color){
-		gameObject.active = true;
 		axiTools.SetColor(gameObject, color);
 	}
 }

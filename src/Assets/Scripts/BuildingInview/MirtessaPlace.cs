@@ -18,6 +18,16 @@ public class MirtessaPlace : Building, INeutral {
 		if (BuildingsController.instance.GetMirtessaPlace() == this) UnitsController.instance.SetMirtessa(true);
 	}
 
+	// Mirtessa waits at home: the heals asked while she could not come (Building.TryReach: nomirtessa, queued) are hers now
+	public override void UpdateState(){
+		Mirtessa mirtessa = UnitsController.instance.MyMirtessa;
+		if (!mirtessa || mirtessa.CurrentState != Mirtessa.UnitState.Wait || BuildingsController.instance.GetMirtessaPlace() != this) return;
+		Building next = UnitsController.instance.buildingStackGet_mirtessa();
+		if (!next) return;
+		next.MouseClick(null);
+		UnitsController.instance.buildingStackDel(next);
+	}
+
 	public override void MirtessaReached(){
 		base.MirtessaReached();
 		UnitsController.instance.MyMirtessa.CurrentState = Mirtessa.UnitState.Wait;

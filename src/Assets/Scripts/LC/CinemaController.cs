@@ -134,6 +134,7 @@ public class CinemaController : MonoBehaviour {
 	
 	public virtual IEnumerator UnitMove (CinemaEvent e) {
 		Unit actor = GetActor(e.unitType);
+		yield return null;	// a new actor sets itself up (Start) on its first frame
 		if (e.unitAnimType == unitAnimTypes.stay){
 			Place(actor, WayPointsController.instance.GetByIndex(e.unitStartWP));
 			actor.UpdateStay();

@@ -35,7 +35,8 @@ public class windowProfiles : ui_window
 		base.Show();
 	}
 
-	// when the player has changed (chosen or deleted), the menu shows the name and the progress is that profile's
+	// when the player has changed (chosen or deleted), the menu shows the name and the progress is that profile's;
+	// then the menu opens again, as at the start (a loaded save shows the level's panel)
 	public override void Hide()
 	{
 		clickManager.instance.Unlock();
@@ -44,6 +45,7 @@ public class windowProfiles : ui_window
 			shownUser = Players.instance.ActiveUser;
 			Players.instance.SetMainMenuUserName();
 			UserSettings.instance.Load();
+			MenuController.instance.Open();
 		}
 		base.Hide();
 	}

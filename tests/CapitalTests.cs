@@ -1,0 +1,49 @@
+using UnityEngine;
+using Xunit;
+
+// The Capital opened from the main menu.
+public class CapitalTests : GameTest
+{
+	[Fact]
+	public void TheFirstVisitAsksForTheCapitalsNameAndLeavingSavesIt()
+	{
+		StartAs("Alice");
+		Click("/MenuController/back/buttons/btn_capital");
+		Player.Run(2);
+		Assert.True(Player.Find("/Capital/back"));
+		Assert.Contains("This is your capital", Show("/UI_windows/windowTutorial"));
+		Click("/UI_windows/windowTutorial/window/header/button_x");
+		Player.Run(2);
+		Assert.Contains("Name your capital", Show("/UI_windows/windowNewPlayer"));
+		Player.SetGuiText(0, "Elvenhold");
+		Click("/UI_windows/windowNewPlayer/window/footer/button_ok");
+		Player.Run(2);
+		Assert.Contains("Elvenhold", Show("/Capital/back/ui/CapitalName"));
+
+		Click("/Capital/back/ui/btnMenu");
+		Player.Run(2);
+		Assert.False(Player.Find("/Capital/back"));
+		Assert.True(Player.Find("/MenuController/back/buttons/btn_capital"));
+
+		// a new start of the game has the capital saved: no questions the second time
+		Scene.DataFolder(DataFolder);
+		Scene.Build();
+		Player.Run(10);
+		Click("/MenuController/back/buttons/btn_capital");
+		Player.Run(2);
+		Assert.Contains("Elvenhold", Show("/Capital/back/ui/CapitalName"));
+		Assert.Equal(WindowState.closed, windowTutorial.instance.windowState);
+		Assert.Equal(WindowState.closed, windowNewPlayer.instance.windowState);
+	}
+
+	[Fact]
+	public void WithoutTutorialTheFirstVisitAsksForTheNameAtOnce()
+	{
+		StartAs("Alice");
+		Tutorial.instance.show = false;	// the player has turned the hints off
+		Click("/MenuController/back/buttons/btn_capital");
+		Player.Run(2);
+		Assert.Equal(WindowState.closed, windowTutorial.instance.windowState);
+		Assert.Contains("Name your capital", Show("/UI_windows/windowNewPlayer"));
+	}
+}

@@ -1,0 +1,332 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// A level entered the player's way, and its buildings (the helpers of the tests of the jobs inside a level).
+public abstract class InLevelTest : GameTest
+{
+	// Up to the level's loading the player's way: a named player, Play, the normal mode, the level opened on the map
+	// and clicked (the first click selects it, the second loads it), past the picture book, if any.
+	protected void OpenLevel(string level, bool ce = false)
+	{
+		StartAs("Hero", ce);
+		Click("/MenuController/back/buttons/btn_Play");
+		Player.Run(2);
+		Click("/UI_windows/windowMode/window/content/mode2");
+		Player.Run(3);
+		for (int i = 0; i < MapController.instance.LocationCount; i++)
+			if (MapController.instance.Locations[i].name == level) MapController.instance.Locations[i].locked = false;
+		string button = "/MapController/Screen/back/Buttons/" + level;
+		if (MapController.instance.selectedLevel != level) { Click(button); Player.Run(1); }
+		Click(button);
+		Player.Run(3);
+		if (Player.Find("/Cinematic/back/btnSkip")) { Click("/Cinematic/back/btnSkip"); Player.Run(3); }
+	}
+
+	// Into the level: loaded, the start cinemation's talk skipped, the briefing's Start; a tutorial hint closed with its X.
+	protected void EnterLevel(string level, bool keepHint = false, bool ce = false)
+	{
+		OpenLevel(level, ce);
+		for (int i = 0; i < 60 && windowBriffing.instance.windowState != WindowState.opened; i++)
+		{
+			if (Dialogue.instance.IsShown()) Click(DialogueSkip);
+			Player.Run(0.5f);
+		}
+		Assert.Equal(WindowState.opened, windowBriffing.instance.windowState);
+		Click("/UI_windows/windowBriffing/window/footer/button");
+		Player.Run(2);
+		if (!keepHint && windowTutorial.instance.windowState == WindowState.opened)
+		{
+			Click("/UI_windows/windowTutorial/window/header/button_x");
+			Player.Run(1);
+		}
+	}
+
+	protected const string DialogueSkip = "/Dialogues/up/Dialogue/window/btnSkip";
+
+	// runs frames until the condition holds (at most the given seconds)
+	protected static void RunUntil(System.Func<bool> condition, float seconds = 30)
+	{
+		for (float t = 0; t < seconds && !condition(); t += Player.FrameStep) Player.Step();
+	}
+
+	// what the game wrote on its console (Unity's log) while the action ran
+	protected static string Logged(System.Action action)
+	{
+		var log = new System.IO.StringWriter();
+		var was = System.Console.Out;
+		System.Console.SetOut(log);
+		try { action(); } finally { System.Console.SetOut(was); }
+		return log.ToString();
+	}
+
+	protected static Building Get(string type) =>
+		BuildingsController.instance.Buildings.FirstOrDefault(b => b && b.GetType().Name == type);
+
+	protected static void ClickBuilding(Building b) => Player.Click(b.transform.FindChild("_colliders/c0").gameObject);
+}
+
+// The heroes' jobs inside a level: Aerin picks items up, uses them, casts her spell; Mirtessa heals; the gryphon attacks.
+public class HeroTests : InLevelTest
+{
+	[Fact]
+	public void AerinPicksUpAnEggIntoTheInventory()
+	{
+		EnterLevel("L07");
+		Aerin aerin = UnitsController.instance.MyAerin;
+		Assert.Equal(Aerin.UnitState.Wait, aerin.CurrentState);
+		int food = LevelController.instance.foodResource;
+		ClickBuilding(Get("ItemEgg"));
+		Player.Run(1);
+		Assert.Equal(Aerin.UnitState.Walk, aerin.CurrentState);
+		Player.Run(15);
+		Assert.Null(Get("ItemEgg"));
+		Assert.True(Inventory.instance.Get("egg"));
+		Assert.Equal(food - 5, LevelController.instance.foodResource);
+		Assert.Equal(Aerin.UnitState.Wait, aerin.CurrentState);
+		Assert.True(Tasks.instance.GetTask(0).done);
+		Assert.NotNull(Player.Find("/UI/root/tasks/1/done"));
+		Assert.Equal(1, Inventory.instance.transform.childCount);
+	}
+
+	[Fact]
+	public void AerinPutsTheEggIntoTheNestOnlyOnceSheHasIt()
+	{
+		EnterLevel("L07");
+		Aerin aerin = UnitsController.instance.MyAerin;
+		Building nest = Get("NeutralNest");
+		ClickBuilding(nest);
+		Player.Run(2);
+		Assert.Equal(Aerin.UnitState.Wait, aerin.CurrentState);
+		ClickBuilding(Get("ItemEgg"));
+		Player.Run(15);
+		int tree = LevelController.instance.treeResource;
+		ClickBuilding(nest);
+		Player.Run(1);
+		Assert.Equal(Aerin.UnitState.Walk, aerin.CurrentState);
+		Assert.Equal(tree - 5, LevelController.instance.treeResource);
+		Player.Run(20);
+		Assert.Equal(1, nest.Level);
+		Assert.False(Inventory.instance.Get("egg"));
+		Assert.Equal(0, Inventory.instance.transform.childCount);
+		Assert.True(Tasks.instance.GetTask(1).done);
+		Assert.Equal(Aerin.UnitState.Wait, aerin.CurrentState);
+	}
+
+	[Fact]
+	public void TheThreePartsOfTheStaffMakeTheStaffInTheInventory()
+	{
+		EnterLevel("L07");
+		foreach (string part in new[] { "ItemStaff1", "ItemStaff2", "ItemStaff3" })
+		{
+			Assert.False(Inventory.instance.Get("staff"));
+			ClickBuilding(Get(part));
+			Player.Run(15);
+			Assert.Equal(WindowState.opened, windowItemMulty.instance.windowState);
+			Assert.Contains("Magic staff", Show("/UI_windows/windowItemMulty"));
+			Click("/UI_windows/windowItemMulty/window/footer/button_ok");
+			Player.Run(2);
+			Assert.Equal(WindowState.closed, windowItemMulty.instance.windowState);
+		}
+		Assert.True(Inventory.instance.Get("staff"));
+		Assert.Equal(1, Inventory.instance.GetItemsCount());
+		Assert.True(Tasks.instance.GetTask(2).done);
+	}
+
+	[Theory]
+	[InlineData("ItemSeed", "windowItem", "seed", "Seed of the tree of life")]
+	[InlineData("ItemPosoh4", "windowItem2", "posoh4", "Staff of the fourth crystal")]
+	public void AFoundItemsWindowPutsItIntoTheInventoryOnOk(string type, string window, string id, string name)
+	{
+		EnterLevel("L07");
+		ClickBuilding(Get(type));
+		RunUntil(() => Player.Find("/UI_windows/" + window + "/window") != null, 20);
+		Player.Run(1);
+		Assert.Null(Get(type));
+		Assert.Contains("\"" + name + "\"", Show("/UI_windows/" + window));
+		Assert.False(Inventory.instance.Get(id));
+		Click("/UI_windows/" + window + "/window/footer/button_ok");
+		Player.Run(2);
+		Assert.Null(Player.Find("/UI_windows/" + window + "/window"));
+		Assert.True(Inventory.instance.Get(id));
+	}
+
+	[Fact]
+	public void AerinsSpellClearsTheBigIvyForItsPrice()
+	{
+		EnterLevel("L07");
+		Aerin aerin = UnitsController.instance.MyAerin;
+		Building ivy = Get("NeutralBigIvy");
+		int crystall = LevelController.instance.crystallResource, water = LevelController.instance.waterResource;
+		ClickBuilding(ivy);
+		Player.Run(1);
+		Assert.Equal(crystall - 3, LevelController.instance.crystallResource);
+		Assert.Equal(water - 8, LevelController.instance.waterResource);
+		RunUntil(() => aerin.CurrentState == Aerin.UnitState.Work, 10);
+		Assert.Equal(Aerin.UnitState.Work, aerin.CurrentState);
+		Assert.Equal(ivy.ConnectedPoint, aerin.currentPosition);
+		Player.Run(15);
+		Assert.False(ivy);
+		Assert.Null(Get("NeutralBigIvy"));
+		Assert.Equal(Aerin.UnitState.Wait, aerin.CurrentState);
+	}
+
+	[Fact]
+	public void MirtessaComesToHerRepairedHouseAndHealsTheBigTree()
+	{
+		EnterLevel("L06");
+		Assert.Null(UnitsController.instance.MyMirtessa);
+		Building house = Get("MirtessaPlace"), tree = Get("NeutralBigTree");
+		ClickBuilding(house);
+		Player.Run(15);
+		Assert.Equal(1, house.Level);
+		Mirtessa mirtessa = UnitsController.instance.MyMirtessa;
+		Assert.NotNull(mirtessa);
+		Assert.Equal(house.ConnectedPoint, mirtessa.currentPosition);
+		int water = LevelController.instance.waterResource;
+		ClickBuilding(tree);
+		Player.Run(0.5f);
+		Assert.Equal(water - 20, LevelController.instance.waterResource);
+		RunUntil(() => mirtessa.CurrentState == Mirtessa.UnitState.Heal, 10);
+		Assert.Equal(Mirtessa.UnitState.Heal, mirtessa.CurrentState);
+		Assert.Equal(tree.ConnectedPoint, mirtessa.currentPosition);
+		Player.Run(10);
+		Assert.Equal(1, tree.Level);
+		Assert.True(Tasks.instance.GetTask(0).done);
+		Assert.Equal(Mirtessa.UnitState.Wait, mirtessa.CurrentState);
+		Assert.Equal(house.ConnectedPoint, mirtessa.currentPosition);
+	}
+
+	[Fact]
+	public void TheGryphonOfTheRepairedGriffinDrivesTheTrollOffTheWay()
+	{
+		EnterLevel("L05");
+		Building griffin = Get("Griffin"), troll = Get("BlockerMonster"), crystals = Get("RCrystall");
+		Assert.False(UnitsController.instance.CanRun(crystals, typeof(Worker)));
+		ClickBuilding(troll);
+		Player.Run(1);
+		Assert.Null(UnitsController.instance.MyGryphon);
+		ClickBuilding(griffin);
+		Player.Run(15);
+		Gryphon gryphon = UnitsController.instance.MyGryphon;
+		Assert.NotNull(gryphon);
+		Assert.Equal(Gryphon.UnitState.Idle, gryphon.CurrentState);
+		int food = LevelController.instance.foodResource, crystall = LevelController.instance.crystallResource;
+		ClickBuilding(troll);
+		Player.Run(0.5f);
+		Assert.Equal(Gryphon.UnitState.Fly, gryphon.CurrentState);
+		Assert.Equal(food - 2, LevelController.instance.foodResource);
+		Assert.Equal(crystall - 4, LevelController.instance.crystallResource);
+		Player.Run(15);
+		Assert.False(troll);
+		Assert.True(Tasks.instance.GetTask(0).done);
+		Assert.Equal(Gryphon.UnitState.Idle, gryphon.CurrentState);
+		Assert.Equal((Vector2)griffin.ConnectedPoint.transform.position, (Vector2)gryphon.transform.position);
+		Assert.True(UnitsController.instance.CanRun(crystals, typeof(Worker)));
+	}
+
+	[Fact]
+	public void AHealAskedBeforeMirtessaComesIsPaidOnceAndDoneWhenSheComes()
+	{
+		EnterLevel("L06");
+		Building house = Get("MirtessaPlace"), tree = Get("NeutralBigTree");
+		int water = LevelController.instance.waterResource;
+		string log = Logged(() =>
+		{
+			ClickBuilding(tree);
+			Player.Run(1);
+			Assert.True(UnitsController.instance.IsBuildingInStack(tree));
+			Assert.Equal(water - 20, LevelController.instance.waterResource);
+			ClickBuilding(tree);
+			Player.Run(1);
+			Assert.Equal(water - 20, LevelController.instance.waterResource);
+			ClickBuilding(house);
+			Player.Run(25);
+		});
+		Assert.DoesNotContain("Exception", log);
+		Assert.Equal(1, tree.Level);
+		Assert.False(UnitsController.instance.IsBuildingInStack(tree));
+		Assert.Equal(water - 20, LevelController.instance.waterResource);
+		Mirtessa mirtessa = UnitsController.instance.MyMirtessa;
+		Assert.Equal(Mirtessa.UnitState.Wait, mirtessa.CurrentState);
+		Assert.Equal(house.ConnectedPoint, mirtessa.currentPosition);
+	}
+
+	[Fact]
+	public void PokingTheRabbitFiveTimesMakesAFriendOfTheForestButTheVillagerDoesNotCount()
+	{
+		EnterLevel("L07");
+		Building rabbit = Get("NeutralAnimal"), villager = Get("NeutralHuman");
+		AchievementScores scores = Achievements.instance.Scores[Players.instance.ActiveUser.name];
+		int tree = LevelController.instance.treeResource;
+		for (int i = 0; i < 4; i++) { ClickBuilding(rabbit); ClickBuilding(villager); Player.Run(0.5f); }
+		Assert.Equal(4, scores.treefriends);
+		Assert.Equal(0, scores.TreeFriends);
+		ClickBuilding(rabbit);
+		Player.Run(1);
+		Assert.Equal(1, scores.TreeFriends);
+		Assert.Null(rabbit.WaitingFor);
+		Assert.Null(villager.WaitingFor);
+		Assert.Equal(Aerin.UnitState.Wait, UnitsController.instance.MyAerin.CurrentState);
+		Assert.Equal(tree, LevelController.instance.treeResource);
+	}
+
+	[Fact]
+	public void TheAquariumRidesToThePlaceClickedAlongTheWay()
+	{
+		EnterLevel("L07");
+		Building place = Get("NeutralAquariumPlace");
+		NeutralAquarium aquarium = (NeutralAquarium)Get("NeutralAquarium");
+		WayPoint hub = WayPointsController.instance.GetByIndex(1);
+		ClickBuilding(place);
+		RunUntil(() => Vector2.Distance(aquarium.transform.position, hub.transform.position) < 10, 20);
+		Assert.Equal(1, aquarium.state);
+		RunUntil(() => aquarium.state == 0, 20);
+		Assert.Equal(place.ConnectedPoint, aquarium.ConnectedPoint);
+		Assert.True(Tasks.instance.GetTask(3).done);
+		Assert.Equal(Building.ReachableType.notaccessable, place.TryReach());
+	}
+
+	[Fact]
+	public void AerinOpensTheGoldenChestAndItsLeavesAreTheCapitals()
+	{
+		EnterLevel("L07", ce: true);
+		Building chest = Get("ItemGoldLeaf");
+		int leafs = iUI.instance.GoldLeafs;
+		ClickBuilding(chest);
+		Player.Run(1);
+		Assert.Equal(Aerin.UnitState.Walk, UnitsController.instance.MyAerin.CurrentState);
+		Player.Run(15);
+		Assert.False(chest);
+		Assert.True(CEController.instance.Leafs[5]);
+		Assert.Equal(leafs + 100, iUI.instance.GoldLeafs);
+		Assert.Equal(Aerin.UnitState.Wait, UnitsController.instance.MyAerin.CurrentState);
+	}
+
+	[Fact]
+	public void TheMorphIsCaughtOnlyWhileItShowsAndTheSecretBookAtOnce()
+	{
+		EnterLevel("L07", ce: true);
+		Building morph = Get("CEMorph"), book = Get("CEBook");
+		tk2dSprite look = (tk2dSprite)morph.transform.FindChild("1").GetComponent(typeof(tk2dSprite));
+		RunUntil(() => look.color.a < 0.05f, 15);
+		ClickBuilding(morph);
+		Player.Run(1);
+		Assert.True(morph);
+		Assert.False(CEController.instance.MorphObjects[2]);
+		Assert.Equal(WindowState.closed, windowInfoMorph.instance.windowState);
+		RunUntil(() => look.color.a > 0.5f, 15);
+		ClickBuilding(morph);
+		Player.Run(2);
+		Assert.True(CEController.instance.MorphObjects[2]);
+		Assert.False(morph);
+		Assert.Equal(WindowState.opened, windowInfoMorph.instance.windowState);
+		Click("/UI_windows/windowInfoMorph/window/footer/button_ok");
+		Player.Run(1);
+		ClickBuilding(book);
+		Player.Run(2);
+		Assert.True(CEController.instance.CollectObjects[6]);
+		Assert.False(book);
+		Assert.NotNull(Player.Find("/UI_windows/windowInfoMorph/window/content/book"));
+	}
+}

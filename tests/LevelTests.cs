@@ -1,0 +1,427 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// A level played as a player gets there: the mode chosen after Play in the menu, the level clicked twice on the map,
+// the briefing closed with its button. L03 holds every kind of worker job, L04 is a short level with tasks, a clock and bonuses.
+public abstract class LevelTest : GameTest
+{
+	protected void Play(string level, int mode = 2)
+	{
+		StartAs("Tess");
+		Click("/MenuController/back/buttons/btn_Play");
+		Player.Run(2);
+		Click("/UI_windows/windowMode/window/content/mode" + mode);
+		Player.Run(3);
+		// arrange: the level is open on the map and the player has switched the tips off (L03/L04 have tutorials)
+		for (int i = 0; i < MapController.instance.LocationCount; i++)
+			if (MapController.instance.Locations[i].name == level) MapController.instance.Locations[i].locked = false;
+		Tutorial.instance.show = false;
+		Click("/MapController/Screen/back/Buttons/" + level);
+		Player.Run(1);
+		Click("/MapController/Screen/back/Buttons/" + level);
+		RunUntil(() => windowBriffing.instance.windowState == WindowState.opened, 20);
+		Click("/UI_windows/windowBriffing/window/footer/button");
+		Player.Run(1);
+		Assert.True(LevelController.instance.LevelTime > 0, "the clock has not started");
+	}
+
+	// the building connected to the waypoint with this index
+	protected static Building At(int wp) => BuildingsController.instance.Buildings.FirstOrDefault(b => b.ConnectedPoint && b.ConnectedPoint.Index == wp);
+
+	// a mouse click on the building's collider, as on the screen
+	protected static void ClickOn(Building b) => Player.Click(b.transform.FindChild("_colliders/c0").gameObject);
+
+	protected static int[] Res => (int[])LevelController.instance.allResources.Clone();
+
+	protected static Worker[] Workers => UnitsController.instance.Workers;
+
+	protected static bool AllHome => Workers.All(w => w.CurrentState == Worker.UnitState.Wait);
+
+	protected static void RunUntil(Func<bool> done, float seconds)
+	{
+		for (float t = 0; t < seconds && !done(); t += 0.5f) Player.Run(0.5f);
+		Assert.True(done(), "not within " + seconds + " s");
+	}
+
+	// the score on the resources panel
+	protected static int Score => int.Parse(((tk2dTextMesh)Player.Find("/UI/root/resources_panel/score").GetComponent(typeof(tk2dTextMesh))).text);
+
+	protected static int[] Plus(int[] a, int i, int n) { int[] r = (int[])a.Clone(); r[i] += n; return r; }
+}
+
+// The worker jobs of a level (L03): collect, take from the altar and the store, repair, upgrade, remove a blocker, exchange, the queue.
+public class WorkerTests : LevelTest
+{
+	// J1: a click on a ground resource sends the worker; it carries the resource home, the counter rises, the resource is gone.
+	[Theory]
+	[InlineData(4, 0, 2)]	// RTree
+	[InlineData(5, 1, 2)]	// RFood
+	[InlineData(15, 2, 2)]	// RCrystall
+	[InlineData(13, 3, 2)]	// RWater
+	[InlineData(14, 2, 3)]	// RandomResource: crystalls, 3 (resourcetype/resourceamount of the level)
+	public void CollectingAGroundResourceBringsItHome(int wp, int resource, int amount)
+	{
+		Play("L03");
+		Building b = At(wp);
+		int[] before = Res;
+		ClickOn(b);
+		Assert.Equal(Worker.UnitState.Run, Workers[0].CurrentState);
+		RunUntil(() => AllHome, 30);
+		Assert.Equal(Plus(before, resource, amount), Res);
+		Assert.Equal(amount, LevelController.instance.CollectedResources[resource]);
+		Assert.Equal(40, Score);
+		Assert.False(b);
+		Assert.Null(At(wp));
+	}
+
+	// J2: the altar gives 2 of its resource, is empty until its time (resourcetime 10 s) has passed, then gives again.
+	[Fact]
+	public void TheAltarGivesItsResourceAndGrowsBackAfterItsTime()
+	{
+		Play("L03");
+		Building altar = At(6);
+		int[] before = Res;
+		ClickOn(altar);
+		RunUntil(() => AllHome, 30);
+		Assert.Equal(Plus(before, 3, 2), Res);
+		Assert.Equal(0, altar.Level);
+
+		ClickOn(altar);
+		Assert.Equal(Worker.UnitState.Wait, Workers[0].CurrentState);
+		Assert.Equal(Building.ReachableType.noresouces, altar.reachableType);
+
+		RunUntil(() => altar.Level == 1, 12);
+		ClickOn(altar);
+		RunUntil(() => AllHome, 30);
+		Assert.Equal(Plus(before, 3, 4), Res);
+	}
+
+	// J3: the warehouse (8 wood) gives 5 per trip, then what is left; empty it is not ready and sends nobody.
+	[Fact]
+	public void TheStoreGivesFivePerTripUntilItIsEmpty()
+	{
+		Play("L03");
+		Building store = At(7);
+		int[] before = Res;
+		ClickOn(store);
+		RunUntil(() => AllHome, 30);
+		Assert.Equal(Plus(before, 0, 5), Res);
+		Assert.Equal(3, ((IResourceStorage)store).GetAmount());
+
+		ClickOn(store);
+		RunUntil(() => AllHome, 30);
+		Assert.Equal(Plus(before, 0, 8), Res);
+		Assert.Equal(0, store.Level);
+
+		ClickOn(store);
+		Assert.Equal(Building.ReachableType.notready, store.reachableType);
+		Assert.Equal(Worker.UnitState.Wait, Workers[0].CurrentState);
+	}
+
+	// J4: repairing a producer costs its price; after the work it produces 1 of its resource every 10 s, flown to the counter.
+	[Theory]
+	[InlineData(8, 0)]	// Sawmill (the Generator family): wood
+	[InlineData(9, 3)]	// Well: water
+	public void ARepairedProducerPaysItsCostThenProducesItsResource(int wp, int resource)
+	{
+		Play("L03");
+		Building producer = At(wp);
+		int[] before = Res;
+		ClickOn(producer);
+		int[] paid = Res;
+		Assert.Equal(new[] { before[0] - 4, before[1], before[2] - 4, before[3] }, paid);
+		RunUntil(() => producer.Level == 1, 30);
+		RunUntil(() => AllHome, 30);
+		Assert.Equal(paid, Res);
+
+		Assert.Equal(150, Score);
+
+		Player.Run(12);
+		Assert.Equal(Plus(paid, resource, 1), Res);
+		Assert.Equal(1, LevelController.instance.CollectedResources[resource]);
+	}
+
+	// J16 incgenerate (L03's bar: at 5 s): a producer gives twice as much while it lasts
+	[Fact]
+	public void TheIncGenerateBonusDoublesWhatAProducerGives()
+	{
+		Play("L03");
+		Building well = At(9);
+		ClickOn(well);
+		RunUntil(() => well.Level == 1, 30);
+		RunUntil(() => BonusController.instance.Bonuses[0].available, 15);
+		Click("/UI/root/bonus_panel/back/fill/bon1");
+		int[] before = Res;
+		Player.Run(11);
+		Assert.Equal(Plus(before, 3, 2), Res);
+	}
+
+	// J5: upgrading the town hall (level 1 -> 2, 5 wood and 5 crystalls) gives the level a second worker.
+	[Fact]
+	public void UpgradingTheTownHallGivesASecondWorker()
+	{
+		Play("L03");
+		Building main = At(0);
+		Assert.Single(Workers);
+		int[] before = Res;
+		ClickOn(main);
+		Assert.Equal(new[] { before[0] - 5, before[1], before[2] - 5, before[3] }, Res);
+		RunUntil(() => main.Level == 2, 30);
+		RunUntil(() => AllHome, 10);
+		Assert.Equal(2, Workers.Length);
+		Assert.Equal(200, Score);
+	}
+
+	// J6 and the path rule: the tree behind the bubble can't be reached; removing the bubble (5 water) opens the road.
+	[Fact]
+	public void RemovingTheBubbleOpensTheRoadBehindIt()
+	{
+		Play("L03");
+		Building tree = At(12), bubble = At(3);
+		int[] before = Res;
+		ClickOn(tree);
+		Assert.Equal(Worker.UnitState.Wait, Workers[0].CurrentState);
+		Assert.NotEqual(Building.ReachableType.reachable, tree.reachableType);
+
+		ClickOn(bubble);
+		Assert.Equal(new[] { before[0], before[1], before[2], before[3] - 5 }, Res);
+		RunUntil(() => !bubble && AllHome, 30);
+
+		ClickOn(tree);
+		RunUntil(() => AllHome, 30);
+		Assert.Equal(new[] { before[0] + 2, before[1], before[2], before[3] - 5 }, Res);
+		Assert.False(tree);
+	}
+
+	// J7 and the path rule: the broken bridge (10 wood) closes the road to the berry bush behind it; repaired, it opens it.
+	[Fact]
+	public void RepairingTheBridgeOpensTheRoadOverIt()
+	{
+		Play("L03");
+		Building bridge = At(16), food = At(17);
+		int[] before = Res;
+		ClickOn(food);
+		Assert.Equal(Worker.UnitState.Wait, Workers[0].CurrentState);
+
+		ClickOn(bridge);
+		Assert.Equal(new[] { before[0] - 10, before[1], before[2], before[3] }, Res);
+		RunUntil(() => bridge.Level == 1, 30);
+		RunUntil(() => AllHome, 30);
+
+		ClickOn(food);
+		RunUntil(() => AllHome, 30);
+		Assert.Equal(new[] { before[0] - 10, before[1] + 2, before[2], before[3] }, Res);
+		Assert.Null(At(17));
+	}
+
+	// J7: a neutral object (the dam, 20 food a level) is repaired by a worker: its level rises.
+	[Fact]
+	public void RepairingTheDamRaisesItsLevel()
+	{
+		Play("L03");
+		Building dam = At(11);
+		LevelController.instance.foodResource = 25;	// arrange: enough food
+		int[] before = Res;
+		ClickOn(dam);
+		Assert.Equal(new[] { before[0], before[1] - 20, before[2], before[3] }, Res);
+		RunUntil(() => dam.Level == 1, 30);
+		RunUntil(() => AllHome, 30);
+		Assert.Equal(new[] { before[0], before[1] - 20, before[2], before[3] }, Res);
+	}
+
+	// J8: the market takes 5 crystalls and the worker brings home 5 of the market's resource (food).
+	[Fact]
+	public void TheMarketExchangesCrystallsForItsResource()
+	{
+		Play("L03");
+		int[] before = Res;
+		ClickOn(At(10));
+		Assert.Equal(new[] { before[0], before[1], before[2] - 5, before[3] }, Res);
+		RunUntil(() => AllHome, 30);
+		Assert.Equal(new[] { before[0], before[1] + 5, before[2] - 5, before[3] }, Res);
+	}
+
+	// The cost rule: with too little food the dam sends nobody and takes nothing.
+	[Fact]
+	public void AJobThatCostsMoreThanThereIsIsRefusedWithoutPayment()
+	{
+		Play("L03");
+		Building dam = At(11);
+		int[] before = Res;
+		ClickOn(dam);
+		Assert.Equal(Building.ReachableType.noresouces, dam.reachableType);
+		Assert.Equal(before, Res);
+		Player.Run(8);
+		Assert.True(AllHome);
+		Assert.Equal(0, dam.Level);
+		Assert.Equal(before, Res);
+	}
+
+	// J15: with the only worker busy, a click queues the job and pays for it then; the worker does it afterwards, unpaid again.
+	[Fact]
+	public void AJobClickedWhileTheWorkerIsBusyIsPaidThenDoneLater()
+	{
+		Play("L03");
+		Building tree = At(4), sawmill = At(8);
+		int[] before = Res;
+		ClickOn(tree);
+		ClickOn(sawmill);
+		Assert.True(UnitsController.instance.IsBuildingInStack(sawmill));
+		Assert.Equal(new[] { before[0] - 4, before[1], before[2] - 4, before[3] }, Res);
+
+		RunUntil(() => sawmill.Level == 1, 40);
+		RunUntil(() => AllHome, 30);
+		Assert.False(UnitsController.instance.IsBuildingInStack(sawmill));
+		Assert.Equal(new[] { before[0] - 2, before[1], before[2] - 4, before[3] }, Res);
+	}
+}
+
+// The level's rules (L04: a tree and a berry bush to clear, 60 s, 50 s in expert mode; a bonus bar of 10 s: speed, freeze,
+// incpickup, worker, renew at 20..100 %): the tasks and the win, the clock and the loss, the stars, the bonuses.
+public class LevelRulesTests : LevelTest
+{
+	static bool Won => windowWinner.instance.windowState == WindowState.opened;
+	static bool Lost => windowLooser.instance.windowState == WindowState.opened;
+
+	// the task's done mark on the task list
+	static bool TaskDone(int n) => Player.Find("/UI/root/tasks/" + n + "/done");
+
+	void Collect(int wp)
+	{
+		ClickOn(At(wp));
+		RunUntil(() => AllHome, 30);
+	}
+
+	// a click on the n-th bonus of the bar once the bar has reached it
+	void UseBonus(int n)
+	{
+		RunUntil(() => BonusController.instance.Bonuses[n - 1].available, 15);
+		Click("/UI/root/bonus_panel/back/fill/bon" + n);
+	}
+
+	// J17: each task is marked done when it happens; with the last one the workers rejoice and the winner window opens with the stars.
+	[Fact]
+	public void DoingAllTheTasksWinsTheLevelWithStars()
+	{
+		Play("L04");
+		Assert.Contains("\"Cut the tree\"", Show("/UI/root/tasks/1"));
+		Collect(2);
+		Assert.True(TaskDone(1));
+		Assert.False(TaskDone(2));
+		Player.Run(4);
+		Assert.False(Won);
+
+		Collect(3);
+		Assert.True(TaskDone(2));
+		RunUntil(() => Won, 10);
+		Assert.Equal(3, windowWinner.instance.stars);
+		// 40 + 40 for the two, 400 for three stars, 20 for the full altar left on the map
+		Assert.Contains("500", Show("/UI_windows/windowWinner/window/header/score"));
+		Player.Run(3);
+		foreach (string star in new[] { "01", "02", "03" }) Assert.True(Player.Find("/UI_windows/windowWinner/window/content/Stars/" + star));
+		Assert.Equal(3, MapController.instance.Locations.First(l => l.name == "L04").stars);
+	}
+
+	// iUI.CalculateStars: 3 stars with at least half of the time left (stars3 50), 2 with a quarter (stars2 25), else 1.
+	[Theory]
+	[InlineData(27, 2)]	// won at about 37 s of 60: 38 % left
+	[InlineData(42, 1)]	// about 52 s: 13 % left
+	public void TheStarsFollowTheTimeLeft(float wait, int stars)
+	{
+		Play("L04");
+		Collect(2);
+		Player.Run(wait);
+		Collect(3);
+		RunUntil(() => Won, 10);
+		Assert.Equal(stars, windowWinner.instance.stars);
+	}
+
+	// J18: when the clock reaches the limit (60 s; 50 s counted 1.15 times faster in expert mode) the level is lost.
+	[Theory]
+	[InlineData(2, 60f)]
+	[InlineData(3, 50f / 1.15f)]
+	public void TheLevelIsLostWhenItsTimeRunsOut(int mode, float limit)
+	{
+		Play("L04", mode);
+		Player.Run(limit - 3);
+		Assert.False(Lost);
+		RunUntil(() => Lost, 5);
+		Assert.True(iUI.instance.IsPaused());
+		Assert.False(Won);
+	}
+
+	// relaxed mode (1): no clock, no loss, and the win gives no stars
+	[Fact]
+	public void TheRelaxedModeHasNoClockAndNoStars()
+	{
+		Play("L04", 1);
+		float start = LevelController.instance.LevelTime;
+		Player.Run(70);
+		Assert.Equal(start, LevelController.instance.LevelTime);
+		Assert.False(Lost);
+		Collect(2);
+		Collect(3);
+		RunUntil(() => Won, 10);
+		Assert.Equal(0, windowWinner.instance.stars);
+	}
+
+	// J16: the bar fills with the level's time; the speed bonus, once reached and clicked, makes the workers walk twice as fast
+	[Fact]
+	public void TheSpeedBonusFromTheBarMakesTheWorkersQuicker()
+	{
+		Play("L04");
+		Assert.False(BonusController.instance.Bonuses[0].available);
+		UseBonus(1);
+		Assert.True(BonusController.instance.IsActiveBonus(BonusController.BonusType.speed));
+		ClickOn(At(2));
+		Player.Run(2);	// 800 units to the tree: 3.2 s at a walk
+		Assert.Null(At(2));
+	}
+
+	// the freeze bonus stops the clock while it lasts
+	[Fact]
+	public void TheFreezeBonusStopsTheClock()
+	{
+		Play("L04");
+		UseBonus(2);
+		float t = LevelController.instance.LevelTime;
+		Player.Run(10);
+		Assert.Equal(t, LevelController.instance.LevelTime);
+	}
+
+	// incpickup: a worker carries twice as much
+	[Fact]
+	public void TheIncPickupBonusDoublesWhatAWorkerCarries()
+	{
+		Play("L04");
+		UseBonus(3);
+		Collect(2);
+		Assert.Equal(4, LevelController.instance.treeResource);
+	}
+
+	// worker: one more worker while it lasts
+	[Fact]
+	public void TheWorkerBonusGivesAnotherWorkerForAWhile()
+	{
+		Play("L04");
+		UseBonus(4);
+		Player.Run(1);
+		Assert.Equal(2, Workers.Length);
+		RunUntil(() => Workers.Length == 1, 30);
+	}
+
+	// renew: an empty altar is full again at once
+	[Fact]
+	public void TheRenewBonusFillsTheEmptyAltars()
+	{
+		Play("L04");
+		Collect(4);
+		Assert.Equal(0, At(4).Level);
+		UseBonus(5);
+		Assert.Equal(1, At(4).Level);
+		Collect(4);
+		Assert.Equal(4, LevelController.instance.treeResource);
+	}
+}

@@ -1,0 +1,138 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The story inside a level: the briefing, the start cinemation and its talk, the dialogues, the tutorial hints.
+public class StoryTests : InLevelTest
+{
+	const string Talk = "/Dialogues/up/Dialogue/window/frame";
+
+	[Fact]
+	public void TheBriefingShowsTheLevelsTextAndGoalsAndItsStartLetsTheClockRun()
+	{
+		OpenLevel("L07");
+		RunUntil(() => windowBriffing.instance.windowState == WindowState.opened, 10);
+		string brief = Show("/UI_windows/windowBriffing/window");
+		Assert.Contains("\"Level 7\"", brief);
+		Assert.Contains("\"Aerin's finds\"", brief);
+		Assert.Contains("\"Aerin picks up what she finds and puts it to use.\"", brief);
+		Assert.Contains("\"1. Find the egg\"", brief);
+		Assert.Contains("\"2. Put the egg into the nest\"", brief);
+		Assert.Contains("\"3. Put the magic staff together\"", brief);
+		Assert.Contains("\"4. Take the aquarium to its place\"", brief);
+		Player.Run(3);
+		Assert.Equal(0, LevelController.instance.LevelTime);
+		Click("/UI_windows/windowBriffing/window/footer/button");
+		Player.Run(3);
+		Assert.Equal(WindowState.closed, windowBriffing.instance.windowState);
+		Assert.True(LevelController.instance.LevelTime > 1);
+	}
+
+	[Fact]
+	public void TheStartCinemationPlaysBeforeTheBriefingAndHoldsForItsTalk()
+	{
+		OpenLevel("L05");
+		RunUntil(() => CinemaController.instance.IsPlaying, 10);
+		Assert.True(CinemaController.instance.IsPlaying);
+		Vector3 camera = Camera.main.transform.localPosition;
+		Building griffin = Get("Griffin");
+		int food = LevelController.instance.foodResource;
+		ClickBuilding(griffin);
+		RunUntil(() => Dialogue.instance.IsShown(), 10);
+		Assert.Null(griffin.WaitingFor);
+		Assert.Equal(food, LevelController.instance.foodResource);
+		Assert.Equal(new Vector2(300, -100), (Vector2)Camera.main.transform.localPosition);
+		Aerin actor = UnitsController.instance.GetComponentsInChildren(typeof(Aerin)).Cast<Aerin>().Single(a => a.name == "aerin_actor");
+		Assert.Equal(WayPointsController.instance.GetByIndex(3), actor.currentPosition);
+		Assert.Equal(Aerin.UnitState.Wait, UnitsController.instance.MyAerin.CurrentState);
+		Player.Run(10);
+		Assert.True(CinemaController.instance.IsPlaying);
+		Assert.Equal(WindowState.closed, windowBriffing.instance.windowState);
+		Click(DialogueSkip);
+		Player.Run(1);
+		Click(DialogueSkip);
+		RunUntil(() => windowBriffing.instance.windowState == WindowState.opened, 10);
+		Assert.False(CinemaController.instance.IsPlaying);
+		Assert.Equal(camera, Camera.main.transform.localPosition);
+		Assert.False(actor);
+		Assert.Equal(WindowState.opened, windowBriffing.instance.windowState);
+	}
+
+	[Fact]
+	public void TheTalkShowsItsPhrasesInTurnThenTheNextSpeechAndSkipEndsASpeech()
+	{
+		OpenLevel("L05");
+		RunUntil(() => Dialogue.instance.IsShown(), 15);
+		Player.Run(1);
+		Assert.Contains("text \"A troll sits on our road!\"", Show(Talk));
+		Assert.NotNull(Player.Find(Talk + "/avatar1"));
+		Assert.Null(Player.Find(Talk + "/avatar2"));
+		Click(Talk + "/bg");
+		Assert.Contains("text \"Nobody can pass while it is there.\"", Show(Talk));
+		Click(Talk + "/bg");
+		Player.Run(1);
+		Assert.Contains("text \"The gryphon will chase it away, once it has a home.\"", Show(Talk));
+		Assert.NotNull(Player.Find(Talk + "/avatar2"));
+		Click(DialogueSkip);
+		Player.Run(1);
+		Assert.False(Dialogue.instance.IsShown());
+	}
+
+	[Fact]
+	public void TheWinWaitsUntilTheLastTalkIsOver()
+	{
+		EnterLevel("L05");
+		Tasks.instance.CheckEvent("BlockerMonster:DELETE:ALL");
+		ClickBuilding(Get("RTree"));
+		RunUntil(() => Dialogue.instance.IsShown(), 20);
+		Assert.True(Tasks.instance.GetTask(1).done);
+		Assert.Contains("text \"That was the last tree. Well done!\"", Show(Talk));
+		Player.Run(10);
+		Assert.Equal(WindowState.closed, windowWinner.instance.windowState);
+		Click(Talk + "/bg");
+		RunUntil(() => windowWinner.instance.windowState == WindowState.opened, 15);
+		Assert.Equal(WindowState.opened, windowWinner.instance.windowState);
+	}
+
+	const string Hint = "/UI_windows/windowTutorial/window/content";
+
+	[Fact]
+	public void TheFirstLevelsHintsComeOneAfterTheOtherAsThePlayerActs()
+	{
+		EnterLevel("L01", keepHint: true);
+		Assert.Equal(WindowState.opened, windowTutorial.instance.windowState);
+		Assert.Contains("text1 \"Your people are hungry.\"", Show(Hint));
+		Assert.Contains("text2 \"Click the berry bush to send a worker for food.\"", Show(Hint));
+		Assert.NotNull(Player.Find("/Tutorial/arrow1"));
+		Building food = BuildingsController.instance.Buildings.First(b => b is RFood);
+		ClickBuilding(food);
+		Player.Run(1);
+		Assert.Equal(WindowState.closed, windowTutorial.instance.windowState);
+		Assert.NotNull(food.WaitingFor);
+		RunUntil(() => windowTutorial.instance.windowState == WindowState.opened, 20);
+		Assert.Contains("text1 \"The bush has been picked clean.\"", Show(Hint));
+		Vector3 worker = food.WaitingFor.transform.position;
+		Player.Run(3);
+		Assert.Equal(worker, food.WaitingFor.transform.position);
+		Assert.Equal(0, LevelController.instance.foodResource);
+		ClickBuilding(Get("Renewable"));
+		Player.Run(1);
+		Assert.Equal(WindowState.closed, windowTutorial.instance.windowState);
+		Player.Run(10);
+		Assert.True(LevelController.instance.foodResource >= 2);
+	}
+
+	[Fact]
+	public void DontShowAgainEndsTheHints()
+	{
+		EnterLevel("L01", keepHint: true);
+		Click("/UI_windows/windowTutorial/window/content/dontshow/cb");
+		Player.Run(1);
+		Assert.Equal(WindowState.closed, windowTutorial.instance.windowState);
+		Assert.False(Tutorial.instance.show);
+		ClickBuilding(BuildingsController.instance.Buildings.First(b => b is RFood));
+		Player.Run(20);
+		Assert.Equal(WindowState.closed, windowTutorial.instance.windowState);
+		Assert.True(LevelController.instance.foodResource >= 2);
+	}
+}

@@ -133,6 +133,30 @@ public class HeroTests : InLevelTest
 		Assert.True(Tasks.instance.GetTask(2).done);
 	}
 
+	[Fact]
+	public void AerinAwayOnAJobTakesNoOtherUntilSheIsFree()
+	{
+		EnterLevel("L07");
+		Aerin aerin = UnitsController.instance.MyAerin;
+		Building egg = Get("ItemEgg"), ivy = Get("NeutralBigIvy");
+		ClickBuilding(egg);
+		Player.Run(0.5f);
+		int water = LevelController.instance.waterResource;
+		ClickBuilding(ivy);
+		Player.Run(0.5f);
+		Assert.Equal(egg.ConnectedPoint, aerin.targetPosition);
+		Assert.Null(ivy.WaitingFor);
+		Assert.False(UnitsController.instance.IsBuildingInStack(ivy));
+		Assert.Equal(water, LevelController.instance.waterResource);
+		Player.Run(15);
+		Assert.Equal(Aerin.UnitState.Wait, aerin.CurrentState);
+		Assert.True(ivy);
+		ClickBuilding(ivy);
+		Player.Run(0.5f);
+		Assert.Equal<Unit>(aerin, ivy.WaitingFor);
+		Assert.Equal(water - 8, LevelController.instance.waterResource);
+	}
+
 	[Theory]
 	[InlineData("ItemSeed", "windowItem", "seed", "Seed of the tree of life")]
 	[InlineData("ItemPosoh4", "windowItem2", "posoh4", "Staff of the fourth crystal")]
@@ -328,5 +352,30 @@ public class HeroTests : InLevelTest
 		Assert.True(CEController.instance.CollectObjects[6]);
 		Assert.False(book);
 		Assert.NotNull(Player.Find("/UI_windows/windowInfoMorph/window/content/book"));
+	}
+
+	[Fact]
+	public void MirtessaFreedFromBehindTheTrollGoesHomeAndDoesTheHealAskedMeanwhile()
+	{
+		EnterLevel("L05");
+		Mirtessa mirtessa = UnitsController.instance.MyMirtessa;
+		Building prison = Get("MirtessaPlace2"), house = Get("MirtessaPlace"), tree = Get("NeutralBigTree");
+		Assert.NotNull(mirtessa);
+		Assert.Equal(prison.ConnectedPoint, mirtessa.currentPosition);
+		int water = LevelController.instance.waterResource;
+		ClickBuilding(tree);
+		Player.Run(2);
+		Assert.True(UnitsController.instance.IsBuildingInStack(tree));
+		Assert.Equal(water - 20, LevelController.instance.waterResource);
+		Assert.Equal(Mirtessa.UnitState.Wait, mirtessa.CurrentState);
+		BuildingsController.instance.Delete(Get("BlockerMonster"));
+		Player.Run(1);
+		Assert.False(prison);
+		Assert.Equal(Mirtessa.UnitState.Walk, mirtessa.CurrentState);
+		RunUntil(() => tree.Level == 1, 30);
+		Assert.Equal(1, tree.Level);
+		RunUntil(() => mirtessa.CurrentState == Mirtessa.UnitState.Wait, 20);
+		Assert.Equal(house.ConnectedPoint, mirtessa.currentPosition);
+		Assert.Equal(water - 20, LevelController.instance.waterResource);
 	}
 }

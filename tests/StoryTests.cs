@@ -34,7 +34,6 @@ public class StoryTests : InLevelTest
 		OpenLevel("L05");
 		RunUntil(() => CinemaController.instance.IsPlaying, 10);
 		Assert.True(CinemaController.instance.IsPlaying);
-		Vector3 camera = Camera.main.transform.localPosition;
 		Building griffin = Get("Griffin");
 		int food = LevelController.instance.foodResource;
 		ClickBuilding(griffin);
@@ -53,7 +52,7 @@ public class StoryTests : InLevelTest
 		Click(DialogueSkip);
 		RunUntil(() => windowBriffing.instance.windowState == WindowState.opened, 10);
 		Assert.False(CinemaController.instance.IsPlaying);
-		Assert.Equal(camera, Camera.main.transform.localPosition);
+		Assert.Equal(new Vector3(0, 0, -900), Camera.main.transform.localPosition);	// where iUI.Reset puts it for a level
 		Assert.False(actor);
 		Assert.Equal(WindowState.opened, windowBriffing.instance.windowState);
 	}

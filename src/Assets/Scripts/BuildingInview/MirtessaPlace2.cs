@@ -13,6 +13,9 @@ public class MirtessaPlace2 : Building, INeutral {
 		Level = 0;
 		LevelMax = MaxAccessLevels;
 	}
+	public override void LateInitialize(){
+		UpdateLevelState();
+	}
 	//перемещение
 	public override void UpdateLevelState(){
 		base.UpdateLevelState();
@@ -36,7 +39,7 @@ public class MirtessaPlace2 : Building, INeutral {
 		base.UpdateSelect ();
 		
 		if (Level!=0) return;
-		if (UnitsController.instance.MyMirtessa.CurrentState != Mirtessa.UnitState.Wait) return;
+		if (!UnitsController.instance.MyMirtessa || UnitsController.instance.MyMirtessa.CurrentState != Mirtessa.UnitState.Wait) return;
 		Transform pers_place = this.transform.FindChild("pers_place");
 		int z;
 		icon_pers_anim icon;

@@ -37,7 +37,8 @@ public abstract class LevelTest : GameTest
 
 	protected static Worker[] Workers => UnitsController.instance.Workers;
 
-	protected static bool AllHome => Workers.All(w => w.CurrentState == Worker.UnitState.Wait);
+	// every worker back home, and what they brought arrived on the counters
+	protected static bool AllHome => Workers.All(w => w.CurrentState == Worker.UnitState.Wait) && UnityEngine.Object.FindObjectsOfType(typeof(ResDropped)).Length == 0;
 
 	protected static void RunUntil(Func<bool> done, float seconds)
 	{

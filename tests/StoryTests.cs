@@ -119,6 +119,9 @@ public class StoryTests : InLevelTest
 		Assert.Equal(WindowState.closed, windowTutorial.instance.windowState);
 		Player.Run(10);
 		Assert.True(LevelController.instance.foodResource >= 2);
+		RunUntil(() => Tutorial.instance.current == "ShowL01_5", 20);
+		Assert.Equal(WindowState.opened, windowTutorial.instance.windowState);
+		Assert.Contains("text1 \"The magic gates are within reach.\"", Show(Hint));
 	}
 
 	[Fact]

@@ -35,9 +35,9 @@ public class MainBuilding : Building, INeutral {
     }
     base.WorkerReached(worker);
     if (worker.CurrentState == Worker.UnitState.GoBackWithItem) {
+      // what the worker brings drops out of the town hall and flies to its counters one by one (ResDropped adds each)
       int[] res = worker.BringResourceAmount;
-      LevelController.instance.AddResources(res);
-      for (int i = 0; i < 4; i++) LevelController.instance.CollectedResources[i] += res[i];
+      for (int i = 0; i < 4; i++) if (res[i] > 0) UIAnim.instance.ResourceFly(true, i, res[i], this);
       // the altar's tutorial step (Renewable.saveWorker) belongs to the first level's tips
       if (Tutorial.instance.show && LevelController.instance.LevelName == "L01") foreach (Building b in BuildingsController.instance.Buildings) {
         Renewable r = b as Renewable;

@@ -63,7 +63,7 @@ public class CEMapController : MonoBehaviour
 
                 Locations[LocationCount].name = name;
                 Locations[LocationCount].locked = (n == 1 ? false : true);
-                Locations[LocationCount].stars = 0;
+                Locations[LocationCount].stars = 0; Locations[LocationCount].score = 0;
                 Locations[LocationCount].developerscore = developerscores[n - 1];
                 LocationCount++;
             }

@@ -64,6 +64,21 @@ public partial class Building : UnityEngine.MonoBehaviour {
 		finished();
 	}
 	
+	// a worker repaired or upgraded it (as Well.WorkerFinished does): the worker goes on, the level rises and fades in
+	protected IEnumerator Repaired (Worker worker) {
+		WaitingFor = null;
+		WaitASec(worker);
+		Level++;
+		StartCoroutine(AnimFade());
+		BuildingsController.instance.UpdateSelect();
+		if (Level==1) {
+			Achievements.instance.CheckRepairman();
+		} else {
+			Achievements.instance.CheckModernizer();
+		}
+		return UnityScript.Lang.UnityRuntimeServices.EmptyEnumerator;
+	}
+	
 	// ================ LEVEL CHANGE: the previous level's sprites fade out while the new level's fade in
 	
 	public virtual IEnumerator AnimFade () {

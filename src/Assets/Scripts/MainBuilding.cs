@@ -54,17 +54,7 @@ public class MainBuilding : Building, INeutral {
 
   public override IEnumerator WorkerFinished(Worker worker) {
     StartCoroutine(base.WorkerFinished(worker));
-    WaitingFor = null;
-    WaitASec(worker);
-    Level++;
-    StartCoroutine(AnimFade());
-    BuildingsController.instance.UpdateSelect();
-    if (Level==1) {
-      Achievements.instance.CheckRepairman();
-    } else {
-      Achievements.instance.CheckModernizer();
-    }
-    return UnityScript.Lang.UnityRuntimeServices.EmptyEnumerator;
+    return Repaired(worker);
   }
 
   public override int[] NeedToUpgrade () {

@@ -10,7 +10,7 @@ using UnityEngine;
 public static class Scene
 {
 	// Drops the running scene and builds a new one; Awake/OnEnable run at the end, Start on the first frame (Player.Step).
-	public static void Build(bool ce = false, bool survey = false, Language_js language = Language_js.English)
+	public static void Build(bool ce = false, bool survey = false, Language_js language = Language_js.English, bool cheatMode = false)
 	{
 		Player.Reset();
 		Player.ResourceProvider = Prefabs.Provide;
@@ -29,7 +29,7 @@ public static class Scene
 			Get<iUI>().Language = language;
 			Get<LanguageController_js>().currentLanguage = language;
 			Get<MenuController>().showLogo = true;    // the logos of StreamingAssets/Logo, then the intro video (a blank one)
-			Get<GameController>().CheatMode = false;
+			Get<GameController>().CheatMode = cheatMode;	// the developer keys (GameController.Update): the start option --cheats
 			Get<EditorController>().selectedObject = null;
 			Player.MainCamera = made.OfType<Camera>().First(c => c.name == "cam_main");
 		});
@@ -37,12 +37,11 @@ public static class Scene
 	}
 
 	// Where the game keeps its saved files (users.xml, records.xml, save games). It builds the paths as
-	// ApplicationData \ company \ product \ file with Windows separators; on Linux ApplicationData is $XDG_CONFIG_HOME,
-	// and a trailing "/" keeps the files (named "\Company\Game\users.xml" there) inside the folder.
+	// ApplicationData/company/product/file (Company/Game/users.xml in the folder); on Linux ApplicationData is $XDG_CONFIG_HOME.
 	public static void DataFolder(string dir)
 	{
 		Directory.CreateDirectory(dir);
-		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.GetFullPath(dir).TrimEnd('/') + "/");
+		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.GetFullPath(dir));
 	}
 
 	// ---------- Scene.txt: one object a line, two spaces deeper per level ----------
@@ -92,7 +91,7 @@ public static class Scene
 
 	// Words after the name: "-" starts inactive, "text" is a tk2dTextMesh, @x,y,z the local position,
 	// =Type.field makes the tree an asset (prefab) that fills that field of the scene's component,
-	// +Type.field adds the object to that array field, !name a child that the game creates or a component the object hasn't (never made up); the rest are component types.
+	// +Type.field adds the object to that array field (+name.Type.field: of the component on the object of that name), !name a child that the game creates or a component the object hasn't (never made up); the rest are component types.
 	static void Make(Node node, Transform parent, List<Component> made, List<(string, GameObject)> lists)
 	{
 		foreach (var name in Names(node.Name))
@@ -116,11 +115,12 @@ public static class Scene
 		}
 	}
 
-	// Type.field of the scene's component of that type: the object (as the field's type), or an array of them.
+	// Type.field of the scene's component of that type (name.Type.field: of the one on the object of that name): the object (as the field's type), or an array of them.
 	static void Fill(List<Component> made, string target, List<GameObject> objects)
 	{
-		var owner = made.First(c => c.GetType().Name == target.Split('.')[0]);
-		var field = owner.GetType().GetField(target.Split('.')[1]);
+		var w = target.Split('.');
+		var owner = made.First(c => c.GetType().Name == w[^2] && (w.Length == 2 || c.name == w[0]));
+		var field = owner.GetType().GetField(w[^1]);
 		object As(Type t, GameObject go) => t == typeof(GameObject) ? go : go.GetComponent(t);
 		if (!field.FieldType.IsArray) { field.SetValue(owner, As(field.FieldType, objects[0])); return; }
 		var array = Array.CreateInstance(field.FieldType.GetElementType(), objects.Count);

@@ -120,6 +120,7 @@ public class iUI : MonoBehaviour
         cl.OnClick = new Action<GameObject>(InGameMenuOpen);
         cl.OnIn = new Action<GameObject>(btnIn);
         cl.OnOut = new Action<GameObject>(btnOut);
+        ((clickable)root.FindChild("resources_panel/btnHelp").GetComponent(typeof(clickable))).OnClick = ob => HelpOpen();
         cl = (clickable)root.FindChild("infoTable/button_ok").GetComponent(typeof(clickable));
         cl.OnClick = ob => HideInfoTable();
         wndTutorial = root.FindChild("tutorial");

@@ -7,8 +7,6 @@ using Xunit;
 public class CETests : MapTest
 {
 	const string CEMap = "/CEMapController";
-	// a 1×1 JPEG (the pictures of the bonus room are JPEG files)
-	static readonly byte[] Jpeg = Convert.FromBase64String("/9j/4AAQSkZJRgABAQEASABIAAD/2wBDAP//////////////////////////////////////////////////////////////////////////////////////wgALCAABAAEBAREA/8QAFBABAAAAAAAAAAAAAAAAAAAAAP/aAAgBAQABPxA=");
 	readonly string userHome = Environment.GetEnvironmentVariable("HOME");
 
 	public override void Dispose()
@@ -50,7 +48,6 @@ public class CETests : MapTest
 	[Fact]
 	public void TheBonusRoomSavesAWallpaperToMyDocumentsAndSetsIt()
 	{
-		Streaming(new string[0], ("CE/wallpaper/1mini.jpg", Jpeg), ("CE/wallpaper/1.jpg", Jpeg), ("CE/wallpaper/_/1.jpg", Jpeg));
 		string home = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Path.Combine(home, "Documents"));
 		Environment.SetEnvironmentVariable("HOME", home);	// My Documents: $HOME/Documents
@@ -65,7 +62,7 @@ public class CETests : MapTest
 		Click("/CEController/back/wallpaper/big/btnSave");
 		Player.Run(1);
 		string saved = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Elven_Legend_3_Wallpaper_1.jpg");
-		Assert.Equal(Jpeg, File.ReadAllBytes(saved));
+		Assert.Equal(File.ReadAllBytes(Path.Combine(Player.StreamingAssetsPath, "CE/wallpaper/1.jpg")), File.ReadAllBytes(saved));
 		Assert.Contains("The wallpaper has been saved", Show("/UI/notification"));
 
 		Click("/CEController/back/wallpaper/big/btnSet");

@@ -37,6 +37,30 @@ public class CapitalTests : GameTest
 	}
 
 	[Fact]
+	public void TheTrollOfAnUnlockedPageWalksItsPathTheGriffinOfALockedOneStaysAway()
+	{
+		StartAs("Alice");
+		Tutorial.instance.show = false;
+		windowCreature.instance.Unlock(1);	// as the end of L11's cutscene: the troll's page
+		Player.Run(1);
+		Click("/UI_windows/windowCreature/window/footer/button_out");	// to the capital
+		Player.Run(2);
+		Assert.Null(Player.Find("/Capital/back/map/WalkingUnits/units/Griffin"));
+		CapitalUnit troll = (CapitalUnit)Player.Find("/Capital/back/map/WalkingUnits/units/Troll").GetComponent(typeof(CapitalUnit));
+		bool walked = false;
+		for (int i = 0; i < 300 && !walked; i++)
+		{
+			Player.Step();
+			walked = troll.path.Length > 1 && troll.pos > 0 && troll.pos < troll.length;
+		}
+		Assert.True(walked);
+		Assert.All(troll.path, p => Assert.Contains(p, troll.unitpath));
+		Vector3 from = troll.transform.position;
+		Player.Run(0.5f);
+		Assert.NotEqual(from, troll.transform.position);
+	}
+
+	[Fact]
 	public void WithoutTutorialTheFirstVisitAsksForTheNameAtOnce()
 	{
 		StartAs("Alice");

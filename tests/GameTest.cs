@@ -20,18 +20,18 @@ public abstract class GameTest
 	protected string DataFolder;
 
 	// A first start: no saved files; the game asks for the player's name over the menu.
-	protected void Start(bool ce = false, bool survey = false)
+	protected void Start(bool ce = false, bool survey = false, bool cheats = false)
 	{
 		DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Scene.DataFolder(DataFolder);
-		Scene.Build(ce, survey);
+		Scene.Build(ce, survey, cheatMode: cheats);
 		Player.Run(10);
 	}
 
 	// A start with a player named: the first start, then the name typed into the new-player window.
-	protected void StartAs(string name, bool ce = false, bool survey = false)
+	protected void StartAs(string name, bool ce = false, bool survey = false, bool cheats = false)
 	{
-		Start(ce, survey);
+		Start(ce, survey, cheats);
 		Player.SetGuiText(0, name);
 		Click("/UI_windows/windowNewPlayer/window/footer/button_ok");
 		Player.Run(2);

@@ -95,6 +95,7 @@ public class HeroTests : InLevelTest
 		EnterLevel("L07");
 		Aerin aerin = UnitsController.instance.MyAerin;
 		Building nest = Get("NeutralNest");
+		Assert.NotNull(nest.transform.FindChild("icons/icon_task"));	// the task's mark over the nest
 		ClickBuilding(nest);
 		Player.Run(2);
 		Assert.Equal(Aerin.UnitState.Wait, aerin.CurrentState);
@@ -110,6 +111,7 @@ public class HeroTests : InLevelTest
 		Assert.False(Inventory.instance.Get("egg"));
 		Assert.Equal(0, Inventory.instance.transform.childCount);
 		Assert.True(Tasks.instance.GetTask(1).done);
+		Assert.Null(nest.transform.FindChild("icons/icon_task"));
 		Assert.Equal(Aerin.UnitState.Wait, aerin.CurrentState);
 	}
 
@@ -117,13 +119,15 @@ public class HeroTests : InLevelTest
 	public void TheThreePartsOfTheStaffMakeTheStaffInTheInventory()
 	{
 		EnterLevel("L07");
-		foreach (string part in new[] { "ItemStaff1", "ItemStaff2", "ItemStaff3" })
+		for (int n = 1; n <= 3; n++)
 		{
 			Assert.False(Inventory.instance.Get("staff"));
-			ClickBuilding(Get(part));
+			ClickBuilding(Get("ItemStaff" + n));
 			Player.Run(15);
 			Assert.Equal(WindowState.opened, windowItemMulty.instance.windowState);
 			Assert.Contains("Magic staff", Show("/UI_windows/windowItemMulty"));
+			for (int i = 1; i <= 3; i++)	// the pictures of the parts found so far
+				Assert.Equal(i <= n, (bool)Player.Find("/UI_windows/windowItemMulty/window/content/staff/Front/staff" + i));
 			Click("/UI_windows/windowItemMulty/window/footer/button_ok");
 			Player.Run(2);
 			Assert.Equal(WindowState.closed, windowItemMulty.instance.windowState);
@@ -325,6 +329,18 @@ public class HeroTests : InLevelTest
 		Assert.True(CEController.instance.Leafs[5]);
 		Assert.Equal(leafs + 100, iUI.instance.GoldLeafs);
 		Assert.Equal(Aerin.UnitState.Wait, UnitsController.instance.MyAerin.CurrentState);
+
+		// the map saves the game: at the next start the leaves are still the capital's
+		Click("/UI/root/resources_panel/btnPause");
+		Player.Run(2);
+		Click("/UI_windows/windowInGameMenu/window/content/button_map");
+		Player.Run(8);
+		Scene.DataFolder(DataFolder);
+		Scene.Build(true);
+		Player.Run(10);
+		Click("/MenuController/back/buttons/btn_capital");
+		Player.Run(2);
+		Assert.Equal((leafs + 100).ToString(), ((tk2dTextMesh)Player.Find("/Capital/back/ui/leafs/text").GetComponent(typeof(tk2dTextMesh))).text);
 	}
 
 	[Fact]

@@ -175,25 +175,44 @@ public class WorkerTests : LevelTest
 		Assert.Equal(200, Score);
 	}
 
-	// J6 and the path rule: the tree behind the bubble can't be reached; removing the bubble (5 water) opens the road.
+	// J5 refused (L02: 5 crystalls short): nothing is paid, and the balloon over the town hall, the mouse still there after the click, says what is missing
 	[Fact]
-	public void RemovingTheBubbleOpensTheRoadBehindIt()
+	public void AnUpgradeWithoutItsPriceIsRefusedWithWhatIsMissing()
+	{
+		Play("L02");
+		int[] before = Res;
+		ClickOn(At(0));
+		Player.Run(1);
+		Assert.Equal(before, Res);
+		Assert.Equal(1, At(0).Level);
+		Assert.Contains("\"Not enough resources: 5 crystals\"", Show("/UI/root/buildingInfo_panel"));
+	}
+
+	// J6 and the path rule: what is behind a blocker can't be reached; clearing the blocker for its price opens the road.
+	// The bubble (its own work) and the stone (the Blocker work) go; the broken bridge (Blocker, 12 wood 8 food) is mended and stays.
+	[Theory]
+	[InlineData(3, 12, new[] { 0, 0, 0, 5 }, 0, 2)]	// BlockerBubble, a tree behind it
+	[InlineData(18, 19, new[] { 0, 0, 0, 0 }, 3, 5)]	// BlockerStone, a water tower behind it
+	[InlineData(20, 21, new[] { 12, 8, 0, 0 }, 2, 5)]	// BlockerBridge, a crystall mine over it
+	public void ClearingABlockerOpensTheRoadBehindIt(int wp, int behindWp, int[] cost, int resource, int amount)
 	{
 		Play("L03");
-		Building tree = At(12), bubble = At(3);
+		Building behind = At(behindWp), blocker = At(wp);
+		LevelController.instance.treeResource = 20;	// arrange: wood enough for the bridge
 		int[] before = Res;
-		ClickOn(tree);
+		ClickOn(behind);
 		Assert.Equal(Worker.UnitState.Wait, Workers[0].CurrentState);
-		Assert.NotEqual(Building.ReachableType.reachable, tree.reachableType);
+		Assert.NotEqual(Building.ReachableType.reachable, behind.reachableType);
 
-		ClickOn(bubble);
-		Assert.Equal(new[] { before[0], before[1], before[2], before[3] - 5 }, Res);
-		RunUntil(() => !bubble && AllHome, 30);
+		ClickOn(blocker);
+		int[] paid = before.Select((r, i) => r - cost[i]).ToArray();
+		Assert.Equal(paid, Res);
+		RunUntil(() => (!blocker || blocker.Level == 1) && AllHome, 30);
+		Assert.Equal(blocker is BlockerBridge, (bool)blocker);
 
-		ClickOn(tree);
+		ClickOn(behind);
 		RunUntil(() => AllHome, 30);
-		Assert.Equal(new[] { before[0] + 2, before[1], before[2], before[3] - 5 }, Res);
-		Assert.False(tree);
+		Assert.Equal(Plus(paid, resource, amount), Res);
 	}
 
 	// J7 and the path rule: the broken bridge (10 wood) closes the road to the berry bush behind it; repaired, it opens it.
@@ -260,22 +279,51 @@ public class WorkerTests : LevelTest
 		Assert.Equal(before, Res);
 	}
 
-	// J15: with the only worker busy, a click queues the job and pays for it then; the worker does it afterwards, unpaid again.
+	// J15 and the queue's marks: with the only worker busy, a click queues the job and a flag over the building shows its place
+	// in the queue. A job queued on an idle building (the well) is paid then and done later, unpaid again; a second click on
+	// the building the worker walks to (the sawmill) queues its upgrade, paid at the upgrade's price when the worker takes it.
 	[Fact]
 	public void AJobClickedWhileTheWorkerIsBusyIsPaidThenDoneLater()
 	{
 		Play("L03");
-		Building tree = At(4), sawmill = At(8);
+		Building sawmill = At(8), well = At(9);
+		LevelController.instance.treeResource = 20;	// arrange: enough for two repairs and an upgrade
+		LevelController.instance.crystallResource = 20;
 		int[] before = Res;
-		ClickOn(tree);
 		ClickOn(sawmill);
+		ClickOn(sawmill);
+		ClickOn(well);
 		Assert.True(UnitsController.instance.IsBuildingInStack(sawmill));
-		Assert.Equal(new[] { before[0] - 4, before[1], before[2] - 4, before[3] }, Res);
+		Assert.True(UnitsController.instance.IsBuildingInStack(well));
+		Assert.Equal(new[] { before[0] - 8, before[1], before[2] - 8, before[3] }, Res);	// the two repairs: 4 wood, 4 crystalls each
+		Assert.Equal("icon_check\n  flag\n    num \"1\"\n", Mark(sawmill));
+		Assert.Equal("icon_check\n  flag\n    num \"2\"\n", Mark(well));
 
-		RunUntil(() => sawmill.Level == 1, 40);
+		RunUntil(() => !UnitsController.instance.IsBuildingInStack(sawmill), 30);
+		Assert.Equal(new[] { before[0] - 13, before[1], before[2] - 13, before[3] }, Res);	// the upgrade: 5 wood, 5 crystalls
+		Assert.Equal("icon_check\n  flag\n    num \"1\"\n", Mark(well));
+
+		RunUntil(() => sawmill.Level == 2 && well.Level == 1, 40);
 		RunUntil(() => AllHome, 30);
-		Assert.False(UnitsController.instance.IsBuildingInStack(sawmill));
-		Assert.Equal(new[] { before[0] - 2, before[1], before[2] - 4, before[3] }, Res);
+		Assert.False(UnitsController.instance.IsBuildingInStack(well));
+		Assert.Equal(before[2] - 13, LevelController.instance.crystallResource);
+	}
+
+	// what shows over a building: the check of a unit on its way, or the flag and number of a queued job
+	static string Mark(Building b) => Show("/LevelController/BuildingsController/" + b.name + "/icon_check");
+
+	// Manager: no worker free for 15 s of the level (a job waiting in the queue keeps one busy); one idle at home starts the count again.
+	[Fact]
+	public void ManagerIsGivenOnlyOnceTheWorkersHaveBeenBusyFifteenSeconds()
+	{
+		Play("L03");
+		Player.Run(16);
+		Assert.Equal(0, Achievements.instance.Scores["Tess"].Manager);
+		ClickOn(At(4));
+		ClickOn(At(5));
+		ClickOn(At(8));
+		RunUntil(() => AllHome, 60);
+		Assert.Equal(1, Achievements.instance.Scores["Tess"].Manager);
 	}
 }
 

@@ -32,9 +32,9 @@ public abstract class MapTest : GameTest, IDisposable
 	public virtual void Dispose() => Player.StreamingAssetsPath = Repo;
 
 	// Menu Play (or the bonus campaign's) → the game-mode choice (first time) → the map.
-	protected void OpenMap(string mode = "mode2", bool ce = false, bool survey = false)
+	protected void OpenMap(string mode = "mode2", bool ce = false, bool survey = false, bool cheats = false)
 	{
-		StartAs("Alice", ce, survey);
+		StartAs("Alice", ce, survey, cheats);
 		if (ce) MapController.instance.unlockBonusContent = true;	// the main campaign finished
 		Click("/MenuController/back/buttons/" + (ce ? "btn_PlayCE" : "btn_Play"));
 		Player.Run(2);
@@ -233,6 +233,9 @@ public class MapTests : MapTest
 		Click("/UI/root/resources_panel/btnPause");
 		Player.Run(2);
 		Assert.Equal(WindowState.opened, windowInGameMenu.instance.windowState);
+		float held = LevelController.instance.LevelTime;
+		Player.Run(2);
+		Assert.Equal(held, LevelController.instance.LevelTime);	// the open menu holds the clock
 
 		Click("/UI_windows/windowInGameMenu/window/content/" + button);
 		Player.Run(8);
@@ -270,6 +273,17 @@ public class MapTests : MapTest
 				Assert.Equal(WindowState.opened, windowOptions.instance.windowState);
 				break;
 		}
+	}
+
+	[Fact]
+	public void TheHelpButtonOfTheResourcesPanelOpensTheHelpInALevel()
+	{
+		OpenMap();
+		PlayLevel("L01");
+		Click("/UI/root/resources_panel/btnHelp");
+		Player.Run(1);
+		Assert.Equal(WindowState.opened, windowHelp.instance.windowState);
+		Assert.Equal("1/4", ((tk2dTextMesh)Player.Find("/UI_windows/windowHelp/window/footer/count/text").GetComponent(typeof(tk2dTextMesh))).text);
 	}
 
 	[Fact]
@@ -337,10 +351,9 @@ public class MapTests : MapTest
 		Scene.DataFolder(DataFolder);
 		Scene.Build();
 		Player.Run(10);
-		Click("/MenuController/back/buttons/btn_Play");
-		Player.Run(2);
-		Click("/UI_windows/windowMode/window/content/mode2");
+		Click("/MenuController/back/buttons/btn_Play");	// the saved game keeps the mode chosen: straight to the map
 		Player.Run(3);
+		Assert.True(Player.Find(Map + "L09"));
 		Assert.False(Player.Find(Map + "L09/lock"));
 	}
 
@@ -351,8 +364,7 @@ public class MapTests : MapTest
 	[InlineData(KeyCode.F13, 3)]
 	public void CheatKeysWinTheLevelWithTheirStars(KeyCode key, int stars)
 	{
-		OpenMap();
-		GameController.instance.CheatMode = true;
+		OpenMap(cheats: true);
 		PlayLevel("L01");
 		Player.PressKey(key);
 		Player.Run(2);
@@ -368,8 +380,7 @@ public class MapTests : MapTest
 	[Fact]
 	public void CheatKeysGiveResourcesAndFastGameplay()
 	{
-		OpenMap();
-		GameController.instance.CheatMode = true;
+		OpenMap(cheats: true);
 		PlayLevel("L01");
 		var lc = LevelController.instance;
 		int tree = lc.treeResource, food = lc.foodResource, crystall = lc.crystallResource, water = lc.waterResource;
@@ -388,8 +399,7 @@ public class MapTests : MapTest
 	[Fact]
 	public void InCheatModeALockedLevelStarts()
 	{
-		OpenMap();
-		GameController.instance.CheatMode = true;
+		OpenMap(cheats: true);
 		Player.PressKey(KeyCode.F4);
 		PlayLevel("L02");
 		Assert.Equal("L02", LevelController.instance.LevelName);

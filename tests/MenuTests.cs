@@ -17,8 +17,8 @@ public abstract class MenuTest : GameTest, IDisposable
 		config.CustomCursor = config.FullScreen = config.showIntro = true;
 	}
 
-	// The game's saved files: ApplicationData\Company\Game\<file> (on Linux one name with "\" inside the data folder).
-	protected string Saved(string file) => Path.Combine(DataFolder, "\\Company\\Game\\" + file);
+	// The game's saved files: ApplicationData/Company/Game/<file>.
+	protected string Saved(string file) => Path.Combine(DataFolder, "Company", "Game", file);
 
 	// The next start of the game on the same saved files (a new process: the settings at their defaults).
 	protected void Restart(bool ce = false, float seconds = 10)
@@ -148,8 +148,7 @@ public class MenuTests : MenuTest
 	public void CreditsWindowShowsUntilOk()
 	{
 		StartAs("Alice");
-		windowCredits.instance.Show();   // nothing in the code opens it
-		Player.Run(1);
+		Open("/MenuController/back/buttons/btn_credits");
 		Assert.Contains("Credits", Show("/UI_windows/windowCredits"));
 		Open("/UI_windows/windowCredits/window/footer/button_ok");
 		Assert.Equal(WindowState.closed, windowCredits.instance.windowState);
@@ -160,8 +159,7 @@ public class MenuTests : MenuTest
 	{
 		const string Help = "/UI_windows/windowHelp/window/";
 		StartAs("Alice");
-		MenuController.instance.Help();   // no button calls it
-		Player.Run(1);
+		Open("/MenuController/back/buttons/btn_help");
 		Assert.Equal("1/4", Text(Help + "footer/count/text"));
 		Open(Help + "footer/arrow_left");
 		Assert.Equal("1/4", Text(Help + "footer/count/text"));
@@ -221,8 +219,12 @@ public class MenuTests : MenuTest
 		StartAs("Alice", ce: true);
 		Achievements.instance.Scores["Alice"].Collector = 1;
 		Achievements.instance.Scores["Alice"].Richman = 3;
+		Achievements.instance.Scores["Alice"].TreeFriends = 1;
 		Open("/MenuController/back/buttons/btn_achivments");
 		Player.Run(1);
+		Assert.Equal("Friend of the trees", Text(List + "a21/t1"));
+		Assert.Equal(Color.white, Sprite(List + "a21/window/open/img").color);   // earned
+		Assert.NotEqual(Color.white, Sprite(List + "a8/window/open/img").color);   // Originator: not yet
 		Assert.Equal("Gather 700 food", Text(List + "a9/t2"));
 		Assert.Equal(33f, ((progressbar)Player.Find(List + "a9/window/open/progress").GetComponent(typeof(progressbar))).progress);
 		Assert.Equal(Color.white, Sprite(List + "a10/window/open/img").color);   // all three levels: open
@@ -267,7 +269,11 @@ public class OptionsTests : MenuTest
 		Assert.False(Screen.fullScreen);
 		Open("/UI_windows/windowOptions/window/footer/button_ok");
 		Assert.Equal(WindowState.closed, windowOptions.instance.windowState);
-		Restart();
+		Restart(seconds: 3.5f);
+		bool intro = false;	// the intro's skip button shows while it plays, after the logo (at 4 s)
+		for (int i = 0; i < 60; i++) { Player.Step(); intro |= Player.Find("/Intro/btn"); }
+		Assert.False(intro);
+		Player.Run(5);
 		Assert.Equal((0, 100, 75, false, false, false), (config.volMuz, config.volSnd, config.volVoi, config.CustomCursor, config.FullScreen, config.showIntro));
 		Assert.False(Screen.fullScreen);
 		Assert.Equal(0f, SoundManager.instance.getPlayingSourcePool(Sound("el2_main_menu_theme")).audioSource.volume);

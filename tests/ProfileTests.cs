@@ -89,6 +89,7 @@ public class ProfileTests : MenuTest
 		StartAs("Alice");
 		MapController.instance.Locations[0].score = 1234;
 		UserSettings.instance.Save();
+		Restart();	// Bob made in another start gets a save file of his own
 		NewProfile("Bob");
 		Open("/MenuController/back/player/change");
 		ClickRow("Alice");
@@ -97,6 +98,11 @@ public class ProfileTests : MenuTest
 		Assert.Equal("Alice", Text("/MenuController/back/player/name"));
 		Assert.Equal(1234, MapController.instance.Locations[0].score);
 		Assert.False(Player.Find("/UI/root"));   // the level's panel stays hidden in the menu
+		Open("/MenuController/back/player/change");
+		Click(Profiles + "content/List/UserInfo(Clone)#1/box");	// the second row, by the host's path
+		Open(Profiles + "footer/button_ok");
+		Assert.Equal("Bob", ActiveName());
+		Assert.Equal(0, MapController.instance.Locations[0].score);
 	}
 
 	[Fact]

@@ -102,7 +102,7 @@ public class StoryTests : InLevelTest
 		Assert.Equal(WindowState.opened, windowTutorial.instance.windowState);
 		Assert.Contains("text1 \"Your people are hungry.\"", Show(Hint));
 		Assert.Contains("text2 \"Click the berry bush to send a worker for food.\"", Show(Hint));
-		Assert.NotNull(Player.Find("/Tutorial/arrow1"));
+		Assert.NotNull(Player.Find("/UI/root/Tutorial/arrow1"));
 		Building food = BuildingsController.instance.Buildings.First(b => b is RFood);
 		ClickBuilding(food);
 		Player.Run(1);
@@ -122,6 +122,19 @@ public class StoryTests : InLevelTest
 		RunUntil(() => Tutorial.instance.current == "ShowL01_5", 20);
 		Assert.Equal(WindowState.opened, windowTutorial.instance.windowState);
 		Assert.Contains("text1 \"The magic gates are within reach.\"", Show(Hint));
+	}
+
+	[Fact]
+	public void TheSecondLevelsFirstHintLightsTheResourcesPanelWhileItShows()
+	{
+		string log = Logged(() => EnterLevel("L02", keepHint: true));
+		Assert.DoesNotContain("Exception", log);
+		Assert.Equal("ShowL02_1", Tutorial.instance.current);
+		Assert.Equal(WindowState.opened, windowTutorial.instance.windowState);
+		Assert.NotNull(Player.Find("/UI/root/resources_panel/back/deorHL"));
+		Click("/UI_windows/windowTutorial/window/header/button_x");
+		Player.Run(1);
+		Assert.Null(Player.Find("/UI/root/resources_panel/back/deorHL"));
 	}
 
 	[Fact]

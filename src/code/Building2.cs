@@ -79,6 +79,19 @@ public partial class Building : UnityEngine.MonoBehaviour {
 		return UnityScript.Lang.UnityRuntimeServices.EmptyEnumerator;
 	}
 	
+	// ================ MARK: the check of a unit on its way here (as Building.MouseClick puts it), or the flag of a queued job (UnitsController)
+	
+	public virtual icon_check_anim CheckMark () {
+		Transform cc = transform.FindChild("icon_check");
+		if (!cc) {
+			cc = ((GameObject)Object.Instantiate(iUI.instance.icon_check)).transform;
+			cc.name = "icon_check";
+			cc.parent = transform;
+			cc.position = new Vector3(SelectPos.center.x, SelectPos.center.y, -210);
+		}
+		return (icon_check_anim)cc.GetComponent(typeof(icon_check_anim));
+	}
+	
 	// ================ LEVEL CHANGE: the previous level's sprites fade out while the new level's fade in
 	
 	public virtual IEnumerator AnimFade () {

@@ -27,9 +27,8 @@ namespace UnityEngine
 
         internal static float time, deltaTime, realtime, timeScale = 1;
         internal static int frameCount;
-        internal static System.Random random = new System.Random(12345);
+        internal static System.Random random = new System.Random();
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>();
-        internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>(), nextAxes = new Dictionary<string, float>();
         internal static (GameObject target, string[] messages) mouse;
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<(float at, Object obj)> delayed = new List<(float, Object)>();
@@ -285,14 +284,15 @@ namespace UnityEngine
         static Transform Placeholder(string name, Transform parent) => new GameObject(name, parent) { placeholderScope = true }.transform;
 
         // GameObject.Find: active objects only; a missing path ("a/b", "/a/b") becomes a blank placeholder when makeBlank.
+        // The player's paths (not makeBlank) may name a step "name#N": the N-th (from 0) active one of that name there.
         internal static GameObject FindPath(string path, bool makeBlank)
         {
             if (string.IsNullOrEmpty(path)) return null;
             var parts = path.Split('/', StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 0) return null;
             if (!path.Contains('/'))
-                return AllSceneObjects().FirstOrDefault(g => g.name == path && g.activeInHierarchy);
-            var starts = (path[0] == '/' ? roots.AsEnumerable() : AllSceneObjects()).Where(g => g.name == parts[0]).ToList();
+                return Named(AllSceneObjects(), path, !makeBlank).FirstOrDefault(g => g.activeInHierarchy);
+            var starts = Named(path[0] == '/' ? roots.AsEnumerable() : AllSceneObjects(), parts[0], !makeBlank).ToList();
             Transform deepest = null;
             int reached = 0;
             foreach (var s in starts)
@@ -301,9 +301,9 @@ namespace UnityEngine
                 int k = 1;
                 for (; k < parts.Length; k++)
                 {
-                    var next = cur.children.FirstOrDefault(c => c.gameObject.name == parts[k]);
+                    var next = Named(cur.children.Select(c => c.gameObject), parts[k], !makeBlank).FirstOrDefault();
                     if (next == null) break;
-                    cur = next;
+                    cur = next.transform;
                 }
                 if (k == parts.Length && cur.gameObject.activeInHierarchy) return cur.gameObject;
                 if (k > reached) { reached = k; deepest = cur; }
@@ -313,6 +313,15 @@ namespace UnityEngine
             else if (!deepest.gameObject.activeInHierarchy || !deepest.gameObject.placeholderScope) return null;
             for (int k = reached; k < parts.Length; k++) deepest = Placeholder(parts[k], deepest);
             return deepest.gameObject;
+        }
+
+        static IEnumerable<GameObject> Named(IEnumerable<GameObject> among, string step, bool nth)
+        {
+            int hash = step.LastIndexOf('#');
+            if (!nth || hash < 0 || !int.TryParse(step.AsSpan(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out int n))
+                return among.Where(g => g.name == step);
+            string name = step.Substring(0, hash);
+            return among.Where(g => g.name == name && g.activeInHierarchy).Skip(n).Take(1);
         }
 
         // ---------- destroy ----------
@@ -545,7 +554,6 @@ namespace UnityEngine
             time += deltaTime;
             realtime += Player.FrameStep;
             keysDown.Clear(); keysDown.UnionWith(nextKeys); nextKeys.Clear();
-            axes.Clear(); foreach (var kv in nextAxes) axes[kv.Key] = kv.Value; nextAxes.Clear();
 
             for (int i = 0; i < behaviours.Count; i++)
             {
@@ -603,11 +611,11 @@ namespace UnityEngine
             foreach (var a in assets) a.destroyed = true;
             components.Clear(); behaviours.Clear(); roots.Clear(); assets.Clear(); byType.Clear();
             routines.Clear(); destroyQueue.Clear(); delayed.Clear();
-            keysDown.Clear(); nextKeys.Clear(); axes.Clear(); nextAxes.Clear(); mouse = default;
+            keysDown.Clear(); nextKeys.Clear(); mouse = default;
             version++;
             hostDepth = 0;
             time = deltaTime = realtime = 0; timeScale = 1; frameCount = 0;
-            random = new System.Random(Player.RandomSeed);
+            random = Player.RandomSeed is int seed ? new System.Random(seed) : new System.Random();
             Input.mousePosition = Vector3.zero;
             Resources.cache.Clear();
             Gui.Reset();

@@ -11,7 +11,9 @@ namespace UnityEngine
     {
         static Player() { Engine.UseInvariantCulture(); }
         public static float FrameStep = 1f / 30f;
-        public static int RandomSeed = 12345;
+        static GameObject over; // what the mouse stays over after a click, until the next mouse command
+        // The seed of Random at each start (Reset); null: a new one each time, as Unity's numbers differ from run to run.
+        public static int? RandomSeed;
         // Resources.Load asks this first (path, type); null means "not provided": a blank asset is made.
         public static Func<string, Type, Object> ResourceProvider;
         // The camera the scene tags MainCamera (Camera.main); unset: the first active camera.
@@ -27,13 +29,14 @@ namespace UnityEngine
             return Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         }
 
-        // Drops the whole scene, assets and engine state; time, frame count and the Random seed start again.
+        // Drops the whole scene, assets and engine state; time and frame count start again, Random from RandomSeed.
         public static void Reset()
         {
             Engine.Reset();
             AudioListener.pause = false;
             RenderTexture.active = null;
             MainCamera = null;
+            over = null;
             QuitRequested = false;
             OpenedUrls.Clear();
         }
@@ -82,17 +85,25 @@ namespace UnityEngine
 
         // Key down for one frame (runs that frame).
         public static void PressKey(KeyCode key) { Engine.nextKeys.Add(key); Step(); }
-        // An input axis ("Mouse ScrollWheel"...) for one frame (runs that frame).
-        public static void SetAxis(string axis, float value) { Engine.nextAxes[axis] = value; Step(); }
 
-        // The mouse messages Unity sends to an object under the cursor, one frame each: enter, down, up (+as button), exit.
+        // The mouse messages Unity sends to an object under the cursor, one frame each: enter, down, up (+as button);
+        // the mouse then stays over it (exit comes with the next click or drag elsewhere).
         public static void Click(GameObject target)
         {
             var p = ScreenPoint(target);
-            Mouse(target, p, "OnMouseEnter");
+            Enter(target, p);
             Mouse(target, p, "OnMouseDown");
             Mouse(target, p, "OnMouseUp", "OnMouseUpAsButton");
-            Mouse(target, p, "OnMouseExit");
+            over = target;
+        }
+
+        // The mouse comes to the target: exit from what it stayed over, enter (unless it is already over the target).
+        static void Enter(GameObject target, Vector3 p)
+        {
+            if (over == (object)target) { over = null; return; }
+            if (over) Mouse(over, Input.mousePosition, "OnMouseExit");
+            over = null;
+            Mouse(target, p, "OnMouseEnter");
         }
 
         // Press on the object, move the cursor by (dx, dy) screen units over several frames, keep the button down there
@@ -101,7 +112,7 @@ namespace UnityEngine
         {
             const int steps = 5;
             var p = ScreenPoint(target);
-            Mouse(target, p, "OnMouseEnter");
+            Enter(target, p);
             Mouse(target, p, "OnMouseDown");
             for (int i = 1; i <= steps; i++) Mouse(target, p + new Vector3(dx, dy, 0) * ((float)i / steps), "OnMouseDrag");
             var end = p + new Vector3(dx, dy, 0);

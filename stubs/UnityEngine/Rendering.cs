@@ -81,7 +81,7 @@ namespace UnityEngine
         public void Apply() { }                                       // uploads pixels to the GPU: nothing to upload
         public void ReadPixels(Rect source, int destX, int destY) { } // copies pixels from the screen: nothing is drawn
 
-        // Takes the size from a PNG or JPEG header; other data keep the size.
+        // Takes the size from a PNG or JPEG header; other data can't be read: false, the size kept.
         public bool LoadImage(byte[] data)
         {
             if (data == null) return false;
@@ -104,7 +104,7 @@ namespace UnityEngine
                     }
                     i += 2 + len;
                 }
-            return true;
+            return false;
         }
     }
 

@@ -32,7 +32,7 @@ namespace UnityEngine
     {
         public static Vector3 mousePosition { get; internal set; }
         public static bool GetKeyDown(KeyCode key) => Engine.keysDown.Contains(key);
-        public static float GetAxis(string axisName) => Engine.axes.TryGetValue(axisName, out var v) ? v : 0;
+        public static float GetAxis(string axisName) => 0;  // no wheel or stick: the host has no command for them
     }
 
     public static class Screen
@@ -111,10 +111,7 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class AsyncOperation
-    {
-        public bool isDone => true;
-    }
+    public class AsyncOperation { }
 
     // WWW on a local path or file:// URL, read at once.
     public sealed class WWW

@@ -15,8 +15,8 @@ public static class LevelSerializer
 {
     public static string companyName = "Company";
     public static string productName = "Game";
-    // The plugin was built for Windows; the game's own path code (Players, UserSettings) uses "\" as well.
-    public static string slash = "\\";
+    // The save folder's path separator: the platform's (the game was built for Windows: "\").
+    public static string slash = Path.DirectorySeparatorChar.ToString();
 
     public static byte[] SaveObjectTree(GameObject rootOfTree)
     {
@@ -65,7 +65,7 @@ public static class LevelSerializer
         return true;
     }
 
-    // A relative name lives in the game's save folder: ApplicationData\company\product\ (as UserSettings checks for it).
+    // A relative name lives in the game's save folder: ApplicationData/company/product/ (as UserSettings checks for it).
     static string FilePath(string filename) => Path.IsPathRooted(filename) ? filename
         : Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + slash + companyName + slash + productName + slash + filename;
 

@@ -165,7 +165,7 @@ public class Tutorial : MonoBehaviour
 		text2.Commit();
 		windowTutorial.instance.transform.localPosition = new Vector3(0, 0, -1);
 		windowTutorial.instance.Show();
-		StartCoroutine(WaitForEnterCapitalName());
+		windowTutorial.instance.StartCoroutine(WaitForEnterCapitalName());
 	}
 
 	public virtual IEnumerator WaitForEnterCapitalName()

@@ -19,7 +19,7 @@ public class UserSettings : MonoBehaviour {
 	public virtual void Start () { PlayerPrefs.DeleteAll(); }
 	
 	public virtual string slash{
-		get{ return @"\"; }
+		get{ return LevelSerializer.slash; }
 	}
 	
 	public virtual void NewGame(){

@@ -169,7 +169,7 @@ public class MenuController : MonoBehaviour
                 AudioSource audio = (AudioSource)intro.GetComponent(typeof(AudioSource));
                 tsprite.transform.parent = intro;
                 tsprite.name = "video";
-                if (this.intro != null)
+                if (this.intro != null && config.showIntro)
                 {
                     tsprite.color = new Color(1, 1, 1, 0);
                     ((clickable)btn.GetComponent(typeof(clickable))).OnClick = ob => this.SkipIntro();
@@ -409,6 +409,10 @@ public class MenuController : MonoBehaviour
         btn = (clickable)this.transform.FindChild("back/buttons/btn_exit").GetComponent(typeof(clickable));
         btn.OnClick = ob => this.Exit();
         btn.transform.localPosition = vp[vix++];
+        btn = (clickable)this.transform.FindChild("back/buttons/btn_help").GetComponent(typeof(clickable));
+        btn.OnClick = ob => this.Help();
+        btn = (clickable)this.transform.FindChild("back/buttons/btn_credits").GetComponent(typeof(clickable));
+        btn.OnClick = ob => windowCredits.instance.Show();
         btn = (clickable)this.transform.FindChild("back/buttons/btn_PlayCE").GetComponent(typeof(clickable));
         btn.OnIn = this.btn_PlayCE_in;
         btn.OnOut = this.btn_PlayCE_out;

@@ -34,7 +34,7 @@ public class Players : MonoBehaviour
 
     public string slash
     {
-        get { return "\\"; }
+        get { return LevelSerializer.slash; }
     }
 
     public IEnumerator LoadXml()

@@ -1,5 +1,5 @@
 using UnityEngine;
 
 [System.Serializable]
-public class BlockerBigCrystall : Building, IBlocker, IResource {
+public class BlockerBigCrystall : Blocker, IBlocker, IResource {
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
 
 [System.Serializable]
-public class BlockerBigStone : Building, IBlocker {
+public class BlockerBigStone : Blocker, IBlocker {
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
 
 [System.Serializable]
-public class BlockerBigStone2 : Building, IBlocker {
+public class BlockerBigStone2 : Blocker, IBlocker {
 }

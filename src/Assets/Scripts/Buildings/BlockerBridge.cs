@@ -3,7 +3,7 @@ using System.Collections;
 
 // A broken bridge (level 0) that a worker mends (level 1)
 [System.Serializable]
-public class BlockerBridge : Building, IBlocker {
+public class BlockerBridge : Blocker, IBlocker {
 
 	private int _bridgetype = 0;
 
@@ -31,5 +31,10 @@ public class BlockerBridge : Building, IBlocker {
 
 	public override int[] NeedToRemove () {
 		return Economics.blocker_bridge_cost;
+	}
+
+	// mended, the bridge stays (level 1) and opens the road over it
+	protected override IEnumerator Cleared (Worker worker) {
+		return Repaired(worker);
 	}
 }

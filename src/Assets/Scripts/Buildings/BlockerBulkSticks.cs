@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 [System.Serializable]
-public class BlockerBulkSticks : Building, IBlocker, IResource {
+public class BlockerBulkSticks : Blocker, IBlocker, IResource {
 
 	private int _treetype = 0;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
 
 [System.Serializable]
-public class BlockerBulkStone : Building, IBlocker, IResource {
+public class BlockerBulkStone : Blocker, IBlocker, IResource {
 }

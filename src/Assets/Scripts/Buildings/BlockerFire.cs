@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 [System.Serializable]
-public class BlockerFire : Building, IBlocker {
+public class BlockerFire : Blocker, IBlocker {
 
 	// put out: the flames die down, then the fire is gone (BuildingsController.AnimDestroy)
 	public virtual IEnumerator FireDown () {

@@ -1,5 +1,5 @@
 using UnityEngine;
 
 [System.Serializable]
-public class BlockerMarsh : Building, IBlocker {
+public class BlockerMarsh : Blocker, IBlocker {
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
 
 [System.Serializable]
-public class BlockerPit : Building, IBlocker {
+public class BlockerPit : Blocker, IBlocker {
 }

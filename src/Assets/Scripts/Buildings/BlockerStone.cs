@@ -1,5 +1,5 @@
 using UnityEngine;
 
 [System.Serializable]
-public class BlockerStone : Building, IBlocker {
+public class BlockerStone : Blocker, IBlocker {
 }

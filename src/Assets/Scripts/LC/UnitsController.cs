@@ -22,6 +22,8 @@ public class UnitsController : MonoBehaviour {
 	public Worker[] Workers = new Worker[0];
 	
 	private Building[] buildingStack = new Building[0];
+	// queued on a building that a unit was already bound to: the job after that unit's, paid when it is taken (TakeNextJob)
+	private Building[] unpaid = new Building[0];
 	private Worker handover;
 	private bool _animHappy = false;
 	
@@ -76,6 +78,7 @@ public class UnitsController : MonoBehaviour {
 		Workers = new Worker[0];
 		// a new level: no queued jobs, no victory dance
 		buildingStack = new Building[0];
+		unpaid = new Building[0];
 		_animHappy = false;
 	}
 	
@@ -155,22 +158,52 @@ public class UnitsController : MonoBehaviour {
 		return false;
 	}
 	
-	// the job is paid when it is queued: taken from the queue it runs as already paid (Building.TryReach, inUpStack)
+	// the job is paid when it is queued: taken from the queue it runs as already paid (Building.TryReach, inUpStack).
+	// One queued on a building that a unit is already bound to comes after that unit's job: its price is that of the job then.
+	// The building shows a flag with its place in the queue (the flag sounds "queue").
 	public virtual void buildingStackAdd (Building b) {
 		if (IsBuildingInStack(b))return;
-		BuildingsController.instance.TakeResourcesForUpgrade(b);
-		UnityScript.Lang.Array list = (UnityScript.Lang.Array)(System.Array)buildingStack;
+		UnityScript.Lang.Array list = null;
+		if (b.WaitingFor){
+			list = (UnityScript.Lang.Array)(System.Array)unpaid;
+			list.Add(b);
+			unpaid = (Building[])list.ToBuiltin(typeof(Building));
+		} else BuildingsController.instance.TakeResourcesForUpgrade(b);
+		list = (UnityScript.Lang.Array)(System.Array)buildingStack;
 		list.Add(b);
 		buildingStack = (Building[])list.ToBuiltin(typeof(Building));
-		bgMusic.inst.play("queue");
+		b.CheckMark().ToFlag();
+		UpdateMarks();
 		b.UpdateIcon();
 	}
 	
+	// out of the queue, the flag becomes the check of the unit on its way there, or goes
 	public virtual void buildingStackDel (Building b) {
+		Unqueue(b);
+		if (b && b.transform.FindChild("icon_check")){
+			if (b.WaitingFor)b.CheckMark().ToCheck();
+			else b.CheckMark().Destroy();
+		}
+		UpdateMarks();
+		if (b)b.UpdateIcon();
+	}
+	
+	private void Unqueue (Building b) {
 		UnityScript.Lang.Array list = (UnityScript.Lang.Array)(System.Array)buildingStack;
 		list.Remove(b);
 		buildingStack = (Building[])list.ToBuiltin(typeof(Building));
-		if (b)b.UpdateIcon();
+		list = (UnityScript.Lang.Array)(System.Array)unpaid;
+		list.Remove(b);
+		unpaid = (Building[])list.ToBuiltin(typeof(Building));
+	}
+	
+	// the numbers on the flags: the order in which the queued jobs will be taken
+	public virtual void UpdateMarks () {
+		int n = 0;
+		foreach (Building b in buildingStack) if (b){
+			n++;
+			if (b.transform.FindChild("icon_check"))b.CheckMark().SetNum(n);
+		}
 	}
 	
 	public virtual Building buildingStackGet_aerin () {
@@ -202,6 +235,8 @@ public class UnitsController : MonoBehaviour {
 		handover = worker;
 		bool taken = next.TryReach() == Building.ReachableType.reachable;
 		if (taken){
+			// not paid yet: out of the queue, the click pays the price of what it does now (or is refused, as any click)
+			if (System.Array.IndexOf(unpaid, next) != -1)Unqueue(next);
 			next.MouseClick(null);
 			buildingStackDel(next);
 		}

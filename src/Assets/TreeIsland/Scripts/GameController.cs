@@ -139,6 +139,7 @@ public class GameController : MonoBehaviour
 			_isPlaying = true;
 			
 			((BonusController)(GameObject.FindObjectsOfTypeAll(typeof(BonusController))[0])).UpdateTimer();
+			if(UnitsController.instance.GetFreeWorker() && !UnitsController.instance.buildingStackGet_worker()) Achievements.instance.AchievementClick();
 			((LevelController)(GameObject.FindObjectsOfTypeAll(typeof(LevelController))[0])).UpdateTimer();
 			
 			((BuildingsController)(GameObject.FindObjectsOfTypeAll(typeof(BuildingsController))[0])).UpdateBuildings();

@@ -113,7 +113,6 @@ public enum cinemaTypes
 
 public enum unitTypes
 {
-	aerin, worker, mirtessa, gryphon, mortess, ship, troll, ork, ant, citizen, yeti, duke,
 	climberLeft,
 	climberRight,
     enemy,
@@ -124,11 +123,11 @@ public enum unitTypes
 
     knight,
     ninja,
+	aerin, worker, mirtessa, gryphon, mortess, ship, troll, ork, ant, citizen, yeti, duke,
 }
 
 public enum unitAnimTypes
 {
-	stay, go, anim, rotate,
 	stand,
 	walk,
 	fall,
@@ -141,4 +140,5 @@ public enum unitAnimTypes
     climbRopeRotate,
 		
 	attackWithSpriteAnimation,
+	stay, go, anim, rotate,
 }

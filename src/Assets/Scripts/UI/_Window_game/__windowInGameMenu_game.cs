@@ -22,10 +22,12 @@ public class windowInGameMenu : ui_window {
 			return;
 		}
 		clickManager.instance.Lock(transform);
+		iUI.instance.lockedwindow = true;
 		base.Show();
 	}
 	public override void Hide() {
 		clickManager.instance.Unlock();
+		iUI.instance.lockedwindow = false;
 		base.Hide();
 	}
 	public virtual void Resume() {

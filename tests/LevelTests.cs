@@ -269,6 +269,7 @@ public class WorkerTests : LevelTest
 	{
 		Play("L03");
 		Building dam = At(11);
+		LevelController.instance.foodResource = 10;	// arrange: too little food for the dam (20)
 		int[] before = Res;
 		ClickOn(dam);
 		Assert.Equal(Building.ReachableType.noresouces, dam.reachableType);

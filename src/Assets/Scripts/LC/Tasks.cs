@@ -75,6 +75,8 @@ public class Tasks : MonoBehaviour {
 		if (!iUI.instance.LevelLoaded || tasks.Length == 0 || UnitsController.instance.AnimHappy)return;
 		foreach (Task t in tasks) if (!t.done)return;
 		if (Dialogue.instance.IsShown() || Cutscenes.instance.IsPlaying || CinemaController.instance.IsPlaying)return;
+		CinemaController.instance.Show("stop");	// the level's closing cinemation, if it has one (Tutorial.CinemaEvent "<level>:cutscene_end:stop"): the win when it ends
+		if (CinemaController.instance.IsPlaying)return;
 		UnitsController.instance.AnimHappy = true;
 	}
 	

@@ -96,12 +96,17 @@ public partial class Building : UnityEngine.MonoBehaviour {
 	
 	public virtual IEnumerator AnimFade () {
 		Transform oldLevel = ObjectLevels[Level - 1];
-		Transform newLevel = ObjectLevels[Level];
 		oldLevel.gameObject.SetActive(true);
-		Component[] fadeOut = oldLevel.GetComponentsInChildren(typeof(tk2dSprite), true);
-		Component[] fadeIn = newLevel.GetComponentsInChildren(typeof(tk2dSprite), true);
-		Component[] fadeOut_ = oldLevel.GetComponentsInChildren(typeof(SpriteRenderer), true);
-		Component[] fadeIn_ = newLevel.GetComponentsInChildren(typeof(SpriteRenderer), true);
+		yield return Fade(oldLevel, ObjectLevels[Level]);
+		oldLevel.gameObject.SetActive(false);
+	}
+	
+	// the sprites under one transform fade out in a second while those under the other (if any) fade in
+	protected IEnumerator Fade (Transform fadingOut, Transform fadingIn) {
+		Component[] fadeOut = fadingOut.GetComponentsInChildren(typeof(tk2dSprite), true);
+		Component[] fadeIn = fadingIn ? fadingIn.GetComponentsInChildren(typeof(tk2dSprite), true) : new Component[0];
+		Component[] fadeOut_ = fadingOut.GetComponentsInChildren(typeof(SpriteRenderer), true);
+		Component[] fadeIn_ = fadingIn ? fadingIn.GetComponentsInChildren(typeof(SpriteRenderer), true) : new Component[0];
 		float tmr = 0f;
 		while (tmr < 1f) {
 			tmr += Time.deltaTime;
@@ -111,7 +116,20 @@ public partial class Building : UnityEngine.MonoBehaviour {
 			foreach (SpriteRenderer spr in fadeIn_) { Color c = spr.color; c.a = tmr; spr.color = c; }
 			yield return null;
 		}
-		oldLevel.gameObject.SetActive(false);
+	}
+	
+	// put out (BlockerFire, BlockerFire2): the flames stop and the whole building fades away
+	protected IEnumerator DieDown () {
+		foreach (ParticleSystem ps in GetComponentsInChildren(typeof(ParticleSystem))) ps.Stop();
+		return Fade(transform, null);
+	}
+	
+	// the four levels of a building that is repaired, then upgraded twice (as Well.Initialize): Broken, Worked1..3
+	protected void FourLevels () {
+		AccessLevels = new int[] {0, 1, 2, 3};
+		ObjectLevels = new Transform[] { transform.FindChild("Broken"), transform.FindChild("Worked1"), transform.FindChild("Worked2"), transform.FindChild("Worked3") };
+		Level = 0;
+		LevelMax = 3;
 	}
 	
 	// ================ RESOURCES (IResource, IResourceGenerator, IResourcePostament, IResourceStorage)

@@ -27,12 +27,7 @@ public class Griffin : Building, IBlocker {
 
   public override IEnumerator WorkerFinished(Worker worker) {
     StartCoroutine(base.WorkerFinished(worker));
-    WaitingFor = null;
-    WaitASec(worker);
-    Level = 1;
-    StartCoroutine(AnimFade());
-    BuildingsController.instance.UpdateSelect();
-    return UnityScript.Lang.UnityRuntimeServices.EmptyEnumerator;
+    return Repaired(worker);
   }
 
   public override int TimeToRemove () {

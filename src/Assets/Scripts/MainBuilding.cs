@@ -5,15 +5,7 @@ using System.Collections;
 [System.Serializable]
 public class MainBuilding : Building, INeutral {
   public override void Initialize () {
-    AccessLevels = new int[] {0, 1, 2, 3};
-
-    Transform t0 = transform.FindChild("Broken");
-    Transform t1 = transform.FindChild("Worked1");
-    Transform t2 = transform.FindChild("Worked2");
-    Transform t3 = transform.FindChild("Worked3");
-    ObjectLevels = new Transform[] { t0, t1, t2, t3};
-    Level = 0;
-    LevelMax = 3;
+    FourLevels();
   }
 
   public override void LateInitialize () {

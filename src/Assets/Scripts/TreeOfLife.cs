@@ -23,12 +23,7 @@ public class TreeOfLife : Building, IBlocker {
 
   public override IEnumerator WorkerFinished(Worker worker) {
     StartCoroutine(base.WorkerFinished(worker));
-    WaitingFor = null;
-    worker.WaitASec();
-    Level = 1;
-    StartCoroutine(AnimFade());
-    BuildingsController.instance.UpdateSelect();
-    return UnityScript.Lang.UnityRuntimeServices.EmptyEnumerator;
+    return Repaired(worker);
   }
 
   public override void AerinReached () {

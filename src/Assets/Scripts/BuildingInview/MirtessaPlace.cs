@@ -23,9 +23,7 @@ public class MirtessaPlace : Building, INeutral {
 		Mirtessa mirtessa = UnitsController.instance.MyMirtessa;
 		if (!mirtessa || mirtessa.CurrentState != Mirtessa.UnitState.Wait || BuildingsController.instance.GetMirtessaPlace() != this) return;
 		Building next = UnitsController.instance.buildingStackGet_mirtessa();
-		if (!next) return;
-		next.MouseClick(null);
-		UnitsController.instance.buildingStackDel(next);
+		if (next) UnitsController.instance.Take(next);
 	}
 
 	public override void MirtessaReached(){
@@ -41,11 +39,6 @@ public class MirtessaPlace : Building, INeutral {
 
 	public override IEnumerator WorkerFinished(Worker worker){
 		StartCoroutine(base.WorkerFinished(worker));
-		WaitingFor = null;
-		worker.WaitASec();
-		Level = 1;
-		StartCoroutine(AnimFade());
-		BuildingsController.instance.UpdateSelect();
-		return UnityScript.Lang.UnityRuntimeServices.EmptyEnumerator;
+		return Repaired(worker);
 	}
 }

@@ -237,11 +237,16 @@ public class UnitsController : MonoBehaviour {
 		if (taken){
 			// not paid yet: out of the queue, the click pays the price of what it does now (or is refused, as any click)
 			if (System.Array.IndexOf(unpaid, next) != -1)Unqueue(next);
-			next.MouseClick(null);
-			buildingStackDel(next);
+			Take(next);
 		}
 		handover = null;
 		return taken && worker.targetPosition == next.ConnectedPoint;
+	}
+	
+	// a queued job taken: its click sends the unit, and it leaves the queue
+	public virtual void Take (Building next) {
+		next.MouseClick(null);
+		buildingStackDel(next);
 	}
 	
 	// a way there exists for that kind of unit

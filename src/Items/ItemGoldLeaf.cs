@@ -12,10 +12,7 @@ public class ItemGoldLeaf : Building, INeutral {
 	public int leafs = 100;
 
 	public override void Initialize () {
-		AccessLevels = new int[]{0, 1};
-		ObjectLevels = new Transform[]{ transform.FindChild("Level0"), transform.FindChild("Level1") };
-		Level = 0;
-		LevelMax = MaxAccessLevels;
+		SetLevels("Level0", "Level1");
 	}
 
 	public override void AerinReached () {

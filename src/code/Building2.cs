@@ -124,12 +124,17 @@ public partial class Building : UnityEngine.MonoBehaviour {
 		return Fade(transform, null);
 	}
 	
-	// the four levels of a building that is repaired, then upgraded twice (as Well.Initialize): Broken, Worked1..3
-	protected void FourLevels () {
-		AccessLevels = new int[] {0, 1, 2, 3};
-		ObjectLevels = new Transform[] { transform.FindChild("Broken"), transform.FindChild("Worked1"), transform.FindChild("Worked2"), transform.FindChild("Worked3") };
+	// the building's look at each level (as Well.Initialize sets it): its children of these names, from level 0; it
+	// starts at level 0 and can rise to the last
+	protected void SetLevels (params string[] names) {
+		AccessLevels = new int[names.Length];
+		ObjectLevels = new Transform[names.Length];
+		for (int i = 0; i < names.Length; i++) {
+			AccessLevels[i] = i;
+			ObjectLevels[i] = transform.FindChild(names[i]);
+		}
 		Level = 0;
-		LevelMax = 3;
+		LevelMax = names.Length - 1;
 	}
 	
 	// ================ RESOURCES (IResource, IResourceGenerator, IResourcePostament, IResourceStorage)

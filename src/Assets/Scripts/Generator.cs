@@ -3,7 +3,7 @@ using System.Collections;
 
 // Sawmill, Farm and Mine: a repaired building that generates its resource, like Well, from its own Economics tables
 [System.Serializable]
-public abstract class Generator : Building, INeutral, IResourceGenerator {
+public abstract class Generator : Workplace, INeutral, IResourceGenerator {
   private float timer = 0f;
   private ParticleSystem boostFX;
 
@@ -17,7 +17,7 @@ public abstract class Generator : Building, INeutral, IResourceGenerator {
   }
 
   public override void Initialize () {
-    FourLevels();
+    SetLevels("Broken", "Worked1", "Worked2", "Worked3");
   }
 
   public override void UpdateState () {
@@ -34,17 +34,6 @@ public abstract class Generator : Building, INeutral, IResourceGenerator {
         timer += Time.deltaTime;
       }
     }
-  }
-
-  public override void WorkerReached(Worker worker) {
-    base.WorkerReached(worker);
-    worker.CurrentState = Worker.UnitState.WorkWood;
-    StartCoroutine(ReturnAfterWork(worker));
-  }
-
-  public override IEnumerator WorkerFinished(Worker worker) {
-    StartCoroutine(base.WorkerFinished(worker));
-    return Repaired(worker);
   }
 
   public virtual void Update() {

@@ -5,7 +5,7 @@ using System.Collections;
 [System.Serializable]
 public class MainBuilding : Building, INeutral {
   public override void Initialize () {
-    FourLevels();
+    SetLevels("Broken", "Worked1", "Worked2", "Worked3");
   }
 
   public override void LateInitialize () {

@@ -3,7 +3,7 @@ using System.Collections;
 
 // A worker pays crystalls here and carries home the same amount of the market's resource
 [System.Serializable]
-public class Market : Building {
+public class Market : Workplace {
   private int _resource = 0;
   private int _amount = 5;
 
@@ -21,14 +21,7 @@ public class Market : Building {
     _resource = value;
   }
 
-  public override void WorkerReached(Worker worker) {
-    base.WorkerReached(worker);
-    worker.CurrentState = Worker.UnitState.WorkWood;
-    StartCoroutine(ReturnAfterWork(worker));
-  }
-
-  public override IEnumerator WorkerFinished(Worker worker) {
-    StartCoroutine(base.WorkerFinished(worker));
+  protected override IEnumerator Done(Worker worker) {
     WaitingFor = null;
     int[] res = new int[4];
     res[_resource] = _amount;

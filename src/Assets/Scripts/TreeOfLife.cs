@@ -3,27 +3,11 @@ using System.Collections;
 
 // A dead tree: a worker waters it back to life, or Aerin when it wears a ribbon (Lenta)
 [System.Serializable]
-public class TreeOfLife : Building, IBlocker {
+public class TreeOfLife : Workplace, IBlocker {
   public bool Lenta = false;
 
   public override void Initialize () {
-    AccessLevels = new int[] {0, 1};
-    Transform t0 = transform.FindChild("Broken");
-    Transform t1 = transform.FindChild("Worked");
-    ObjectLevels = new Transform[] { t0, t1 };
-    Level = 0;
-    LevelMax = MaxAccessLevels;
-  }
-
-  public override void WorkerReached(Worker worker) {
-    base.WorkerReached(worker);
-    worker.CurrentState = Worker.UnitState.WorkWood;
-    StartCoroutine(ReturnAfterWork(worker));
-  }
-
-  public override IEnumerator WorkerFinished(Worker worker) {
-    StartCoroutine(base.WorkerFinished(worker));
-    return Repaired(worker);
+    SetLevels("Broken", "Worked");
   }
 
   public override void AerinReached () {

@@ -5,12 +5,7 @@ using System.Collections;
 [System.Serializable]
 public class TreeOfLife_place : Building, INeutral {
   public override void Initialize () {
-    AccessLevels = new int[] {0, 1};
-    Transform t0 = transform.FindChild("Broken");
-    Transform t1 = transform.FindChild("Worked");
-    ObjectLevels = new Transform[] { t0, t1 };
-    Level = 0;
-    LevelMax = MaxAccessLevels;
+    SetLevels("Broken", "Worked");
   }
 
   public override void AerinReached () {

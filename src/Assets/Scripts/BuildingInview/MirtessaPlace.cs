@@ -2,14 +2,9 @@ using UnityEngine;
 using System.Collections;
 
 [System.Serializable]
-public class MirtessaPlace : Building, INeutral {
+public class MirtessaPlace : Workplace, INeutral {
 	public override void Initialize(){
-		AccessLevels = new int[]{0, 1};
-		Transform t0 = transform.FindChild("Broken");
-		Transform t1 = transform.FindChild("Worked");
-		ObjectLevels = new Transform[]{ t0, t1 };
-		Level = 0;
-		LevelMax = MaxAccessLevels;
+		SetLevels("Broken", "Worked");
 	}
 
 	// repaired: Mirtessa lives here
@@ -29,16 +24,5 @@ public class MirtessaPlace : Building, INeutral {
 	public override void MirtessaReached(){
 		base.MirtessaReached();
 		UnitsController.instance.MyMirtessa.CurrentState = Mirtessa.UnitState.Wait;
-	}
-
-	public override void WorkerReached(Worker worker){
-		base.WorkerReached(worker);
-		worker.CurrentState = Worker.UnitState.WorkWood;
-		StartCoroutine(ReturnAfterWork(worker));
-	}
-
-	public override IEnumerator WorkerFinished(Worker worker){
-		StartCoroutine(base.WorkerFinished(worker));
-		return Repaired(worker);
 	}
 }

@@ -5,21 +5,10 @@ using System.Collections;
 // BlockerBubble is cleared: paid its NeedToRemove, the worker works its TimeToRemove, the blocker goes and the worker goes
 // home; the road through its point is open again (WayPointsController.IsClosed)
 [System.Serializable]
-public abstract class Blocker : Building, IBlocker {
-
-	public override void WorkerReached (Worker worker) {
-		base.WorkerReached(worker);
-		worker.CurrentState = Worker.UnitState.WorkWood;
-		StartCoroutine(ReturnAfterWork(worker));
-	}
-
-	public override IEnumerator WorkerFinished (Worker worker) {
-		StartCoroutine(base.WorkerFinished(worker));
-		return Cleared(worker);
-	}
+public abstract class Blocker : Workplace, IBlocker {
 
 	// the blocker goes (BlockerBridge is mended instead)
-	protected virtual IEnumerator Cleared (Worker worker) {
+	protected override IEnumerator Done (Worker worker) {
 		worker.CurrentState = Worker.UnitState.GoBackWithoutItem;
 		worker.Run(BuildingsController.instance.GetMainBuilding());
 		worker.WaitASec();

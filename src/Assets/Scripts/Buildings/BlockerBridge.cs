@@ -8,12 +8,7 @@ public class BlockerBridge : Blocker, IBlocker {
 	private int _bridgetype = 0;
 
 	public override void Initialize () {
-		AccessLevels = new int[] {0, 1};
-		Transform t0 = transform.FindChild("Broken");
-		Transform t1 = transform.FindChild("Worked");
-		ObjectLevels = new Transform[] { t0, t1 };
-		Level = 0;
-		LevelMax = MaxAccessLevels;
+		SetLevels("Broken", "Worked");
 		BridgeType = 0;
 	}
 
@@ -34,7 +29,7 @@ public class BlockerBridge : Blocker, IBlocker {
 	}
 
 	// mended, the bridge stays (level 1) and opens the road over it
-	protected override IEnumerator Cleared (Worker worker) {
+	protected override IEnumerator Done (Worker worker) {
 		return Repaired(worker);
 	}
 }

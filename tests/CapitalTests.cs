@@ -1,8 +1,9 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // The Capital opened from the main menu.
-public class CapitalTests : GameTest
+public class CapitalTests : InLevelTest
 {
 	[Fact]
 	public void TheFirstVisitAsksForTheCapitalsNameAndLeavingSavesIt()
@@ -39,10 +40,21 @@ public class CapitalTests : GameTest
 	[Fact]
 	public void TheTrollOfAnUnlockedPageWalksItsPathTheGriffinOfALockedOneStaysAway()
 	{
-		StartAs("Alice");
+		EnterLevel("L11");	// played to its end: its closing cutscene opens the troll's page
 		Tutorial.instance.show = false;
-		windowCreature.instance.Unlock(1);	// as the end of L11's cutscene: the troll's page
+		TreeOfLife[] trees = BuildingsController.instance.Buildings.OfType<TreeOfLife>().ToArray();
+		ClickBuilding(trees[0]);	// a worker waters one, Aerin the one with the ribbon
+		ClickBuilding(trees[1]);
+		RunUntil(() => trees[1].Level == 1);
+		ClickBuilding(Get("ItemSeed"));
+		RunUntil(() => windowItem.instance.windowState == WindowState.opened);
+		Click("/UI_windows/windowItem/window/footer/button_ok");
 		Player.Run(1);
+		Building place = Get("TreeOfLife_place");
+		ClickBuilding(place);
+		RunUntil(() => place.Level == 1);
+		ClickBuilding(Get("BlockerAnt2"));
+		RunUntil(() => windowCreature.instance.windowState == WindowState.opened);
 		Click("/UI_windows/windowCreature/window/footer/button_out");	// to the capital
 		Player.Run(2);
 		Assert.Null(Player.Find("/Capital/back/map/WalkingUnits/units/Griffin"));

@@ -394,4 +394,71 @@ public class HeroTests : InLevelTest
 		Assert.Equal(house.ConnectedPoint, mirtessa.currentPosition);
 		Assert.Equal(water - 20, LevelController.instance.waterResource);
 	}
+
+	// L35: the lobster (BlockerOmar) sits on the road until Aerin has laid the seaweed in his place (NeutralOmarPlace);
+	// then, asked by Aerin, he walks to the waypoint by it
+	[Fact]
+	public void TheLobsterGoesHomeOnlyOnceAerinHasLaidTheSeaweedInHisPlace()
+	{
+		EnterLevel("L35");
+		BlockerOmar omar = (BlockerOmar)Get("BlockerOmar");
+		Building place = Get("NeutralOmarPlace");
+		ClickBuilding(Get("ItemSeaweed"));
+		RunUntil(() => Inventory.instance.Get("seaweed"), 15);
+		Player.Run(5);
+		Assert.Equal(Building.ReachableType.nomirtessa, omar.TryReach());
+		ClickBuilding(place);
+		RunUntil(() => place.Level == 1, 20);
+		Assert.False(Inventory.instance.Get("seaweed"));
+		Player.Run(8);
+		ClickBuilding(omar);
+		RunUntil(() => omar.Level == 1, 30);
+		Assert.Equal(5, omar.ConnectedPoint.index);
+		Assert.True(Tasks.instance.GetTask(0).done);
+	}
+
+	// L38: the staff of the fifth crystal (ItemPosoh5) can be taken once Aerin has broken both shackles that hold it
+	[Fact]
+	public void TheFifthStaffIsFreeToTakeOnceBothShacklesAreBroken()
+	{
+		EnterLevel("L38");
+		ItemPosoh5 staff = (ItemPosoh5)Get("ItemPosoh5");
+		Building[] shackles = BuildingsController.instance.Buildings.Where(b => b is NeutralShackles).ToArray();
+		foreach (Building s in shackles)
+		{
+			Assert.Equal(Building.ReachableType.nomirtessa, staff.TryReach());
+			ClickBuilding(s);
+			RunUntil(() => s.Level == 1 && UnitsController.instance.MyAerin.CurrentState == Aerin.UnitState.Wait, 30);
+		}
+		Assert.Equal(2, staff.chains);
+		ClickBuilding(staff);
+		RunUntil(() => windowItem2.instance.windowState == WindowState.opened, 20);
+		Assert.Null(Get("ItemPosoh5"));
+		Assert.True(Tasks.instance.GetTask(1).done);
+	}
+
+	// L39: with the hard roots grown, the iron giant (MechaMonstro) sticks in them by its waypoint; the two full water
+	// catapults hit it, and it walks on: the roots wither and the catapults are to be filled again
+	[Fact]
+	public void TheFullCatapultsHitTheIronGiantStuckInTheRoots()
+	{
+		EnterLevel("L39");
+		while (windowTutorial.instance.windowState == WindowState.opened)	// the second and third tips follow the first
+		{
+			Click("/UI_windows/windowTutorial/window/header/button_x");
+			Player.Run(1);
+		}
+		Building roots = Get("NeutralMechanoHardRoots");
+		Building[] catapults = BuildingsController.instance.Buildings.Where(b => b is NeutralWaterCatapult).ToArray();
+		foreach (Building b in new[] { roots, catapults[0], catapults[1], catapults[0], catapults[1] })
+		{
+			int level = b.Level;
+			ClickBuilding(b);
+			RunUntil(() => b.Level > level, 30);
+		}
+		RunUntil(() => roots.Level == 0, 40);
+		Assert.Equal(0, roots.Level);
+		Assert.Equal(new[] { 1, 1 }, catapults.Select(c => c.Level));
+		Assert.Equal(0, Get("MechaMonstro").Level);
+	}
 }

@@ -51,7 +51,8 @@ public class LevelFileTests : EditorTest
 	static void AssertHolds(XElement original, XElement saved, string path)
 	{
 		foreach (XAttribute a in original.Attributes())
-			if (!(a.Name == "start" && (string)original.Attribute("type") == "fade"))	// Load reads no start for a fade (Loader.cs:1146)
+			if (!(a.Name == "start" && (string)original.Attribute("type") == "fade")	// Load reads no start for a fade (Loader.cs:1146)
+				&& !((a.Name == "x" || a.Name == "y") && (string)original.Attribute("type") == "mechamonstro"))	// the iron giant walks from the start (MechaMonstro.InitPosition)
 				Assert.True(a.Value == (string)saved.Attribute(a.Name), path + " @" + a.Name + ": " + a.Value + " saved as " + (string)saved.Attribute(a.Name));
 		foreach (var group in original.Elements().GroupBy(e => e.Name))
 		{

@@ -251,6 +251,19 @@ public class WorkerTests : LevelTest
 		Assert.Equal(new[] { before[0], before[1] - 20, before[2], before[3] }, Res);
 	}
 
+	// J7 with its picture: the old road (L28, NeutralMostovaya) paved by a worker fades from broken to paved.
+	[Fact]
+	public void PavingTheOldRoadShowsItPaved()
+	{
+		Play("L28");
+		Building road = At(5);
+		ClickOn(road);
+		RunUntil(() => road.Level == 1 && AllHome, 30);
+		Player.Run(2);
+		Assert.NotNull(Player.Find("/LevelController/BuildingsController/neutralmostovaya(Clone)/Worked"));
+		Assert.Null(Player.Find("/LevelController/BuildingsController/neutralmostovaya(Clone)/Broken"));
+	}
+
 	// J8: the market takes 5 crystalls and the worker brings home 5 of the market's resource (food).
 	[Fact]
 	public void TheMarketExchangesCrystallsForItsResource()

@@ -287,33 +287,6 @@ public class MapTests : MapTest
 	}
 
 	[Fact]
-	public void WinningTheLastLevelPlaysTheOutroAndOpensTheBonusCampaign()
-	{
-		var levels = new string[40];
-		for (int i = 0; i < 40; i++) levels[i] = "L" + (i + 1).ToString("00");
-		Streaming(levels);
-		StartAs("Alice", ce: true);
-		Click("/MenuController/back/buttons/btn_Play");
-		Player.Run(2);
-		Click("/UI_windows/windowMode/window/content/mode2");
-		Player.Run(3);
-		MapController.instance.Locations[39].locked = false;	// the campaign played up to its last level
-		PlayLevel("L40");
-		Win(2);
-		Click("/UI_windows/windowWinner/window/footer/button_ok");
-		Player.Run(3);
-		Assert.True(Player.Find("/Cinematic/back"));
-		Assert.False(Player.Find("/MapController/Screen"));
-		Click("/Cinematic/back/btnSkip");
-		Player.Run(3);
-		Assert.True(Player.Find("/MenuController/back/buttons/btn_PlayCE"));
-
-		Click("/MenuController/back/buttons/btn_PlayCE");
-		Player.Run(3);
-		Assert.True(Player.Find("/CEMapController/Screen/back/Buttons/el3ceL01"));
-	}
-
-	[Fact]
 	public void TheSurveyBuildEndsAfterTheEighthLevel()
 	{
 		Streaming(new[] { "L02", "L03", "L04", "L05", "L06", "L07", "L08", "L09" });

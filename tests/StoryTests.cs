@@ -93,6 +93,100 @@ public class StoryTests : InLevelTest
 		Assert.Equal(WindowState.opened, windowWinner.instance.windowState);
 	}
 
+	[Fact]
+	public void L23sClosingCinemationOpensTheCapitalsGryphonPageBeforeTheWin()
+	{
+		EnterLevel("L23");
+		Building smith = Get("NeutralSmith");
+		ClickBuilding(Get("Griffin"));
+		Player.Run(15);
+		ClickBuilding(Get("BlockerMonster"));
+		Player.Run(15);
+		ClickBuilding(Get("ItemBlacksmithHummer"));
+		foreach (Building mine in BuildingsController.instance.Buildings.Where(b => b is NeutralMine).ToArray())
+		{
+			ClickBuilding(mine);
+			RunUntil(() => windowItemMulty.instance.windowState == WindowState.opened, 15);
+			Click("/UI_windows/windowItemMulty/window/footer/button_ok");
+			Player.Run(1);
+		}
+		ClickBuilding(smith);
+		RunUntil(() => CinemaController.instance.IsPlaying, 20);
+		Assert.Equal(2, smith.Level);
+		ThePageOpensAfterTheClosingCinemationThenTheWin(2);
+	}
+
+	// the closing cinemation "stop" of a level that opens a capital page plays (the talk skipped); its end shows the
+	// creature window with that page and opens it (Tutorial.CinemaEvent -> windowCreature.Unlock); its Ok, then the win
+	void ThePageOpensAfterTheClosingCinemationThenTheWin(int page)
+	{
+		Assert.True(CinemaController.instance.IsPlaying);
+		Assert.True(Capital.instance.pageLocked[page]);
+		RunUntil(() => windowCreature.instance.windowState == WindowState.opened || Dialogue.instance.IsShown(), 10);
+		if (Dialogue.instance.IsShown()) Click(DialogueSkip);
+		RunUntil(() => windowCreature.instance.windowState == WindowState.opened, 10);
+		Assert.Equal(WindowState.opened, windowCreature.instance.windowState);
+		Assert.NotNull(Player.Find("/UI_windows/windowCreature/window/content/" + page));
+		Assert.False(Capital.instance.pageLocked[page]);
+		Click("/UI_windows/windowCreature/window/footer/button_ok");
+		RunUntil(() => windowWinner.instance.windowState == WindowState.opened, 15);
+		Assert.Equal(WindowState.opened, windowWinner.instance.windowState);
+	}
+
+	// L32: the dam rebuilt (the task), its closing cinemation "stop" plays before the win; its end
+	// (Tutorial.CinemaEvent "L32:cutscene_end:stop") shows the creature window and opens the capital's third page.
+	[Fact]
+	public void TheClosingCinemationOfL32OpensTheCapitalsThirdPageBeforeTheWin()
+	{
+		EnterLevel("L32");
+		Assert.True(Capital.instance.pageLocked[3]);
+		Building dam = Get("NeutralDam2");
+		for (int level = 1; level <= 3; level++)
+		{
+			ClickBuilding(dam);
+			RunUntil(() => dam.Level == level, 20);
+		}
+		RunUntil(() => CinemaController.instance.IsPlaying, 5);
+		Assert.True(CinemaController.instance.IsPlaying);
+		Assert.Equal(WindowState.closed, windowWinner.instance.windowState);
+		RunUntil(() => Dialogue.instance.IsShown() || windowCreature.instance.windowState == WindowState.opened, 10);
+		if (Dialogue.instance.IsShown()) Click(DialogueSkip);
+		RunUntil(() => windowCreature.instance.windowState == WindowState.opened, 10);
+		Assert.Equal(WindowState.opened, windowCreature.instance.windowState);
+		Assert.NotNull(Player.Find("/UI_windows/windowCreature/window/content/3"));
+		Assert.False(Capital.instance.pageLocked[3]);
+		Click("/UI_windows/windowCreature/window/footer/button_ok");
+		RunUntil(() => windowWinner.instance.windowState == WindowState.opened, 15);
+		Assert.Equal(WindowState.opened, windowWinner.instance.windowState);
+	}
+
+	// L40, the last level, won by play (the crystals woken, the Dutchman's shield down, the Dutchman beaten): back on the
+	// map the outro plays (MapController.UpdateInfo, Open), then the menu, where the bonus campaign is open now
+	[Fact]
+	public void WinningTheLastLevelPlaysTheOutroAndOpensTheBonusCampaign()
+	{
+		EnterLevel("L40", ce: true);
+		Building big = Get("NeutralBigCrystal"), dutch = Get("NeutralDutch");
+		foreach (Building b in new[] { big, big }.Concat(BuildingsController.instance.Buildings.Where(b => b is NeutralSmallCrystall)).ToArray())
+		{
+			int level = b.Level;
+			ClickBuilding(b);
+			RunUntil(() => b.Level > level && UnitsController.instance.MyAerin.CurrentState == Aerin.UnitState.Wait, 30);
+		}
+		Assert.Equal(1, dutch.Level);	// the shield is down
+		ClickBuilding(dutch);
+		RunUntil(() => windowWinner.instance.windowState == WindowState.opened, 40);
+		Click("/UI_windows/windowWinner/window/footer/button_ok");
+		Player.Run(3);
+		Assert.True(Player.Find("/Cinematic/back"));
+		Assert.False(Player.Find("/MapController/Screen"));
+		Click("/Cinematic/back/btnSkip");
+		Player.Run(3);
+		Click("/MenuController/back/buttons/btn_PlayCE");
+		Player.Run(3);
+		Assert.True(Player.Find("/CEMapController/Screen/back/Buttons/el3ceL01"));
+	}
+
 	const string Hint = "/UI_windows/windowTutorial/window/content";
 
 	[Fact]

@@ -1657,6 +1657,10 @@ public partial class Building : UnityEngine.MonoBehaviour {
                                     if (BuildingsController.instance.IsEnoughResourcesForUpgrade(this) && !inUpStack) repeat = true;
                                 } else if (this as NeutralWaterMill) {
                                     if (BuildingsController.instance.IsEnoughResourcesForUpgrade(this) && !inUpStack) repeat = true;
+                                } else if (this as NeutralMermaindHome) {
+                                    if (BuildingsController.instance.IsEnoughResourcesForUpgrade(this) && !inUpStack) repeat = true;
+                                } else if (this as NeutralMostovaya) {
+                                    if (BuildingsController.instance.IsEnoughResourcesForUpgrade(this) && !inUpStack) repeat = true;
                                 } else if (this as NeutralSewer) {
                                     if (BuildingsController.instance.IsEnoughResourcesForUpgrade(this) && !inUpStack) repeat = true;
                                 } else if (this as NeutralIndustrialPipe) {

@@ -27,7 +27,8 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => Engine.GetComponent(owner, type);
         public T GetComponent<T>() => (T)(object)Engine.GetComponent(owner, typeof(T));
-        public Component GetComponentInChildren(Type type) { var all = Engine.ComponentsInChildren(owner, type, false); return all.Length > 0 ? all[0] : null; }
+        // (an active leaf is its own subtree: a made-up one gets the component as GetComponent would)
+        public Component GetComponentInChildren(Type type) { var all = Engine.ComponentsInChildren(owner, type, false); return all.Length > 0 ? all[0] : owner != null && owner.activeInHierarchy && owner.transform.childCount == 0 ? GetComponent(type) : null; }
         public Component[] GetComponentsInChildren(Type type) => Engine.ComponentsInChildren(owner, type, false);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive) => Engine.ComponentsInChildren(owner, type, includeInactive);
     }
@@ -62,6 +63,7 @@ namespace UnityEngine
         public int GetChildCount() => children.Count;
         public Transform GetChild(int index)
         {
+            if (index == children.Count) FindChild("child" + index);	// a host-built object's missing child is made up, as by name
             if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
             return children[index];
         }

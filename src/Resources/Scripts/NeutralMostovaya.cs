@@ -14,6 +14,7 @@ public class NeutralMostovaya : Building, INeutral
 	{
 		Level = 0;
 		AccessLevels = new int[2] { 0, 1 };
+		ObjectLevels = new Transform[2] { transform.FindChild("Broken"), transform.FindChild("Worked") };
     }
     
     public override void WorkerReached(Worker worker)

@@ -18,7 +18,7 @@ public class MirtessaPlace : Workplace, INeutral {
 		Mirtessa mirtessa = UnitsController.instance.MyMirtessa;
 		if (!mirtessa || mirtessa.CurrentState != Mirtessa.UnitState.Wait || BuildingsController.instance.GetMirtessaPlace() != this) return;
 		Building next = UnitsController.instance.buildingStackGet_mirtessa();
-		if (next) UnitsController.instance.Take(next);
+		if (next && next.TryReach() == Building.ReachableType.reachable) UnitsController.instance.Take(next);
 	}
 
 	public override void MirtessaReached(){

@@ -417,19 +417,25 @@ public class HeroTests : InLevelTest
 		Assert.True(Tasks.instance.GetTask(0).done);
 	}
 
-	// L38: the staff of the fifth crystal (ItemPosoh5) can be taken once Aerin has broken both shackles that hold it
+	// L38: the staff of the fifth crystal (ItemPosoh5) can be taken once Aerin has broken both chains that hold it, which
+	// she can do only with the handle, for 10 food each
 	[Fact]
-	public void TheFifthStaffIsFreeToTakeOnceBothShacklesAreBroken()
+	public void TheFifthStaffIsFreeToTakeOnceAerinHasBrokenBothChainsWithTheHandle()
 	{
 		EnterLevel("L38");
 		ItemPosoh5 staff = (ItemPosoh5)Get("ItemPosoh5");
-		Building[] shackles = BuildingsController.instance.Buildings.Where(b => b is NeutralShackles).ToArray();
-		foreach (Building s in shackles)
+		Building[] chains = BuildingsController.instance.Buildings.Where(b => b is NeutralChains).ToArray();
+		Assert.Equal(Building.ReachableType.nomirtessa, chains[0].TryReach());
+		ClickBuilding(Get("ItemHandle"));
+		RunUntil(() => Inventory.instance.Get("handle") && UnitsController.instance.MyAerin.CurrentState == Aerin.UnitState.Wait, 30);
+		int food = LevelController.instance.foodResource;
+		foreach (Building c in chains)
 		{
 			Assert.Equal(Building.ReachableType.nomirtessa, staff.TryReach());
-			ClickBuilding(s);
-			RunUntil(() => s.Level == 1 && UnitsController.instance.MyAerin.CurrentState == Aerin.UnitState.Wait, 30);
+			ClickBuilding(c);
+			RunUntil(() => c.Level == 1 && UnitsController.instance.MyAerin.CurrentState == Aerin.UnitState.Wait, 30);
 		}
+		Assert.Equal(food - 20, LevelController.instance.foodResource);
 		Assert.Equal(2, staff.chains);
 		ClickBuilding(staff);
 		RunUntil(() => windowItem2.instance.windowState == WindowState.opened, 20);

@@ -24,13 +24,6 @@ public class ItemPosoh5 : Building, INeutral
 		chains = 0;
 	}
 	
-	// the staff is held by shackles: each one that Aerin breaks (NeutralShackles, Level 1) is a chain less on it
-	public override void  UpdateState (){
-		int broken = 0;
-		foreach (NeutralShackles s in FindObjectsOfType(typeof(NeutralShackles))) if (s.Level > 0) broken++;
-		if (chains < broken) chains = broken;
-	}
-	
 	public override void  AerinReached (){
 		base.AerinReached ();
 		Aerin aerin = UnitsController.instance.MyAerin;

@@ -4,16 +4,12 @@ using UnityEngine;
 using Xunit;
 
 // The Collector's Edition: the bonus campaign, the bonus room, the hidden objects in its levels.
-public class CETests : MapTest
+public class CETests : MapTest, IDisposable
 {
 	const string CEMap = "/CEMapController";
 	readonly string userHome = Environment.GetEnvironmentVariable("HOME");
 
-	public override void Dispose()
-	{
-		Environment.SetEnvironmentVariable("HOME", userHome);
-		base.Dispose();
-	}
+	public void Dispose() => Environment.SetEnvironmentVariable("HOME", userHome);
 
 	static T Found<T>() where T : Building => (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 
@@ -31,7 +27,7 @@ public class CETests : MapTest
 	[Fact]
 	public void TheBonusCampaignPlaysItsLevelsOnItsOwnMap()
 	{
-		OpenMap(ce: true);
+		OpenMap(ce: true, bonus: true);
 		Assert.True(Player.Find(CEMap + "/Screen/back/Buttons/el3ceL01"));
 		Assert.False(Player.Find("/MapController/Screen"));
 
@@ -81,18 +77,18 @@ public class CETests : MapTest
 	[Fact]
 	public void FindingTheLastHiddenMorphAndBookGivesTheEyeAndSecretAchievements()
 	{
-		OpenMap(ce: true);
+		OpenMap(ce: true, bonus: true);
 		for (int i = 1; i < 24; i++) CEController.instance.MorphObjects[i] = true;	// all found but this level's
 		for (int i = 0; i < 50; i++) CEController.instance.CollectObjects[i] = i != 40;
 		PlayLevel("el3ceL01", CEMap);
 
-		Player.Click(Found<CEMorph>().transform.FindChild("_colliders/c0").gameObject);
+		ClickOn(Found<CEMorph>());
 		Player.Run(2);
 		Assert.True(CEController.instance.MorphObjects[0]);
 		Assert.Equal(WindowState.opened, windowInfoMorph.instance.windowState);
 		Click("/UI_windows/windowInfoMorph/window/footer/button_ok");
 		Player.Run(1);
-		Player.Click(Found<CEBook>().transform.FindChild("_colliders/c0").gameObject);
+		ClickOn(Found<CEBook>());
 		Player.Run(2);
 		Assert.True(CEController.instance.CollectObjects[40]);
 		Assert.False(Found<CEMorph>());
@@ -100,18 +96,5 @@ public class CETests : MapTest
 		var scores = Achievements.instance.Scores["Alice"];
 		Assert.Equal(1, scores.Eye);
 		Assert.Equal(1, scores.Secret);
-	}
-
-	[Fact]
-	public void AMorphObjectCanBeCaughtOnlyWhileItShows()
-	{
-		OpenMap(ce: true);
-		PlayLevel("el3ceL01", CEMap);
-		Player.Run(6);	// it shows for 6 s, then fades away for as long
-		Player.Click(Found<CEMorph>().transform.FindChild("_colliders/c0").gameObject);
-		Player.Run(2);
-		Assert.False(CEController.instance.MorphObjects[0]);
-		Assert.True(Found<CEMorph>());
-		Assert.Equal(WindowState.closed, windowInfoMorph.instance.windowState);
 	}
 }

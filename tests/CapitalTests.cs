@@ -43,17 +43,17 @@ public class CapitalTests : InLevelTest
 		EnterLevel("L11");	// played to its end: its closing cutscene opens the troll's page
 		Tutorial.instance.show = false;
 		TreeOfLife[] trees = BuildingsController.instance.Buildings.OfType<TreeOfLife>().ToArray();
-		ClickBuilding(trees[0]);	// a worker waters one, Aerin the one with the ribbon
-		ClickBuilding(trees[1]);
+		ClickOn(trees[0]);	// a worker waters one, Aerin the one with the ribbon
+		ClickOn(trees[1]);
 		RunUntil(() => trees[1].Level == 1);
-		ClickBuilding(Get("ItemSeed"));
+		ClickOn(Get("ItemSeed"));
 		RunUntil(() => windowItem.instance.windowState == WindowState.opened);
 		Click("/UI_windows/windowItem/window/footer/button_ok");
 		Player.Run(1);
 		Building place = Get("TreeOfLife_place");
-		ClickBuilding(place);
+		ClickOn(place);
 		RunUntil(() => place.Level == 1);
-		ClickBuilding(Get("BlockerAnt2"));
+		ClickOn(Get("BlockerAnt2"));
 		RunUntil(() => windowCreature.instance.windowState == WindowState.opened);
 		Click("/UI_windows/windowCreature/window/footer/button_out");	// to the capital
 		Player.Run(2);

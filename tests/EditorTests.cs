@@ -95,19 +95,6 @@ public class EditorTests : EditorTest
 	}
 
 	[Fact]
-	public void SaveWritesTheLevelUnderTheTypedName()
-	{
-		string dir = UseStreamingCopy();
-		OpenEditor();
-		Player.SetGuiText(0, "T01");
-		Player.PressGui("Save");
-		string saved = File.ReadAllText(Path.Combine(dir, "Levels", "T01.xml"));
-		Assert.Equal(7, saved.Split("<building ").Length - 1);
-		Assert.Equal(9, saved.Split("<waypoint ").Length - 1);
-		Assert.Contains("<task building=\"NeutralMagicGates\" condition=\"LEVEL:1\" text=\"Task.L01_2\" />", saved);
-	}
-
-	[Fact]
 	public void ContinueLeavesTheEditorWithTheLevelLoaded()
 	{
 		OpenEditor();

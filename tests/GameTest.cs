@@ -45,4 +45,84 @@ public abstract class GameTest
 	}
 
 	protected static string Show(string path) => Player.Describe(path);
+
+	// runs frames until the condition holds, at most the given seconds
+	protected static void RunUntil(Func<bool> done, float seconds = 30)
+	{
+		for (float t = 0; t < seconds && !done(); t += Player.FrameStep) Player.Step();
+		Assert.True(done(), "not within " + seconds + " s");
+	}
+
+	// a mouse click on the building's collider, as on the screen
+	protected static void ClickOn(Building b) => Player.Click(b.transform.FindChild("_colliders/c0").gameObject);
+
+	protected const string DialogueSkip = "/Dialogues/up/Dialogue/window/btnSkip";
+
+	// Menu Play (or the bonus campaign's, the main one finished) → the game-mode choice (the first time) → the map.
+	protected static void ToMap(string mode = "mode2", bool bonus = false)
+	{
+		if (bonus) MapController.instance.unlockBonusContent = true;	// arrange: the main campaign finished
+		Click("/MenuController/back/buttons/" + (bonus ? "btn_PlayCE" : "btn_Play"));
+		Player.Run(2);
+		Click("/UI_windows/windowMode/window/content/" + mode);
+		Player.Run(3);
+	}
+
+	// A named player's first start, then the map.
+	protected void OpenMap(string mode = "mode2", bool ce = false, bool survey = false, bool cheats = false, bool bonus = false)
+	{
+		StartAs("Alice", ce, survey, cheats);
+		ToMap(mode, bonus);
+	}
+
+	// A level on the map chosen (the first click selects it, the second starts it), its picture book skipped: it loads.
+	protected static void ChooseLevel(string level, string map = "/MapController")
+	{
+		string button = map + "/Screen/back/Buttons/" + level;
+		Click(button);
+		Player.Run(1);
+		if (Player.Find(button)) { Click(button); Player.Run(1); }
+		Player.Run(2);
+		if (Player.Find("/Cinematic/back")) { Click("/Cinematic/back/btnSkip"); Player.Run(2); }
+	}
+
+	// Into the loaded level: the start cinemation's talk skipped, the briefing's Ok; the first tip closed with its X unless kept.
+	protected static void Enter(bool keepHint = false)
+	{
+		RunUntil(() =>
+		{
+			if (Dialogue.instance.IsShown()) Click(DialogueSkip);
+			return windowBriffing.instance.windowState == WindowState.opened;
+		});
+		Click("/UI_windows/windowBriffing/window/footer/button");
+		Player.Run(2);
+		if (!keepHint && windowTutorial.instance.windowState == WindowState.opened)
+		{
+			Click("/UI_windows/windowTutorial/window/header/button_x");
+			Player.Run(1);
+		}
+	}
+
+	protected static void PlayLevel(string level, string map = "/MapController")
+	{
+		ChooseLevel(level, map);
+		Enter();
+	}
+
+	// Up to a level's loading, the player's way: the map in that mode, the level (arranged: open on the map, the tips on
+	// or off) chosen.
+	protected void OpenLevel(string level, int mode = 2, bool ce = false, bool tips = true)
+	{
+		OpenMap("mode" + mode, ce);
+		for (int i = 0; i < MapController.instance.LocationCount; i++)
+			if (MapController.instance.Locations[i].name == level) MapController.instance.Locations[i].locked = false;
+		Tutorial.instance.show = tips;
+		ChooseLevel(level);
+	}
+
+	protected void EnterLevel(string level, int mode = 2, bool ce = false, bool tips = true, bool keepHint = false)
+	{
+		OpenLevel(level, mode, ce, tips);
+		Enter(keepHint);
+	}
 }

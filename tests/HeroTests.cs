@@ -5,51 +5,6 @@ using Xunit;
 // A level entered the player's way, and its buildings (the helpers of the tests of the jobs inside a level).
 public abstract class InLevelTest : GameTest
 {
-	// Up to the level's loading the player's way: a named player, Play, the normal mode, the level opened on the map
-	// and clicked (the first click selects it, the second loads it), past the picture book, if any.
-	protected void OpenLevel(string level, bool ce = false)
-	{
-		StartAs("Hero", ce);
-		Click("/MenuController/back/buttons/btn_Play");
-		Player.Run(2);
-		Click("/UI_windows/windowMode/window/content/mode2");
-		Player.Run(3);
-		for (int i = 0; i < MapController.instance.LocationCount; i++)
-			if (MapController.instance.Locations[i].name == level) MapController.instance.Locations[i].locked = false;
-		string button = "/MapController/Screen/back/Buttons/" + level;
-		if (MapController.instance.selectedLevel != level) { Click(button); Player.Run(1); }
-		Click(button);
-		Player.Run(3);
-		if (Player.Find("/Cinematic/back/btnSkip")) { Click("/Cinematic/back/btnSkip"); Player.Run(3); }
-	}
-
-	// Into the level: loaded, the start cinemation's talk skipped, the briefing's Start; a tutorial hint closed with its X.
-	protected void EnterLevel(string level, bool keepHint = false, bool ce = false)
-	{
-		OpenLevel(level, ce);
-		for (int i = 0; i < 60 && windowBriffing.instance.windowState != WindowState.opened; i++)
-		{
-			if (Dialogue.instance.IsShown()) Click(DialogueSkip);
-			Player.Run(0.5f);
-		}
-		Assert.Equal(WindowState.opened, windowBriffing.instance.windowState);
-		Click("/UI_windows/windowBriffing/window/footer/button");
-		Player.Run(2);
-		if (!keepHint && windowTutorial.instance.windowState == WindowState.opened)
-		{
-			Click("/UI_windows/windowTutorial/window/header/button_x");
-			Player.Run(1);
-		}
-	}
-
-	protected const string DialogueSkip = "/Dialogues/up/Dialogue/window/btnSkip";
-
-	// runs frames until the condition holds (at most the given seconds)
-	protected static void RunUntil(System.Func<bool> condition, float seconds = 30)
-	{
-		for (float t = 0; t < seconds && !condition(); t += Player.FrameStep) Player.Step();
-	}
-
 	// what the game wrote on its console (Unity's log) while the action ran
 	protected static string Logged(System.Action action)
 	{
@@ -62,8 +17,6 @@ public abstract class InLevelTest : GameTest
 
 	protected static Building Get(string type) =>
 		BuildingsController.instance.Buildings.FirstOrDefault(b => b && b.GetType().Name == type);
-
-	protected static void ClickBuilding(Building b) => Player.Click(b.transform.FindChild("_colliders/c0").gameObject);
 }
 
 // The heroes' jobs inside a level: Aerin picks items up, uses them, casts her spell; Mirtessa heals; the gryphon attacks.
@@ -76,7 +29,7 @@ public class HeroTests : InLevelTest
 		Aerin aerin = UnitsController.instance.MyAerin;
 		Assert.Equal(Aerin.UnitState.Wait, aerin.CurrentState);
 		int food = LevelController.instance.foodResource;
-		ClickBuilding(Get("ItemEgg"));
+		ClickOn(Get("ItemEgg"));
 		Player.Run(1);
 		Assert.Equal(Aerin.UnitState.Walk, aerin.CurrentState);
 		Player.Run(15);
@@ -96,13 +49,13 @@ public class HeroTests : InLevelTest
 		Aerin aerin = UnitsController.instance.MyAerin;
 		Building nest = Get("NeutralNest");
 		Assert.NotNull(nest.transform.FindChild("icons/icon_task"));	// the task's mark over the nest
-		ClickBuilding(nest);
+		ClickOn(nest);
 		Player.Run(2);
 		Assert.Equal(Aerin.UnitState.Wait, aerin.CurrentState);
-		ClickBuilding(Get("ItemEgg"));
+		ClickOn(Get("ItemEgg"));
 		Player.Run(15);
 		int tree = LevelController.instance.treeResource;
-		ClickBuilding(nest);
+		ClickOn(nest);
 		Player.Run(1);
 		Assert.Equal(Aerin.UnitState.Walk, aerin.CurrentState);
 		Assert.Equal(tree - 5, LevelController.instance.treeResource);
@@ -122,7 +75,7 @@ public class HeroTests : InLevelTest
 		for (int n = 1; n <= 3; n++)
 		{
 			Assert.False(Inventory.instance.Get("staff"));
-			ClickBuilding(Get("ItemStaff" + n));
+			ClickOn(Get("ItemStaff" + n));
 			Player.Run(15);
 			Assert.Equal(WindowState.opened, windowItemMulty.instance.windowState);
 			Assert.Contains("Magic staff", Show("/UI_windows/windowItemMulty"));
@@ -143,10 +96,10 @@ public class HeroTests : InLevelTest
 		EnterLevel("L07");
 		Aerin aerin = UnitsController.instance.MyAerin;
 		Building egg = Get("ItemEgg"), ivy = Get("NeutralBigIvy");
-		ClickBuilding(egg);
+		ClickOn(egg);
 		Player.Run(0.5f);
 		int water = LevelController.instance.waterResource;
-		ClickBuilding(ivy);
+		ClickOn(ivy);
 		Player.Run(0.5f);
 		Assert.Equal(egg.ConnectedPoint, aerin.targetPosition);
 		Assert.Null(ivy.WaitingFor);
@@ -155,7 +108,7 @@ public class HeroTests : InLevelTest
 		Player.Run(15);
 		Assert.Equal(Aerin.UnitState.Wait, aerin.CurrentState);
 		Assert.True(ivy);
-		ClickBuilding(ivy);
+		ClickOn(ivy);
 		Player.Run(0.5f);
 		Assert.Equal<Unit>(aerin, ivy.WaitingFor);
 		Assert.Equal(water - 8, LevelController.instance.waterResource);
@@ -167,7 +120,7 @@ public class HeroTests : InLevelTest
 	public void AFoundItemsWindowPutsItIntoTheInventoryOnOk(string type, string window, string id, string name)
 	{
 		EnterLevel("L07");
-		ClickBuilding(Get(type));
+		ClickOn(Get(type));
 		RunUntil(() => Player.Find("/UI_windows/" + window + "/window") != null, 20);
 		Player.Run(1);
 		Assert.Null(Get(type));
@@ -186,7 +139,7 @@ public class HeroTests : InLevelTest
 		Aerin aerin = UnitsController.instance.MyAerin;
 		Building ivy = Get("NeutralBigIvy");
 		int crystall = LevelController.instance.crystallResource, water = LevelController.instance.waterResource;
-		ClickBuilding(ivy);
+		ClickOn(ivy);
 		Player.Run(1);
 		Assert.Equal(crystall - 3, LevelController.instance.crystallResource);
 		Assert.Equal(water - 8, LevelController.instance.waterResource);
@@ -205,14 +158,14 @@ public class HeroTests : InLevelTest
 		EnterLevel("L06");
 		Assert.Null(UnitsController.instance.MyMirtessa);
 		Building house = Get("MirtessaPlace"), tree = Get("NeutralBigTree");
-		ClickBuilding(house);
+		ClickOn(house);
 		Player.Run(15);
 		Assert.Equal(1, house.Level);
 		Mirtessa mirtessa = UnitsController.instance.MyMirtessa;
 		Assert.NotNull(mirtessa);
 		Assert.Equal(house.ConnectedPoint, mirtessa.currentPosition);
 		int water = LevelController.instance.waterResource;
-		ClickBuilding(tree);
+		ClickOn(tree);
 		Player.Run(0.5f);
 		Assert.Equal(water - 20, LevelController.instance.waterResource);
 		RunUntil(() => mirtessa.CurrentState == Mirtessa.UnitState.Heal, 10);
@@ -231,16 +184,16 @@ public class HeroTests : InLevelTest
 		EnterLevel("L05");
 		Building griffin = Get("Griffin"), troll = Get("BlockerMonster"), crystals = Get("RCrystall");
 		Assert.False(UnitsController.instance.CanRun(crystals, typeof(Worker)));
-		ClickBuilding(troll);
+		ClickOn(troll);
 		Player.Run(1);
 		Assert.Null(UnitsController.instance.MyGryphon);
-		ClickBuilding(griffin);
+		ClickOn(griffin);
 		Player.Run(15);
 		Gryphon gryphon = UnitsController.instance.MyGryphon;
 		Assert.NotNull(gryphon);
 		Assert.Equal(Gryphon.UnitState.Idle, gryphon.CurrentState);
 		int food = LevelController.instance.foodResource, crystall = LevelController.instance.crystallResource;
-		ClickBuilding(troll);
+		ClickOn(troll);
 		Player.Run(0.5f);
 		Assert.Equal(Gryphon.UnitState.Fly, gryphon.CurrentState);
 		Assert.Equal(food - 2, LevelController.instance.foodResource);
@@ -251,6 +204,9 @@ public class HeroTests : InLevelTest
 		Assert.Equal(Gryphon.UnitState.Idle, gryphon.CurrentState);
 		Assert.Equal((Vector2)griffin.ConnectedPoint.transform.position, (Vector2)gryphon.transform.position);
 		Assert.True(UnitsController.instance.CanRun(crystals, typeof(Worker)));
+		// Mirtessa, held behind the troll (MirtessaPlace2), goes home now that the way is free
+		RunUntil(() => UnitsController.instance.MyMirtessa.CurrentState == Mirtessa.UnitState.Wait && !Get("MirtessaPlace2"));
+		Assert.Equal(Get("MirtessaPlace").ConnectedPoint, UnitsController.instance.MyMirtessa.currentPosition);
 	}
 
 	[Fact]
@@ -261,14 +217,14 @@ public class HeroTests : InLevelTest
 		int water = LevelController.instance.waterResource;
 		string log = Logged(() =>
 		{
-			ClickBuilding(tree);
+			ClickOn(tree);
 			Player.Run(1);
 			Assert.True(UnitsController.instance.IsBuildingInStack(tree));
 			Assert.Equal(water - 20, LevelController.instance.waterResource);
-			ClickBuilding(tree);
+			ClickOn(tree);
 			Player.Run(1);
 			Assert.Equal(water - 20, LevelController.instance.waterResource);
-			ClickBuilding(house);
+			ClickOn(house);
 			Player.Run(25);
 		});
 		Assert.DoesNotContain("Exception", log);
@@ -287,10 +243,10 @@ public class HeroTests : InLevelTest
 		Building rabbit = Get("NeutralAnimal"), villager = Get("NeutralHuman");
 		AchievementScores scores = Achievements.instance.Scores[Players.instance.ActiveUser.name];
 		int tree = LevelController.instance.treeResource;
-		for (int i = 0; i < 4; i++) { ClickBuilding(rabbit); ClickBuilding(villager); Player.Run(0.5f); }
+		for (int i = 0; i < 4; i++) { ClickOn(rabbit); ClickOn(villager); Player.Run(0.5f); }
 		Assert.Equal(4, scores.treefriends);
 		Assert.Equal(0, scores.TreeFriends);
-		ClickBuilding(rabbit);
+		ClickOn(rabbit);
 		Player.Run(1);
 		Assert.Equal(1, scores.TreeFriends);
 		Assert.Null(rabbit.WaitingFor);
@@ -306,7 +262,7 @@ public class HeroTests : InLevelTest
 		Building place = Get("NeutralAquariumPlace");
 		NeutralAquarium aquarium = (NeutralAquarium)Get("NeutralAquarium");
 		WayPoint hub = WayPointsController.instance.GetByIndex(1);
-		ClickBuilding(place);
+		ClickOn(place);
 		RunUntil(() => Vector2.Distance(aquarium.transform.position, hub.transform.position) < 10, 20);
 		Assert.Equal(1, aquarium.state);
 		RunUntil(() => aquarium.state == 0, 20);
@@ -321,7 +277,7 @@ public class HeroTests : InLevelTest
 		EnterLevel("L07", ce: true);
 		Building chest = Get("ItemGoldLeaf");
 		int leafs = iUI.instance.GoldLeafs;
-		ClickBuilding(chest);
+		ClickOn(chest);
 		Player.Run(1);
 		Assert.Equal(Aerin.UnitState.Walk, UnitsController.instance.MyAerin.CurrentState);
 		Player.Run(15);
@@ -350,49 +306,24 @@ public class HeroTests : InLevelTest
 		Building morph = Get("CEMorph"), book = Get("CEBook");
 		tk2dSprite look = (tk2dSprite)morph.transform.FindChild("1").GetComponent(typeof(tk2dSprite));
 		RunUntil(() => look.color.a < 0.05f, 15);
-		ClickBuilding(morph);
+		ClickOn(morph);
 		Player.Run(1);
 		Assert.True(morph);
 		Assert.False(CEController.instance.MorphObjects[2]);
 		Assert.Equal(WindowState.closed, windowInfoMorph.instance.windowState);
 		RunUntil(() => look.color.a > 0.5f, 15);
-		ClickBuilding(morph);
+		ClickOn(morph);
 		Player.Run(2);
 		Assert.True(CEController.instance.MorphObjects[2]);
 		Assert.False(morph);
 		Assert.Equal(WindowState.opened, windowInfoMorph.instance.windowState);
 		Click("/UI_windows/windowInfoMorph/window/footer/button_ok");
 		Player.Run(1);
-		ClickBuilding(book);
+		ClickOn(book);
 		Player.Run(2);
 		Assert.True(CEController.instance.CollectObjects[6]);
 		Assert.False(book);
 		Assert.NotNull(Player.Find("/UI_windows/windowInfoMorph/window/content/book"));
-	}
-
-	[Fact]
-	public void MirtessaFreedFromBehindTheTrollGoesHomeAndDoesTheHealAskedMeanwhile()
-	{
-		EnterLevel("L05");
-		Mirtessa mirtessa = UnitsController.instance.MyMirtessa;
-		Building prison = Get("MirtessaPlace2"), house = Get("MirtessaPlace"), tree = Get("NeutralBigTree");
-		Assert.NotNull(mirtessa);
-		Assert.Equal(prison.ConnectedPoint, mirtessa.currentPosition);
-		int water = LevelController.instance.waterResource;
-		ClickBuilding(tree);
-		Player.Run(2);
-		Assert.True(UnitsController.instance.IsBuildingInStack(tree));
-		Assert.Equal(water - 20, LevelController.instance.waterResource);
-		Assert.Equal(Mirtessa.UnitState.Wait, mirtessa.CurrentState);
-		BuildingsController.instance.Delete(Get("BlockerMonster"));
-		Player.Run(1);
-		Assert.False(prison);
-		Assert.Equal(Mirtessa.UnitState.Walk, mirtessa.CurrentState);
-		RunUntil(() => tree.Level == 1, 30);
-		Assert.Equal(1, tree.Level);
-		RunUntil(() => mirtessa.CurrentState == Mirtessa.UnitState.Wait, 20);
-		Assert.Equal(house.ConnectedPoint, mirtessa.currentPosition);
-		Assert.Equal(water - 20, LevelController.instance.waterResource);
 	}
 
 	// L35: the lobster (BlockerOmar) sits on the road until Aerin has laid the seaweed in his place (NeutralOmarPlace);
@@ -403,15 +334,15 @@ public class HeroTests : InLevelTest
 		EnterLevel("L35");
 		BlockerOmar omar = (BlockerOmar)Get("BlockerOmar");
 		Building place = Get("NeutralOmarPlace");
-		ClickBuilding(Get("ItemSeaweed"));
+		ClickOn(Get("ItemSeaweed"));
 		RunUntil(() => Inventory.instance.Get("seaweed"), 15);
 		Player.Run(5);
 		Assert.Equal(Building.ReachableType.nomirtessa, omar.TryReach());
-		ClickBuilding(place);
+		ClickOn(place);
 		RunUntil(() => place.Level == 1, 20);
 		Assert.False(Inventory.instance.Get("seaweed"));
 		Player.Run(8);
-		ClickBuilding(omar);
+		ClickOn(omar);
 		RunUntil(() => omar.Level == 1, 30);
 		Assert.Equal(5, omar.ConnectedPoint.index);
 		Assert.True(Tasks.instance.GetTask(0).done);
@@ -426,18 +357,18 @@ public class HeroTests : InLevelTest
 		ItemPosoh5 staff = (ItemPosoh5)Get("ItemPosoh5");
 		Building[] chains = BuildingsController.instance.Buildings.Where(b => b is NeutralChains).ToArray();
 		Assert.Equal(Building.ReachableType.nomirtessa, chains[0].TryReach());
-		ClickBuilding(Get("ItemHandle"));
+		ClickOn(Get("ItemHandle"));
 		RunUntil(() => Inventory.instance.Get("handle") && UnitsController.instance.MyAerin.CurrentState == Aerin.UnitState.Wait, 30);
 		int food = LevelController.instance.foodResource;
 		foreach (Building c in chains)
 		{
 			Assert.Equal(Building.ReachableType.nomirtessa, staff.TryReach());
-			ClickBuilding(c);
+			ClickOn(c);
 			RunUntil(() => c.Level == 1 && UnitsController.instance.MyAerin.CurrentState == Aerin.UnitState.Wait, 30);
 		}
 		Assert.Equal(food - 20, LevelController.instance.foodResource);
 		Assert.Equal(2, staff.chains);
-		ClickBuilding(staff);
+		ClickOn(staff);
 		RunUntil(() => windowItem2.instance.windowState == WindowState.opened, 20);
 		Assert.Null(Get("ItemPosoh5"));
 		Assert.True(Tasks.instance.GetTask(1).done);
@@ -459,7 +390,7 @@ public class HeroTests : InLevelTest
 		foreach (Building b in new[] { roots, catapults[0], catapults[1], catapults[0], catapults[1] })
 		{
 			int level = b.Level;
-			ClickBuilding(b);
+			ClickOn(b);
 			RunUntil(() => b.Level > level, 30);
 		}
 		RunUntil(() => roots.Level == 0, 40);

@@ -7,31 +7,8 @@ using Xunit;
 // the briefing closed with its button. L03 holds every kind of worker job, L04 is a short level with tasks, a clock and bonuses.
 public abstract class LevelTest : GameTest
 {
-	protected void Play(string level, int mode = 2)
-	{
-		StartAs("Tess");
-		Click("/MenuController/back/buttons/btn_Play");
-		Player.Run(2);
-		Click("/UI_windows/windowMode/window/content/mode" + mode);
-		Player.Run(3);
-		// arrange: the level is open on the map and the player has switched the tips off (L03/L04 have tutorials)
-		for (int i = 0; i < MapController.instance.LocationCount; i++)
-			if (MapController.instance.Locations[i].name == level) MapController.instance.Locations[i].locked = false;
-		Tutorial.instance.show = false;
-		Click("/MapController/Screen/back/Buttons/" + level);
-		Player.Run(1);
-		Click("/MapController/Screen/back/Buttons/" + level);
-		RunUntil(() => windowBriffing.instance.windowState == WindowState.opened, 20);
-		Click("/UI_windows/windowBriffing/window/footer/button");
-		Player.Run(1);
-		Assert.True(LevelController.instance.LevelTime > 0, "the clock has not started");
-	}
-
 	// the building connected to the waypoint with this index
 	protected static Building At(int wp) => BuildingsController.instance.Buildings.FirstOrDefault(b => b.ConnectedPoint && b.ConnectedPoint.Index == wp);
-
-	// a mouse click on the building's collider, as on the screen
-	protected static void ClickOn(Building b) => Player.Click(b.transform.FindChild("_colliders/c0").gameObject);
 
 	protected static int[] Res => (int[])LevelController.instance.allResources.Clone();
 
@@ -39,12 +16,6 @@ public abstract class LevelTest : GameTest
 
 	// every worker back home, and what they brought arrived on the counters
 	protected static bool AllHome => Workers.All(w => w.CurrentState == Worker.UnitState.Wait) && UnityEngine.Object.FindObjectsOfType(typeof(ResDropped)).Length == 0;
-
-	protected static void RunUntil(Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.5f) Player.Run(0.5f);
-		Assert.True(done(), "not within " + seconds + " s");
-	}
 
 	// the score on the resources panel
 	protected static int Score => int.Parse(((tk2dTextMesh)Player.Find("/UI/root/resources_panel/score").GetComponent(typeof(tk2dTextMesh))).text);
@@ -64,7 +35,7 @@ public class WorkerTests : LevelTest
 	[InlineData(14, 2, 3)]	// RandomResource: crystalls, 3 (resourcetype/resourceamount of the level)
 	public void CollectingAGroundResourceBringsItHome(int wp, int resource, int amount)
 	{
-		Play("L03");
+		EnterLevel("L03", tips: false);
 		Building b = At(wp);
 		int[] before = Res;
 		ClickOn(b);
@@ -81,7 +52,7 @@ public class WorkerTests : LevelTest
 	[Fact]
 	public void TheAltarGivesItsResourceAndGrowsBackAfterItsTime()
 	{
-		Play("L03");
+		EnterLevel("L03", tips: false);
 		Building altar = At(6);
 		int[] before = Res;
 		ClickOn(altar);
@@ -103,7 +74,7 @@ public class WorkerTests : LevelTest
 	[Fact]
 	public void TheStoreGivesFivePerTripUntilItIsEmpty()
 	{
-		Play("L03");
+		EnterLevel("L03", tips: false);
 		Building store = At(7);
 		int[] before = Res;
 		ClickOn(store);
@@ -127,7 +98,7 @@ public class WorkerTests : LevelTest
 	[InlineData(9, 3)]	// Well: water
 	public void ARepairedProducerPaysItsCostThenProducesItsResource(int wp, int resource)
 	{
-		Play("L03");
+		EnterLevel("L03", tips: false);
 		Building producer = At(wp);
 		int[] before = Res;
 		ClickOn(producer);
@@ -148,14 +119,15 @@ public class WorkerTests : LevelTest
 	[Fact]
 	public void TheIncGenerateBonusDoublesWhatAProducerGives()
 	{
-		Play("L03");
+		EnterLevel("L03", tips: false);
 		Building well = At(9);
 		ClickOn(well);
 		RunUntil(() => well.Level == 1, 30);
 		RunUntil(() => BonusController.instance.Bonuses[0].available, 15);
 		Click("/UI/root/bonus_panel/back/fill/bon1");
 		int[] before = Res;
-		Player.Run(11);
+		RunUntil(() => Res[3] > before[3], 15);
+		Player.Run(1);
 		Assert.Equal(Plus(before, 3, 2), Res);
 	}
 
@@ -163,7 +135,7 @@ public class WorkerTests : LevelTest
 	[Fact]
 	public void UpgradingTheTownHallGivesASecondWorker()
 	{
-		Play("L03");
+		EnterLevel("L03", tips: false);
 		Building main = At(0);
 		Assert.Single(Workers);
 		int[] before = Res;
@@ -179,7 +151,7 @@ public class WorkerTests : LevelTest
 	[Fact]
 	public void AnUpgradeWithoutItsPriceIsRefusedWithWhatIsMissing()
 	{
-		Play("L02");
+		EnterLevel("L02", tips: false);
 		int[] before = Res;
 		ClickOn(At(0));
 		Player.Run(1);
@@ -196,7 +168,7 @@ public class WorkerTests : LevelTest
 	[InlineData(20, 21, new[] { 12, 8, 0, 0 }, 2, 5)]	// BlockerBridge, a crystall mine over it
 	public void ClearingABlockerOpensTheRoadBehindIt(int wp, int behindWp, int[] cost, int resource, int amount)
 	{
-		Play("L03");
+		EnterLevel("L03", tips: false);
 		Building behind = At(behindWp), blocker = At(wp);
 		LevelController.instance.treeResource = 20;	// arrange: wood enough for the bridge
 		int[] before = Res;
@@ -219,7 +191,7 @@ public class WorkerTests : LevelTest
 	[Fact]
 	public void RepairingTheBridgeOpensTheRoadOverIt()
 	{
-		Play("L03");
+		EnterLevel("L03", tips: false);
 		Building bridge = At(16), food = At(17);
 		int[] before = Res;
 		ClickOn(food);
@@ -240,7 +212,7 @@ public class WorkerTests : LevelTest
 	[Fact]
 	public void RepairingTheDamRaisesItsLevel()
 	{
-		Play("L03");
+		EnterLevel("L03", tips: false);
 		Building dam = At(11);
 		LevelController.instance.foodResource = 25;	// arrange: enough food
 		int[] before = Res;
@@ -251,13 +223,16 @@ public class WorkerTests : LevelTest
 		Assert.Equal(new[] { before[0], before[1] - 20, before[2], before[3] }, Res);
 	}
 
-	// J7 with its picture: the old road (L28, NeutralMostovaya) paved by a worker fades from broken to paved.
+	// J7 with its price and picture: the old road (L28, NeutralMostovaya) is paid (20 wood) when the worker goes, and paved
+	// it fades from broken to paved.
 	[Fact]
-	public void PavingTheOldRoadShowsItPaved()
+	public void PavingTheOldRoadIsPaidAndShowsItPaved()
 	{
-		Play("L28");
+		EnterLevel("L28", tips: false);
 		Building road = At(5);
+		int[] before = Res;
 		ClickOn(road);
+		Assert.Equal(Plus(before, 0, -20), Res);
 		RunUntil(() => road.Level == 1 && AllHome, 30);
 		Player.Run(2);
 		Assert.NotNull(Player.Find("/LevelController/BuildingsController/neutralmostovaya(Clone)/Worked"));
@@ -268,7 +243,7 @@ public class WorkerTests : LevelTest
 	[Fact]
 	public void TheMarketExchangesCrystallsForItsResource()
 	{
-		Play("L03");
+		EnterLevel("L03", tips: false);
 		int[] before = Res;
 		ClickOn(At(10));
 		Assert.Equal(new[] { before[0], before[1], before[2] - 5, before[3] }, Res);
@@ -280,7 +255,7 @@ public class WorkerTests : LevelTest
 	[Fact]
 	public void AJobThatCostsMoreThanThereIsIsRefusedWithoutPayment()
 	{
-		Play("L03");
+		EnterLevel("L03", tips: false);
 		Building dam = At(11);
 		LevelController.instance.foodResource = 10;	// arrange: too little food for the dam (20)
 		int[] before = Res;
@@ -299,7 +274,7 @@ public class WorkerTests : LevelTest
 	[Fact]
 	public void AJobClickedWhileTheWorkerIsBusyIsPaidThenDoneLater()
 	{
-		Play("L03");
+		EnterLevel("L03", tips: false);
 		Building sawmill = At(8), well = At(9);
 		LevelController.instance.treeResource = 20;	// arrange: enough for two repairs and an upgrade
 		LevelController.instance.crystallResource = 20;
@@ -330,14 +305,14 @@ public class WorkerTests : LevelTest
 	[Fact]
 	public void ManagerIsGivenOnlyOnceTheWorkersHaveBeenBusyFifteenSeconds()
 	{
-		Play("L03");
+		EnterLevel("L03", tips: false);
 		Player.Run(16);
-		Assert.Equal(0, Achievements.instance.Scores["Tess"].Manager);
+		Assert.Equal(0, Achievements.instance.Scores["Alice"].Manager);
 		ClickOn(At(4));
 		ClickOn(At(5));
 		ClickOn(At(8));
 		RunUntil(() => AllHome, 60);
-		Assert.Equal(1, Achievements.instance.Scores["Tess"].Manager);
+		Assert.Equal(1, Achievements.instance.Scores["Alice"].Manager);
 	}
 }
 
@@ -368,7 +343,7 @@ public class LevelRulesTests : LevelTest
 	[Fact]
 	public void DoingAllTheTasksWinsTheLevelWithStars()
 	{
-		Play("L04");
+		EnterLevel("L04", tips: false);
 		Assert.Contains("\"Cut the tree\"", Show("/UI/root/tasks/1"));
 		Collect(2);
 		Assert.True(TaskDone(1));
@@ -393,7 +368,7 @@ public class LevelRulesTests : LevelTest
 	[InlineData(42, 1)]	// about 52 s: 13 % left
 	public void TheStarsFollowTheTimeLeft(float wait, int stars)
 	{
-		Play("L04");
+		EnterLevel("L04", tips: false);
 		Collect(2);
 		Player.Run(wait);
 		Collect(3);
@@ -401,25 +376,40 @@ public class LevelRulesTests : LevelTest
 		Assert.Equal(stars, windowWinner.instance.stars);
 	}
 
-	// J18: when the clock reaches the limit (60 s; 50 s counted 1.15 times faster in expert mode) the level is lost.
+	// J18: when the clock reaches the limit (60 s; 50 s counted 1.15 times faster in expert mode) the level is lost; the looser
+	// window's Replay starts it again, its Ok goes back to the map.
 	[Theory]
-	[InlineData(2, 60f)]
-	[InlineData(3, 50f / 1.15f)]
-	public void TheLevelIsLostWhenItsTimeRunsOut(int mode, float limit)
+	[InlineData(2, 60f, "button_replay")]
+	[InlineData(3, 50f / 1.15f, "button_ok")]
+	public void TheLevelIsLostWhenItsTimeRunsOut(int mode, float limit, string button)
 	{
-		Play("L04", mode);
+		EnterLevel("L04", mode, tips: false);
 		Player.Run(limit - 3);
 		Assert.False(Lost);
 		RunUntil(() => Lost, 5);
 		Assert.True(iUI.instance.IsPaused());
 		Assert.False(Won);
+		Assert.Contains("Time is up", Show("/UI_windows/windowLooser"));
+
+		Click("/UI_windows/windowLooser/window/footer/" + button);
+		Player.Run(8);
+		if (button == "button_replay")
+		{
+			Assert.Equal(WindowState.opened, windowBriffing.instance.windowState);
+			Assert.Equal(0, LevelController.instance.LevelTime);
+		}
+		else
+		{
+			Assert.True(Player.Find("/MapController/Screen"));
+			Assert.False(iUI.instance.LevelLoaded);
+		}
 	}
 
 	// relaxed mode (1): no clock, no loss, and the win gives no stars
 	[Fact]
 	public void TheRelaxedModeHasNoClockAndNoStars()
 	{
-		Play("L04", 1);
+		EnterLevel("L04", 1, tips: false);
 		float start = LevelController.instance.LevelTime;
 		Player.Run(70);
 		Assert.Equal(start, LevelController.instance.LevelTime);
@@ -434,7 +424,7 @@ public class LevelRulesTests : LevelTest
 	[Fact]
 	public void TheSpeedBonusFromTheBarMakesTheWorkersQuicker()
 	{
-		Play("L04");
+		EnterLevel("L04", tips: false);
 		Assert.False(BonusController.instance.Bonuses[0].available);
 		UseBonus(1);
 		Assert.True(BonusController.instance.IsActiveBonus(BonusController.BonusType.speed));
@@ -447,7 +437,7 @@ public class LevelRulesTests : LevelTest
 	[Fact]
 	public void TheFreezeBonusStopsTheClock()
 	{
-		Play("L04");
+		EnterLevel("L04", tips: false);
 		UseBonus(2);
 		float t = LevelController.instance.LevelTime;
 		Player.Run(10);
@@ -458,7 +448,7 @@ public class LevelRulesTests : LevelTest
 	[Fact]
 	public void TheIncPickupBonusDoublesWhatAWorkerCarries()
 	{
-		Play("L04");
+		EnterLevel("L04", tips: false);
 		UseBonus(3);
 		Collect(2);
 		Assert.Equal(4, LevelController.instance.treeResource);
@@ -468,7 +458,7 @@ public class LevelRulesTests : LevelTest
 	[Fact]
 	public void TheWorkerBonusGivesAnotherWorkerForAWhile()
 	{
-		Play("L04");
+		EnterLevel("L04", tips: false);
 		UseBonus(4);
 		Player.Run(1);
 		Assert.Equal(2, Workers.Length);
@@ -479,7 +469,7 @@ public class LevelRulesTests : LevelTest
 	[Fact]
 	public void TheRenewBonusFillsTheEmptyAltars()
 	{
-		Play("L04");
+		EnterLevel("L04", tips: false);
 		Collect(4);
 		Assert.Equal(0, At(4).Level);
 		UseBonus(5);

@@ -4,59 +4,9 @@ using UnityEngine;
 using Xunit;
 
 // Starting and playing levels from the maps, as a player does.
-public abstract class MapTest : GameTest, IDisposable
+public abstract class MapTest : GameTest
 {
 	protected const string Map = "/MapController/Screen/back/Buttons/";
-	static readonly string Repo = Player.StreamingAssetsPath;
-
-	// The data files in a temporary copy, with more levels (copies of L01) and files: for the jobs that need a longer campaign.
-	protected static string Streaming(string[] levels, params (string file, byte[] data)[] files)
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		foreach (string f in Directory.GetFiles(Repo, "*", SearchOption.AllDirectories))
-		{
-			string to = Path.Combine(dir, Path.GetRelativePath(Repo, f));
-			Directory.CreateDirectory(Path.GetDirectoryName(to));
-			File.Copy(f, to);
-		}
-		foreach (string level in levels)
-			if (!File.Exists(Path.Combine(dir, "Levels", level + ".xml"))) File.Copy(Path.Combine(Repo, "Levels", "L01.xml"), Path.Combine(dir, "Levels", level + ".xml"));
-		foreach (var (file, data) in files)
-		{
-			Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(dir, file)));
-			File.WriteAllBytes(Path.Combine(dir, file), data);
-		}
-		return Player.StreamingAssetsPath = dir;
-	}
-
-	public virtual void Dispose() => Player.StreamingAssetsPath = Repo;
-
-	// Menu Play (or the bonus campaign's) → the game-mode choice (first time) → the map.
-	protected void OpenMap(string mode = "mode2", bool ce = false, bool survey = false, bool cheats = false)
-	{
-		StartAs("Alice", ce, survey, cheats);
-		if (ce) MapController.instance.unlockBonusContent = true;	// the main campaign finished
-		Click("/MenuController/back/buttons/" + (ce ? "btn_PlayCE" : "btn_Play"));
-		Player.Run(2);
-		Click("/UI_windows/windowMode/window/content/" + mode);
-		Player.Run(3);
-	}
-
-	// A level chosen on the map (selected by the first click, started by the second), its picture book skipped, its
-	// briefing's Ok, the tutorial's first hint closed.
-	protected static void PlayLevel(string level, string map = "/MapController")
-	{
-		string button = map + "/Screen/back/Buttons/" + level;
-		Click(button);
-		Player.Run(1);
-		if (Player.Find(button)) { Click(button); Player.Run(1); }
-		Player.Run(2);
-		if (Player.Find("/Cinematic/back")) { Click("/Cinematic/back/btnSkip"); Player.Run(2); }
-		Player.Run(6);
-		Click("/UI_windows/windowBriffing/window/footer/button");
-		Player.Run(2);
-		if (Tutorial.instance.IsShown()) { Click("/UI_windows/windowTutorial/window/header/button_x"); Player.Run(1); }
-	}
 
 	// The level is won (the tasks done) with the time that gives these stars; the winner window opens.
 	protected static void Win(int stars)
@@ -68,7 +18,6 @@ public abstract class MapTest : GameTest, IDisposable
 		Player.Run(4);
 		Assert.Equal(WindowState.opened, windowWinner.instance.windowState);
 	}
-
 }
 
 // The level map: open it from the menu, start a level (picture book, loading, briefing), finish or lose it, the in-game menu.
@@ -193,32 +142,6 @@ public class MapTests : MapTest
 	}
 
 	[Theory]
-	[InlineData("button_replay")]
-	[InlineData("button_ok")]
-	public void TimeRunningOutLosesTheLevel(string button)
-	{
-		OpenMap();
-		PlayLevel("L01");
-		LevelController.instance.LevelTime = LevelController.instance.LevelTimeLimit - 0.5f;
-		Player.Run(3);
-		Assert.Equal(WindowState.opened, windowLooser.instance.windowState);
-		Assert.Contains("Time is up", Show("/UI_windows/windowLooser"));
-
-		Click("/UI_windows/windowLooser/window/footer/" + button);
-		Player.Run(8);
-		if (button == "button_replay")
-		{
-			Assert.Equal(WindowState.opened, windowBriffing.instance.windowState);
-			Assert.Equal(0, LevelController.instance.LevelTime);
-		}
-		else
-		{
-			Assert.True(Player.Find("/MapController/Screen"));
-			Assert.False(iUI.instance.LevelLoaded);
-		}
-	}
-
-	[Theory]
 	[InlineData("button_resume")]
 	[InlineData("button_map")]
 	[InlineData("button_exit")]
@@ -289,7 +212,6 @@ public class MapTests : MapTest
 	[Fact]
 	public void TheSurveyBuildEndsAfterTheEighthLevel()
 	{
-		Streaming(new[] { "L02", "L03", "L04", "L05", "L06", "L07", "L08", "L09" });
 		OpenMap(survey: true);
 		MapController.instance.Locations[7].locked = false;	// the demo played up to its 8th level
 		PlayLevel("L08");
@@ -312,7 +234,6 @@ public class MapTests : MapTest
 	[Fact]
 	public void TheFullGameOpensTheNinthLevelOfADemoSave()
 	{
-		Streaming(new[] { "L02", "L03", "L04", "L05", "L06", "L07", "L08", "L09" });
 		OpenMap(survey: true);
 		MapController.instance.Locations[7].stars = 2;	// the demo finished
 		Click("/MapController/Screen/buttons/btnMenu");

@@ -37,15 +37,6 @@ public abstract class MenuTest : GameTest, IDisposable
 
 	protected static SoundClip Sound(string name) => SoundManager.instance.getSound(name);
 
-	// Play, then a game mode: the map opens (and saves the progress and the records)
-	protected static void OpenMap()
-	{
-		Open("/MenuController/back/buttons/btn_Play");
-		Open("/UI_windows/windowMode/window/content/mode2");
-		Player.Run(2);
-		Assert.True(Player.Find("/MapController/Screen"));
-	}
-
 	protected static string Text(string path) => ((tk2dTextMesh)Player.Find(path).GetComponent(typeof(tk2dTextMesh))).text;
 }
 
@@ -104,7 +95,7 @@ public class MenuTests : MenuTest
 		StartAs("Alice");
 		windowTableOfRecords.instance.AddScore(500);
 		Achievements.instance.Scores["Alice"].Winner = 1;
-		OpenMap();
+		ToMap();	// the map opens: it saves the progress and the records
 		Restart();
 		Open("/MenuController/back/buttons/btn_hiscores");
 		Assert.Contains(("Alice", "500"), Records());
@@ -186,30 +177,16 @@ public class MenuTests : MenuTest
 	}
 
 	[Fact]
-	public void MusicFadesInToTheMusicVolumeAndStopFadesItOut()
+	public void MusicFadesInToTheMusicVolumeAndFadesOutWhenTheMenuCloses()
 	{
 		StartAs("Alice");
 		AudioSource music = SoundManager.instance.getPlayingSourcePool(Sound("el2_main_menu_theme")).audioSource;
 		Assert.Equal(0.75f, music.volume, 3);
-		bgMusic.inst.stop("el2_main_menu_theme");
-		Player.Run(1);
+		Open("/MenuController/back/buttons/btn_Play");
+		Click("/UI_windows/windowMode/window/content/mode2");	// the map opens, the menu closes (MenuController.Close)
+		RunUntil(() => music.volume < 0.55f, 5);
 		Assert.True(music.isPlaying);
-		Assert.InRange(music.volume, 0.2f, 0.55f);
-		Player.Run(1.2f);
-		Assert.False(music.isPlaying);
-	}
-
-	[Theory]
-	[InlineData("button", 40)]         // SFX: the sound volume, at once
-	[InlineData("aerin_voice1", 60)]   // Voice: the voice volume
-	public void SoundsPlayAtTheVolumeOfTheirKind(string sound, int percent)
-	{
-		StartAs("Alice");
-		config.volSnd = 40;
-		config.volVoi = 60;
-		bgMusic.inst.play(sound);
-		Assert.True(SoundManager.instance.IsPlaying(Sound(sound)));
-		Assert.Equal(percent / 100f, SoundManager.instance.getPlayingSourcePool(Sound(sound)).audioSource.volume, 3);
+		RunUntil(() => !music.isPlaying, 3);
 	}
 
 	[Fact]
@@ -281,6 +258,25 @@ public class OptionsTests : MenuTest
 		Assert.Equal(0f, Player.Find(Content + "music/slider/pin").transform.localPosition.x);
 		Assert.True(Player.Find(Content + "cursor/off"));
 		Assert.False(Player.Find(Content + "cursor/on"));
+	}
+
+	// the volumes set in the options (here from the in-game menu): Aerin's voice plays at the voice volume, the sound of a
+	// task done (an effect) at the sound volume
+	[Fact]
+	public void SoundsPlayAtTheVolumeOfTheirKindSetInTheOptions()
+	{
+		EnterLevel("L07");
+		Open("/UI/root/resources_panel/btnPause");
+		Open("/UI_windows/windowInGameMenu/window/content/button_options");
+		Player.Drag(Player.Find(Content + "sound/slider/pin"), -1000, 0);
+		Player.Drag(Player.Find(Content + "voice/slider/pin"), 1000, 0);
+		Open("/UI_windows/windowOptions/window/footer/button_ok");
+		Open("/UI_windows/windowInGameMenu/window/content/button_resume");
+		ClickOn(BuildingsController.instance.Buildings.First(b => b is ItemEgg));
+		SoundClip voice = SoundManager.instance.IsPlaying(Sound("aerin_voice1")) ? Sound("aerin_voice1") : Sound("aerin_voice2");
+		Assert.Equal(1f, SoundManager.instance.getPlayingSourcePool(voice).audioSource.volume, 3);
+		RunUntil(() => SoundManager.instance.IsPlaying(Sound("taskfinished")));
+		Assert.Equal(0f, SoundManager.instance.getPlayingSourcePool(Sound("taskfinished")).audioSource.volume, 3);
 	}
 
 	[Fact]

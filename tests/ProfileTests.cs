@@ -141,9 +141,7 @@ public class ProfileTests : MenuTest
 		StartAs("Alice");
 		MapController.instance.Locations[0].stars = 2;
 		MapController.instance.Locations[0].score = 1234;
-		Open("/MenuController/back/buttons/btn_Play");
-		Open("/UI_windows/windowMode/window/content/mode2");
-		Player.Run(2);
+		ToMap();
 		Assert.True(Player.Find("/MapController/Screen"));
 		Restart();
 		Assert.Equal("Alice", Text("/MenuController/back/player/name"));

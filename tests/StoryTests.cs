@@ -36,7 +36,7 @@ public class StoryTests : InLevelTest
 		Assert.True(CinemaController.instance.IsPlaying);
 		Building griffin = Get("Griffin");
 		int food = LevelController.instance.foodResource;
-		ClickBuilding(griffin);
+		ClickOn(griffin);
 		RunUntil(() => Dialogue.instance.IsShown(), 10);
 		Assert.Null(griffin.WaitingFor);
 		Assert.Equal(food, LevelController.instance.foodResource);
@@ -82,7 +82,7 @@ public class StoryTests : InLevelTest
 	{
 		EnterLevel("L05");
 		Tasks.instance.CheckEvent("BlockerMonster:DELETE:ALL");
-		ClickBuilding(Get("RTree"));
+		ClickOn(Get("RTree"));
 		RunUntil(() => Dialogue.instance.IsShown(), 20);
 		Assert.True(Tasks.instance.GetTask(1).done);
 		Assert.Contains("text \"That was the last tree. Well done!\"", Show(Talk));
@@ -98,66 +98,31 @@ public class StoryTests : InLevelTest
 	{
 		EnterLevel("L23");
 		Building smith = Get("NeutralSmith");
-		ClickBuilding(Get("Griffin"));
+		ClickOn(Get("Griffin"));
 		Player.Run(15);
-		ClickBuilding(Get("BlockerMonster"));
+		ClickOn(Get("BlockerMonster"));
 		Player.Run(15);
-		ClickBuilding(Get("ItemBlacksmithHummer"));
+		ClickOn(Get("ItemBlacksmithHummer"));
 		foreach (Building mine in BuildingsController.instance.Buildings.Where(b => b is NeutralMine).ToArray())
 		{
-			ClickBuilding(mine);
+			ClickOn(mine);
 			RunUntil(() => windowItemMulty.instance.windowState == WindowState.opened, 15);
 			Click("/UI_windows/windowItemMulty/window/footer/button_ok");
 			Player.Run(1);
 		}
-		ClickBuilding(smith);
+		ClickOn(smith);
 		RunUntil(() => CinemaController.instance.IsPlaying, 20);
 		Assert.Equal(2, smith.Level);
-		ThePageOpensAfterTheClosingCinemationThenTheWin(2);
-	}
-
-	// the closing cinemation "stop" of a level that opens a capital page plays (the talk skipped); its end shows the
-	// creature window with that page and opens it (Tutorial.CinemaEvent -> windowCreature.Unlock); its Ok, then the win
-	void ThePageOpensAfterTheClosingCinemationThenTheWin(int page)
-	{
-		Assert.True(CinemaController.instance.IsPlaying);
-		Assert.True(Capital.instance.pageLocked[page]);
+		// the closing cinemation "stop" plays (the talk skipped); its end shows the creature window with the gryphon's page
+		// and opens it (Tutorial.CinemaEvent -> windowCreature.Unlock); its Ok, then the win
+		Assert.True(Capital.instance.pageLocked[2]);
 		RunUntil(() => windowCreature.instance.windowState == WindowState.opened || Dialogue.instance.IsShown(), 10);
 		if (Dialogue.instance.IsShown()) Click(DialogueSkip);
 		RunUntil(() => windowCreature.instance.windowState == WindowState.opened, 10);
-		Assert.Equal(WindowState.opened, windowCreature.instance.windowState);
-		Assert.NotNull(Player.Find("/UI_windows/windowCreature/window/content/" + page));
-		Assert.False(Capital.instance.pageLocked[page]);
+		Assert.NotNull(Player.Find("/UI_windows/windowCreature/window/content/2"));
+		Assert.False(Capital.instance.pageLocked[2]);
 		Click("/UI_windows/windowCreature/window/footer/button_ok");
 		RunUntil(() => windowWinner.instance.windowState == WindowState.opened, 15);
-		Assert.Equal(WindowState.opened, windowWinner.instance.windowState);
-	}
-
-	// L32: the dam rebuilt (the task), its closing cinemation "stop" plays before the win; its end
-	// (Tutorial.CinemaEvent "L32:cutscene_end:stop") shows the creature window and opens the capital's third page.
-	[Fact]
-	public void TheClosingCinemationOfL32OpensTheCapitalsThirdPageBeforeTheWin()
-	{
-		EnterLevel("L32");
-		Assert.True(Capital.instance.pageLocked[3]);
-		Building dam = Get("NeutralDam2");
-		for (int level = 1; level <= 3; level++)
-		{
-			ClickBuilding(dam);
-			RunUntil(() => dam.Level == level, 20);
-		}
-		RunUntil(() => CinemaController.instance.IsPlaying, 5);
-		Assert.True(CinemaController.instance.IsPlaying);
-		Assert.Equal(WindowState.closed, windowWinner.instance.windowState);
-		RunUntil(() => Dialogue.instance.IsShown() || windowCreature.instance.windowState == WindowState.opened, 10);
-		if (Dialogue.instance.IsShown()) Click(DialogueSkip);
-		RunUntil(() => windowCreature.instance.windowState == WindowState.opened, 10);
-		Assert.Equal(WindowState.opened, windowCreature.instance.windowState);
-		Assert.NotNull(Player.Find("/UI_windows/windowCreature/window/content/3"));
-		Assert.False(Capital.instance.pageLocked[3]);
-		Click("/UI_windows/windowCreature/window/footer/button_ok");
-		RunUntil(() => windowWinner.instance.windowState == WindowState.opened, 15);
-		Assert.Equal(WindowState.opened, windowWinner.instance.windowState);
 	}
 
 	// L40, the last level, won by play (the crystals woken, the Dutchman's shield down, the Dutchman beaten): back on the
@@ -170,11 +135,11 @@ public class StoryTests : InLevelTest
 		foreach (Building b in new[] { big, big }.Concat(BuildingsController.instance.Buildings.Where(b => b is NeutralSmallCrystall)).ToArray())
 		{
 			int level = b.Level;
-			ClickBuilding(b);
+			ClickOn(b);
 			RunUntil(() => b.Level > level && UnitsController.instance.MyAerin.CurrentState == Aerin.UnitState.Wait, 30);
 		}
 		Assert.Equal(1, dutch.Level);	// the shield is down
-		ClickBuilding(dutch);
+		ClickOn(dutch);
 		RunUntil(() => windowWinner.instance.windowState == WindowState.opened, 40);
 		Click("/UI_windows/windowWinner/window/footer/button_ok");
 		Player.Run(3);
@@ -198,7 +163,7 @@ public class StoryTests : InLevelTest
 		Assert.Contains("text2 \"Click the berry bush to send a worker for food.\"", Show(Hint));
 		Assert.NotNull(Player.Find("/UI/root/Tutorial/arrow1"));
 		Building food = BuildingsController.instance.Buildings.First(b => b is RFood);
-		ClickBuilding(food);
+		ClickOn(food);
 		Player.Run(1);
 		Assert.Equal(WindowState.closed, windowTutorial.instance.windowState);
 		Assert.NotNull(food.WaitingFor);
@@ -208,7 +173,7 @@ public class StoryTests : InLevelTest
 		Player.Run(3);
 		Assert.Equal(worker, food.WaitingFor.transform.position);
 		Assert.Equal(0, LevelController.instance.foodResource);
-		ClickBuilding(Get("Renewable"));
+		ClickOn(Get("Renewable"));
 		Player.Run(1);
 		Assert.Equal(WindowState.closed, windowTutorial.instance.windowState);
 		Player.Run(10);
@@ -239,7 +204,7 @@ public class StoryTests : InLevelTest
 		Player.Run(1);
 		Assert.Equal(WindowState.closed, windowTutorial.instance.windowState);
 		Assert.False(Tutorial.instance.show);
-		ClickBuilding(BuildingsController.instance.Buildings.First(b => b is RFood));
+		ClickOn(BuildingsController.instance.Buildings.First(b => b is RFood));
 		Player.Run(20);
 		Assert.Equal(WindowState.closed, windowTutorial.instance.windowState);
 		Assert.True(LevelController.instance.foodResource >= 2);

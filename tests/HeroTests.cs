@@ -374,6 +374,22 @@ public class HeroTests : InLevelTest
 		Assert.True(Tasks.instance.GetTask(1).done);
 	}
 
+	// L25: the locked gate (NeutralGate) opens only once Aerin has picked up its key, which it takes
+	[Fact]
+	public void TheLockedGateOpensOnlyOnceAerinHasItsKey()
+	{
+		EnterLevel("L25");
+		Building gate = Get("NeutralGate");
+		Assert.Equal(Building.ReachableType.nomirtessa, gate.TryReach());
+		ClickOn(Get("ItemGateKey"));
+		RunUntil(() => Inventory.instance.Get("gatekey") && UnitsController.instance.MyAerin.CurrentState == Aerin.UnitState.Wait);
+		Assert.Null(Get("ItemGateKey"));
+		ClickOn(gate);
+		RunUntil(() => gate.Level == 1);
+		Assert.False(Inventory.instance.Get("gatekey"));
+		Assert.True(Tasks.instance.GetTask(1).done);
+	}
+
 	// L39: with the hard roots grown, the iron giant (MechaMonstro) sticks in them by its waypoint; the two full water
 	// catapults hit it, and it walks on: the roots wither and the catapults are to be filled again
 	[Fact]

@@ -1,5 +1,8 @@
 using UnityEngine;
 
+// The key of the locked gate (NeutralGate takes it when Aerin opens it)
 [System.Serializable]
-public class ItemGateKey : Building, INeutral {
+public class ItemGateKey : ItemPickup {
+
+	protected override string Id { get { return "gatekey"; } }
 }

@@ -116,8 +116,9 @@ public class StoryTests : InLevelTest
 		// the closing cinemation "stop" plays (the talk skipped); its end shows the creature window with the gryphon's page
 		// and opens it (Tutorial.CinemaEvent -> windowCreature.Unlock); its Ok, then the win
 		Assert.True(Capital.instance.pageLocked[2]);
-		RunUntil(() => windowCreature.instance.windowState == WindowState.opened || Dialogue.instance.IsShown(), 10);
-		if (Dialogue.instance.IsShown()) Click(DialogueSkip);
+		RunUntil(() => Dialogue.instance.IsShown(), 10);
+		Player.Run(1);	// the talk slides in before a click can end it
+		Click(DialogueSkip);
 		RunUntil(() => windowCreature.instance.windowState == WindowState.opened, 10);
 		Assert.NotNull(Player.Find("/UI_windows/windowCreature/window/content/2"));
 		Assert.False(Capital.instance.pageLocked[2]);

@@ -17,8 +17,7 @@ public class ItemGoldLeaf : Building, INeutral {
 
 	public override void AerinReached () {
 		base.AerinReached();
-		UnitsController.instance.MyAerin.CurrentState = Aerin.UnitState.Pickup;
-		StartCoroutine(ReturnAfterWork());
+		AerinWorks(Aerin.UnitState.Pickup);
 	}
 
 	public override void AerinFinished () {

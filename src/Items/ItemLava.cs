@@ -8,8 +8,7 @@ public class ItemLava : Building, INeutral {
 
 	public override void AerinReached () {
 		base.AerinReached ();
-		UnitsController.instance.MyAerin.CurrentState = Aerin.UnitState.Pickup;
-		StartCoroutine(ReturnAfterWork());
+		AerinWorks(Aerin.UnitState.Pickup);
 	}
 
 	public override IEnumerator ReturnAfterWork () {

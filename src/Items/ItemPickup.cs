@@ -9,8 +9,7 @@ public abstract class ItemPickup : Building, INeutral {
 
 	public override void AerinReached () {
 		base.AerinReached();
-		UnitsController.instance.MyAerin.CurrentState = Aerin.UnitState.Pickup;
-		StartCoroutine(ReturnAfterWork());
+		AerinWorks(Aerin.UnitState.Pickup);
 	}
 
 	public override void AerinFinished () {

@@ -51,6 +51,12 @@ public partial class Building : UnityEngine.MonoBehaviour {
 		return Work(MirtessaFinished);
 	}
 	
+	// Aerin works here in that state (picks up, works) for the building's time, then AerinFinished
+	protected void AerinWorks (Aerin.UnitState state) {
+		UnitsController.instance.MyAerin.CurrentState = state;
+		StartCoroutine(ReturnAfterWork());
+	}
+	
 	private IEnumerator Work (System.Action finished) {
 		float time = (this is IBlocker) ? TimeToRemove() : TimeToUpgrade();
 		bool build = transform.FindChild("icons/icon_repair");

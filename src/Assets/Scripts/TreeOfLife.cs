@@ -12,8 +12,7 @@ public class TreeOfLife : Workplace, IBlocker {
 
   public override void AerinReached () {
     base.AerinReached();
-    UnitsController.instance.MyAerin.CurrentState = Aerin.UnitState.Work;
-    StartCoroutine(ReturnAfterWork());
+    AerinWorks(Aerin.UnitState.Work);
   }
 
   public override void AerinFinished () {

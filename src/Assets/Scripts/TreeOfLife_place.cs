@@ -10,8 +10,7 @@ public class TreeOfLife_place : Building, INeutral {
 
   public override void AerinReached () {
     base.AerinReached();
-    UnitsController.instance.MyAerin.CurrentState = Aerin.UnitState.Pickup;
-    StartCoroutine(ReturnAfterWork());
+    AerinWorks(Aerin.UnitState.Pickup);
     Inventory.instance.Del("seed");
   }
 

@@ -10,8 +10,7 @@ public class NeutralOmarPlace : Building, INeutral {
 
 	public override void AerinReached() {
 		base.AerinReached();
-		UnitsController.instance.MyAerin.CurrentState = Aerin.UnitState.Work;
-		StartCoroutine(ReturnAfterWork());
+		AerinWorks(Aerin.UnitState.Work);
 	}
 
 	public override void AerinFinished() {

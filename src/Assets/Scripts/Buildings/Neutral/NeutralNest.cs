@@ -13,8 +13,7 @@ public class NeutralNest : Building, INeutral {
 
 	public override void AerinReached () {
 		base.AerinReached();
-		UnitsController.instance.MyAerin.CurrentState = Aerin.UnitState.Work;
-		StartCoroutine(ReturnAfterWork());
+		AerinWorks(Aerin.UnitState.Work);
 	}
 
 	public override void AerinFinished () {

@@ -9,8 +9,7 @@ public class NeutralStalagmit : Building, INeutral {
 
 	public override void AerinReached () {
 		base.AerinReached();
-		UnitsController.instance.MyAerin.CurrentState = Aerin.UnitState.Pickup;
-		StartCoroutine(ReturnAfterWork());
+		AerinWorks(Aerin.UnitState.Pickup);
 	}
 
 	public override IEnumerator ReturnAfterWork () {

@@ -191,6 +191,7 @@ public class Aerin : Unit
 		gameObject.transform.position = currentPosition.transform.position;
 		UnityEngine.Object.Destroy(gameObject, 2);
 		bgMusic.inst.play("aerin_spell");
+		Achievements.instance.CheckWizard();
 	}
 
 	public override void UpdateState()

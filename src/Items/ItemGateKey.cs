@@ -4,5 +4,5 @@ using UnityEngine;
 [System.Serializable]
 public class ItemGateKey : ItemPickup {
 
-	protected override string Id { get { return "gatekey"; } }
+	protected override string Gives { get { return "gatekey"; } }
 }

@@ -4,5 +4,5 @@ using UnityEngine;
 [System.Serializable]
 public class ItemHandle : ItemPickup {
 
-	protected override string Id { get { return "handle"; } }
+	protected override string Gives { get { return "handle"; } }
 }

@@ -1,5 +1,9 @@
 using UnityEngine;
 
 [System.Serializable]
-public class ItemHorn : Building, INeutral {
+public class ItemHorn : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 }

@@ -1,5 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public class ItemKey : Building, INeutral {
+public class ItemKey : ItemPickup {
+
+	protected override string Gives { get { return "key"; } }
 }

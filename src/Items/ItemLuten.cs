@@ -1,5 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public class ItemLuten : Building, INeutral {
+public class ItemLuten : ItemPickup {
+
+	protected override string Gives { get { return "luten"; } }
 }

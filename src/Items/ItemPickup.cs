@@ -1,20 +1,11 @@
 using UnityEngine;
 
-// An item that Aerin picks up into the inventory under its id (ItemHandle, ItemGateKey): the building that asks for that
-// id can then be done (Building.TryReach)
+// An item that Aerin picks up (Gives: ItemHandle, ItemGateKey, ItemKey, ItemLuten; the parts of the glasses and of the staff go
+// to their windows): the building that asks for it can then be done (Building.TryReach)
 [System.Serializable]
-public abstract class ItemPickup : Building, INeutral {
+public abstract class ItemPickup : Workplace, INeutral {
 
-	protected abstract string Id { get; }
+	protected override bool Gone { get { return true; } }
 
-	public override void AerinReached () {
-		base.AerinReached();
-		AerinWorks(Aerin.UnitState.Pickup);
-	}
-
-	public override void AerinFinished () {
-		base.AerinFinished();
-		Inventory.instance.Add(Id);
-		BuildingsController.instance.Delete(this);
-	}
+	protected override Aerin.UnitState AerinWork { get { return Aerin.UnitState.Pickup; } }
 }

@@ -152,6 +152,7 @@ public class Mirtessa : Unit
         Destroy(mirtessa_fx_m, 2.5f);
 
         bgMusic.inst.play("mirtessa_spell");
+        Achievements.instance.CheckWizard();
     }
 
     public override void UpdateState()

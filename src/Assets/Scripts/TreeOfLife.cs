@@ -10,17 +10,6 @@ public class TreeOfLife : Workplace, IBlocker {
     SetLevels("Broken", "Worked");
   }
 
-  public override void AerinReached () {
-    base.AerinReached();
-    AerinWorks(Aerin.UnitState.Work);
-  }
-
-  public override void AerinFinished () {
-    base.AerinFinished();
-    Level = 1;
-    StartCoroutine(AnimFade());
-  }
-
   public override int TimeToRemove () {
     return Economics.treeoflife_upgrade_time;
   }

@@ -1,5 +1,9 @@
 using UnityEngine;
 
 [System.Serializable]
-public class BlockerAnt : Building, INeutral {
+public class BlockerAnt : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 }

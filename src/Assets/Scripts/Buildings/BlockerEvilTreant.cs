@@ -1,5 +1,9 @@
 using UnityEngine;
 
 [System.Serializable]
-public class BlockerEvilTreant : Building, IBlocker {
+public class BlockerEvilTreant : Workplace, IBlocker {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 }

@@ -1,5 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public class BlockerGnomKing : Building, IBlocker {
+public class BlockerGnomKing : Workplace, IBlocker {
+
+	protected override bool Gone { get { return true; } }
 }

@@ -22,10 +22,19 @@ public class BlockerOmar : Building ,INeutral {
 		AccessLevels=new int[]{0 , 1};
 	}
 
+	// the places it waits for (NeutralSnail: the snail's)
+	public virtual System.Type  PlaceType (){
+		return typeof(NeutralOmarPlace);
+	}
+
+	public override void  UpdateState (){
+		UpdateLeafs();
+	}
+
 	public virtual void  UpdateLeafs (){
-		NeutralOmarPlace[]  allLeafs = (NeutralOmarPlace[])UnityEngine.Object.FindObjectsOfType(typeof(NeutralOmarPlace));
+		Building[]  allLeafs = (Building[])UnityEngine.Object.FindObjectsOfType(PlaceType());
 		win = true;
-		foreach(NeutralOmarPlace up in allLeafs){
+		foreach(Building up in allLeafs){
 			
 			if (up.Level == 0) win = false;
 		}
@@ -50,7 +59,7 @@ public class BlockerOmar : Building ,INeutral {
 
 		#pragma warning disable 162
 	public virtual IEnumerator Run (){		
-		NeutralOmarPlace  place = (NeutralOmarPlace)UnityEngine.Object.FindObjectOfType(typeof(NeutralOmarPlace));
+		Building  place = (Building)UnityEngine.Object.FindObjectOfType(PlaceType());
 		if (!place)  {
 			 print("** улитке некуда идти");
 			yield break;

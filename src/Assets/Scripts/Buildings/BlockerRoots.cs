@@ -1,5 +1,9 @@
 using UnityEngine;
 
 [System.Serializable]
-public class BlockerRoots : Building, IBlocker {
+public class BlockerRoots : Workplace, IBlocker {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 }

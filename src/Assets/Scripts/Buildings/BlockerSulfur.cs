@@ -1,5 +1,9 @@
 using UnityEngine;
 
 [System.Serializable]
-public class BlockerSulfur : Building, INeutral {
+public class BlockerSulfur : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 }

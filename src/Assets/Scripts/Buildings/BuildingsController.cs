@@ -84,6 +84,7 @@ public partial class BuildingsController : MonoBehaviour {
 		list.Remove(building);
 		Buildings = (Building[])list.ToBuiltin(typeof(Building));
 		
+		if (!fast)foreach (NeutralSnow snow in FindObjectsOfType(typeof(NeutralSnow)))snow.NeighbourGone(building);
 		if (iUI.instance.IsInfoFor(building))iUI.instance.HideInfo();
 		iUI.instance.DeselectIf(building);
 		

@@ -2,21 +2,11 @@ using UnityEngine;
 
 // Omar's place: Aerin lays the seaweed there (Building.TryReach asks for it); once every place has its seaweed, Omar may go (BlockerOmar.UpdateLeafs)
 [System.Serializable]
-public class NeutralOmarPlace : Building, INeutral {
+public class NeutralOmarPlace : Workplace, INeutral {
 
 	public override void Initialize() {
-		AccessLevels = new int[]{0, 1};
+		SetLevels("Broken", "Worked");
 	}
 
-	public override void AerinReached() {
-		base.AerinReached();
-		AerinWorks(Aerin.UnitState.Work);
-	}
-
-	public override void AerinFinished() {
-		base.AerinFinished();
-		Level = 1;
-		Inventory.instance.Del("seaweed");
-		((BlockerOmar)FindObjectOfType(typeof(BlockerOmar))).UpdateLeafs();
-	}
+	protected override string[] Brought { get { return new string[] {"seaweed"}; } }
 }

@@ -1,5 +1,9 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralCatapult : Building, INeutral {
+public class NeutralCatapult : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 }

@@ -1,5 +1,9 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralCleanAltar : Building, INeutral {
+public class NeutralCleanAltar : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 }

@@ -1,7 +1,9 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralDarkCrystall : Building, INeutral {
+public class NeutralDarkCrystall : Workplace, INeutral {
+
+	protected override bool Gone { get { return true; } }
 
 	public override int[] NeedToUpgrade () {
 		return Economics.darkcrystall_cost;

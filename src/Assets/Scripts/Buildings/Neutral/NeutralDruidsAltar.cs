@@ -1,7 +1,11 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralDruidsAltar : Building, INeutral {
+public class NeutralDruidsAltar : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 
 	public override int[] NeedToUpgrade () {
 		return Economics.druidsaltar_cost;

@@ -1,7 +1,11 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralFactory : Building, INeutral {
+public class NeutralFactory : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 
 	private int _neutralfactorytype = 0;
 

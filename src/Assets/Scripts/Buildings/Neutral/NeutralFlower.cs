@@ -1,5 +1,9 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralFlower : Building, INeutral {
+public class NeutralFlower : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 }

@@ -1,5 +1,9 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralFlowerBush : Building, INeutral {
+public class NeutralFlowerBush : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 }

@@ -1,7 +1,11 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralGeyser : Building, INeutral {
+public class NeutralGeyser : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 
 	public override int[] NeedToUpgrade () {
 		return Economics.geyser_cost;

@@ -1,5 +1,9 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralGriffins : Building, INeutral {
+public class NeutralGriffins : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 }

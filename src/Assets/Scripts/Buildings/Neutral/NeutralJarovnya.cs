@@ -1,5 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralJarovnya : Building, INeutral {
+public class NeutralJarovnya : Workplace, INeutral {
+
+	protected override string Gives { get { return "fakel"; } }
 }

@@ -1,11 +1,12 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralJungleAltar : Building, INeutral {
+public class NeutralJungleAltar : Workplace, INeutral {
 
 	private AltarType _altarType = AltarType.t1;
 
 	public override void Initialize () {
+		SetLevels("Broken", "Worked");
 		altarType = AltarType.t1;
 	}
 

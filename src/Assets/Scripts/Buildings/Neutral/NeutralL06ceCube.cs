@@ -1,5 +1,11 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralL06ceCube : Building, INeutral {
+public class NeutralL06ceCube : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Level0", "Level1", "Level2");
+	}
+
+	protected override string[] Brought { get { return new string[] {"L06ceBerries"}; } }
 }

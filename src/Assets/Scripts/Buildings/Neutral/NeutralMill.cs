@@ -1,7 +1,11 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralMill : Building, INeutral {
+public class NeutralMill : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 
 	public override int[] NeedToUpgrade () {
 		return Economics.mill_cost;

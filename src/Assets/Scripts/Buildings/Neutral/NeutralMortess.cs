@@ -1,7 +1,11 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralMortess : Building, INeutral {
+public class NeutralMortess : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Level0", "Level1", "Level2");
+	}
 
 	public override int[] NeedToUpgrade () {
 		return Economics.mortess_cost;

@@ -1,5 +1,9 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralPylon : Building, INeutral {
+public class NeutralPylon : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Level0", "Level1", "Level2");
+	}
 }

@@ -1,7 +1,11 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralShip : Building, INeutral {
+public class NeutralShip : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 
 	public override int[] NeedToUpgrade () {
 		return Economics.ship_cost;

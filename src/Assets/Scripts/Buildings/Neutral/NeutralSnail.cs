@@ -1,9 +1,10 @@
 using UnityEngine;
 
+// The snail: as Omar (BlockerOmar), once every NeutralSnailPlace has its leaf Aerin sends it off, and it crawls to the places
 [System.Serializable]
-public class NeutralSnail : Building, INeutral {
+public class NeutralSnail : BlockerOmar {
 
-	// as BlockerOmar: state 1 while the snail moves; win once every NeutralSnailPlace has its leaf
-	public int state = 0;
-	public bool win = false;
+	public override System.Type PlaceType () {
+		return typeof(NeutralSnailPlace);
+	}
 }

@@ -3,7 +3,11 @@ using System.Collections;
 
 // Snow on the way. With lavina, the snow ("Broken/snow") is not there yet: it comes down (AnimLavina) when a building beside it goes
 [System.Serializable]
-public class NeutralSnow : Building, INeutral {
+public class NeutralSnow : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 
 	public bool stoneblocker = false;
 	private bool _lavina = false;
@@ -14,6 +18,11 @@ public class NeutralSnow : Building, INeutral {
 			_lavina = value;
 			transform.FindChild("Broken/snow").active = !_lavina;
 		}
+	}
+
+	// a building beside it went (BuildingsController.Delete): the avalanche comes down
+	public virtual void NeighbourGone (Building building) {
+		if (lavina && !transform.FindChild("Broken/snow").active && System.Array.IndexOf(ConnectedPoint.ConnectedWayPoints, building.ConnectedPoint) >= 0) StartCoroutine(AnimLavina());
 	}
 
 	public virtual IEnumerator AnimLavina () {

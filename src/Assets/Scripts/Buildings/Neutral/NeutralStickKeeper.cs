@@ -2,7 +2,11 @@ using UnityEngine;
 
 // Not INeutral: BuildingsController.GetBuildingCost asks NeedToPickup of it
 [System.Serializable]
-public class NeutralStickKeeper : Building {
+public class NeutralStickKeeper : Workplace {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 
 	// crystalls that Aerin pays (Building.GetInfoText shows [2])
 	public virtual int[] NeedToPickup () {

@@ -1,11 +1,12 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralStone : Building, INeutral {
+public class NeutralStone : Workplace, INeutral {
 
 	private StoneType _stoneType = StoneType.L17;
 
 	public override void Initialize () {
+		SetLevels("Broken", "Worked");
 		stoneType = StoneType.L17;
 	}
 

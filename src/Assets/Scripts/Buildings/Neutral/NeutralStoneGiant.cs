@@ -1,7 +1,11 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralStoneGiant : Building, INeutral {
+public class NeutralStoneGiant : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Broken", "Worked");
+	}
 
 	public override int[] NeedToUpgrade () {
 		return Economics.stonegiant_cost;

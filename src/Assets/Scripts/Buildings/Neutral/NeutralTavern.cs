@@ -1,5 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralTavern : Building, INeutral {
+public class NeutralTavern : Workplace, INeutral {
+
+	protected override string Gives { get { return "tea"; } }
 }

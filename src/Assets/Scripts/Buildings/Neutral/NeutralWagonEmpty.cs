@@ -1,5 +1,9 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralWagonEmpty : Building, INeutral {
+public class NeutralWagonEmpty : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Level0", "Level1", "Level2", "Level3");
+	}
 }

@@ -1,7 +1,11 @@
 using UnityEngine;
 
 [System.Serializable]
-public class NeutralWellLava : Building, INeutral {
+public class NeutralWellLava : Workplace, INeutral {
+
+	public override void Initialize () {
+		SetLevels("Level0", "Level1", "Level2", "Level3");
+	}
 
 	public override int[] NeedToUpgrade () {
 		return Economics.welllava_cost[Level + 1];

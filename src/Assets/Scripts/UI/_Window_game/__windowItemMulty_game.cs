@@ -8,9 +8,9 @@ using UnityEngine;
 public class windowItemMulty : ui_window {
 	[NonSerialized]
 	public static windowItemMulty instance;
-	private static readonly string[] family = { "staff", "vint", "altarcrystall", "ore", "L06ceBush", "L01ce" };
-	private static readonly string[] whole = { "staff", "zeppelinvint", "altarcrystall", "ore", "L06ceBerries", "L01ceEquipment" };
-	private static readonly int[] parts = { 3, 3, 4, 3, 4, 3 };
+	private static readonly string[] family = { "staff", "vint", "altarcrystall", "ore", "L06ceBush", "L01ce", "glasses" };
+	private static readonly string[] whole = { "staff", "zeppelinvint", "altarcrystall", "ore", "L06ceBerries", "L01ceEquipment", "glasses" };
+	private static readonly int[] parts = { 3, 3, 4, 3, 4, 3, 3 };
 	private List<string> collected = new List<string>();
 	private string _item = string.Empty;
 	private int _family = -1;

@@ -265,7 +265,7 @@ public partial class Loader : MonoBehaviour
 			if( buildings[b] as ItemAltarCrystall != null ) att9.Value = "itemaltarcrystall";
 			if( buildings[b] as NeutralAltarCrystall != null ) att9.Value = "neutralaltarcrystall";
 			if( buildings[b] as BlockerBigShell != null ) att9.Value = "blockerbigshell";
-			if( buildings[b] as BlockerOmar != null ) att9.Value = "blockeromar";
+			if( buildings[b] as BlockerOmar != null && buildings[b] as NeutralSnail == null ) att9.Value = "blockeromar";
 			if( buildings[b] as ItemSeaweed != null ) att9.Value = "itemseaweed";
 			if( buildings[b] as NeutralShell != null ) att9.Value = "neutralshell";
 			if( buildings[b] as ItemSharpCorall != null ) att9.Value = "itemsharpcorall";

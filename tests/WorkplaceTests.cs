@@ -1,0 +1,80 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The jobs at the buildings where a unit works its time (Workplace), in the shipped levels: a worker, Aerin or Mirtessa
+// works there and comes home; the building rises a level or goes; the price is paid when the unit is sent, what Aerin
+// brings is spent, what she finds is hers.
+public class WorkplaceTests : InLevelTest
+{
+	static int[] Res => (int[])LevelController.instance.allResources.Clone();
+
+	static bool AerinHome => UnitsController.instance.MyAerin.CurrentState == Aerin.UnitState.Wait;
+
+	static bool WorkersHome => UnitsController.instance.Workers.All(w => w.CurrentState == Worker.UnitState.Wait);
+
+	static string Balloon => Show("/UI/root/buildingInfo_panel");
+
+	static int Score => int.Parse(((tk2dTextMesh)Player.Find("/UI/root/resources_panel/score").GetComponent(typeof(tk2dTextMesh))).text);
+
+	// L20: a worker mends the parents' house for nothing; Aerin comes only with the potion and the key, twice, paid each
+	// time, and spends them at the last visit
+	[Fact]
+	public void AWorkerMendsTheParentsHouseThenAerinBringsThePotionAndTheKeyTwice()
+	{
+		EnterLevel("L20");
+		Building parents = Get("NeutralParents");
+		int[] before = Res;
+		ClickOn(parents);
+		Assert.Contains("\"Parents' house\"", Balloon);
+		RunUntil(() => parents.Level == 1 && WorkersHome);
+		Assert.Equal(before, Res);
+		ClickOn(parents);
+		Player.Run(1);
+		Assert.True(AerinHome);
+		foreach (string item in new[] { "ItemKey", "ItemPotion" })
+		{
+			ClickOn(Get(item));
+			RunUntil(() => !Get(item) && AerinHome);
+		}
+		ClickOn(parents);
+		Assert.Equal(new[] { before[0], before[1] - 10, before[2] - 20, before[3] - 20 }, Res);
+		RunUntil(() => parents.Level == 2 && AerinHome);
+		Assert.True(Inventory.instance.Get("key") && Inventory.instance.Get("potion2"));
+		ClickOn(parents);
+		Assert.Equal(new[] { before[0], before[1] - 20, before[2] - 40, before[3] - 40 }, Res);
+		RunUntil(() => parents.Level == 3 && AerinHome);
+		Assert.Equal(0, Inventory.instance.GetItemsCount());
+	}
+
+	// L19: once the workers have mended her house, Mirtessa heals the leaf a level a visit, going home between (her house
+	// is no heal of hers); her spells and Aerin's on the mushrooms count for the wizard; the roots that Aerin clears go,
+	// for their score
+	[Fact]
+	public void MirtessaHealsTheLeafThreeTimesAndAerinsSpellsCount()
+	{
+		EnterLevel("L19");
+		Building house = Get("MirtessaPlace"), leaf = Get("NeutralLeaf");
+		ClickOn(house);
+		RunUntil(() => UnitsController.instance.MyMirtessa && WorkersHome);
+		for (int level = 1; level <= 3; level++)
+		{
+			ClickOn(leaf);
+			RunUntil(() => leaf.Level == level && UnitsController.instance.MyMirtessa.CurrentState == Mirtessa.UnitState.Wait);
+		}
+		Assert.Equal(1, house.Level);
+		Assert.Equal(3, Achievements.instance.Scores["Alice"].wizard);
+		ClickOn(house);
+		ClickOn(leaf);
+		Assert.Contains("\"The leaf is green again.\"", Balloon);
+
+		ClickOn(Get("NeutralMushrooms"));
+		RunUntil(() => Get("NeutralMushrooms").Level == 1 && AerinHome);
+		Assert.Equal(4, Achievements.instance.Scores["Alice"].wizard);
+		Building roots = Get("NeutralRoots");
+		int score = Score;
+		ClickOn(roots);
+		RunUntil(() => !roots && AerinHome);
+		Assert.Equal(score + 100, Score);
+	}
+}

@@ -77,4 +77,51 @@ public class WorkplaceTests : InLevelTest
 		RunUntil(() => !roots && AerinHome);
 		Assert.Equal(score + 100, Score);
 	}
+
+	// L34: Aerin gets a torch at the brazier and tea at the tavern, each only while she has none; a worker stacks the hay,
+	// and she sets it on fire with both
+	[Fact]
+	public void TheTorchAndTheTeaSetTheHaystackOnFire()
+	{
+		EnterLevel("L34");
+		Building haystack = Get("NeutralSnop");
+		ClickOn(haystack);
+		RunUntil(() => haystack.Level == 1 && WorkersHome);
+		foreach (string giver in new[] { "NeutralJarovnya", "NeutralTavern" })
+		{
+			ClickOn(Get(giver));
+			RunUntil(() => Get(giver).WaitingFor == null && AerinHome);
+			ClickOn(Get(giver));
+			Player.Run(1);
+			Assert.True(AerinHome);
+		}
+		Assert.Equal(2, Inventory.instance.GetItemsCount());
+		ClickOn(haystack);
+		RunUntil(() => haystack.Level == 2 && AerinHome);
+		Assert.Equal(0, Inventory.instance.GetItemsCount());
+	}
+
+	// L38: the two lenses and the frame, each shown among the glasses' parts, make the glasses; with them the mole goes
+	[Fact]
+	public void TheLensesAndTheFrameMakeTheGlassesThatTheMoleWants()
+	{
+		EnterLevel("L38");
+		Building mole = Get("BlockerMole");
+		foreach (string part in new[] { "ItemGlasses_g1", "ItemGlasses_g2", "ItemGlasses_op" })
+		{
+			Assert.False(Inventory.instance.Get("glasses"));
+			ClickOn(mole);
+			Player.Run(1);
+			Assert.True(AerinHome);
+			ClickOn(Get(part));
+			RunUntil(() => windowItemMulty.instance.windowState == WindowState.opened);
+			Assert.Contains("\"Glasses\"", Show("/UI_windows/windowItemMulty"));
+			Click("/UI_windows/windowItemMulty/window/footer/button_ok");
+			RunUntil(() => windowItemMulty.instance.windowState == WindowState.closed && AerinHome);
+		}
+		Assert.True(Inventory.instance.Get("glasses"));
+		ClickOn(mole);
+		RunUntil(() => !mole && AerinHome);
+		Assert.Equal(0, Inventory.instance.GetItemsCount());
+	}
 }

@@ -124,4 +124,53 @@ public class WorkplaceTests : InLevelTest
 		RunUntil(() => !mole && AerinHome);
 		Assert.Equal(0, Inventory.instance.GetItemsCount());
 	}
+
+	// L17: the workers mend the pirates' houses; the village is given once the last of them stands
+	[Fact]
+	public void ThePirateVillageIsGivenWhenItsLastHouseIsMended()
+	{
+		EnterLevel("L17");
+		Building[] houses = BuildingsController.instance.Buildings.Where(b => b is NeutralL05cePiratHouse).ToArray();
+		for (int i = 0; i < houses.Length; i++)
+		{
+			Assert.Equal(0, Achievements.instance.Scores["Alice"].Village);
+			ClickOn(houses[i]);
+			RunUntil(() => houses[i].Level == 1 && WorkersHome);
+		}
+		Assert.Equal(1, Achievements.instance.Scores["Alice"].Village);
+	}
+
+	// L16: the snail waits until its place has a leaf; sent off, it crawls to the point beside its place
+	[Fact]
+	public void TheSnailCrawlsToItsPlaceOnceItHasALeaf()
+	{
+		EnterLevel("L16");
+		Building snail = Get("NeutralSnail"), place = Get("NeutralSnailPlace");
+		ClickOn(snail);
+		Player.Run(1);
+		Assert.True(AerinHome);
+		ClickOn(Get("Item_Leaf"));
+		RunUntil(() => Inventory.instance.Get("leaf") && AerinHome);
+		ClickOn(place);
+		RunUntil(() => place.Level == 1 && AerinHome);
+		Assert.False(Inventory.instance.Get("leaf"));
+		ClickOn(snail);
+		RunUntil(() => snail.Level == 1, 60);
+		Assert.Equal(place.ConnectedPoint.ConnectedWayPoints[0], snail.ConnectedPoint);
+	}
+
+	// L13: the snow on the slope comes down only when the pit beside it is filled; then a worker clears it
+	[Fact]
+	public void TheAvalancheComesDownWhenThePitBesideItIsFilled()
+	{
+		EnterLevel("L13");
+		Building snow = Get("NeutralSnow"), pit = Get("BlockerPit");
+		ClickOn(snow);
+		Assert.Null(snow.WaitingFor);
+		ClickOn(pit);
+		RunUntil(() => !pit && WorkersHome);
+		Assert.NotNull(Player.Find("/LevelController/BuildingsController/" + snow.name + "/Broken/snow"));
+		ClickOn(snow);
+		RunUntil(() => snow.Level == 1 && WorkersHome);
+	}
 }

@@ -105,8 +105,9 @@ public class MenuTests : MenuTest
 	[Fact]
 	public void PointsAfterARestartWithoutSavedRecordsGoToThePlayersOwnRecord()
 	{
-		StartAs("Alice");   // the player quits before any records were saved
+		StartAs("Alice");   // the player quits before the map: the naming saved the records
 		Restart();
+		Assert.Equal(0, Achievements.instance.Scores["Alice"].Originator);	// the achievements are counted on the record read back
 		windowTableOfRecords.instance.AddScore(500);
 		Open("/MenuController/back/buttons/btn_hiscores");
 		var rows = Records();

@@ -89,6 +89,7 @@ public class windowNewPlayer : ui_window
 		Players.instance.SetMainMenuUserName();
 		UserSettings.instance.NewGame();
 		UserSettings.instance.Save();
+		windowTableOfRecords.instance.SaveScore();
 		Hide();
 	}
 

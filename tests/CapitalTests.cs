@@ -57,6 +57,7 @@ public class CapitalTests : InLevelTest
 		RunUntil(() => windowCreature.instance.windowState == WindowState.opened);
 		Click("/UI_windows/windowCreature/window/footer/button_out");	// to the capital
 		Player.Run(2);
+		Assert.False(MapController.instance.Locations[11].locked);	// L11 won on the way: L12 open
 		Assert.Null(Player.Find("/Capital/back/map/WalkingUnits/units/Griffin"));
 		CapitalUnit troll = (CapitalUnit)Player.Find("/Capital/back/map/WalkingUnits/units/Troll").GetComponent(typeof(CapitalUnit));
 		bool walked = false;

@@ -122,6 +122,8 @@ public class StoryTests : InLevelTest
 		RunUntil(() => windowCreature.instance.windowState == WindowState.opened, 10);
 		Assert.NotNull(Player.Find("/UI_windows/windowCreature/window/content/2"));
 		Assert.False(Capital.instance.pageLocked[2]);
+		Player.Run(5);
+		Assert.Equal(WindowState.closed, windowWinner.instance.windowState);	// the page shows alone until its Ok
 		Click("/UI_windows/windowCreature/window/footer/button_ok");
 		RunUntil(() => windowWinner.instance.windowState == WindowState.opened, 15);
 	}

@@ -91,6 +91,10 @@ public class windowWinner : ui_window {
 			print("показано кино. пусть само и закрывает WIN-окно");
 			return;
 		}
+		if(windowCreature.instance.windowState != WindowState.closed) {
+			print("показано окно существа. WIN-окно после него");
+			return;
+		}
 
 		clickManager.instance.Lock(transform);
 		transform.FindChild("window/content/Stars/01").active = false;

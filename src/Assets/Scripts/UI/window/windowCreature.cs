@@ -43,7 +43,7 @@ public class windowCreature : ui_window
 
 	public virtual void Out()
 	{
-		Hide();
-		StartCoroutine(fade.instance.In(Capital.instance.GameplayOpen));
+		GameController.instance.Win();
+		StartCoroutine(fade.instance.In(() => { Hide(); Capital.instance.GameplayOpen(); }));
 	}
 }

@@ -164,7 +164,7 @@ public class WorkerTests : LevelTest
 	// The bubble (its own work) and the stone (the Blocker work) go; the broken bridge (Blocker, 12 wood 8 food) is mended and stays.
 	[Theory]
 	[InlineData(3, 12, new[] { 0, 0, 0, 5 }, 0, 2)]	// BlockerBubble, a tree behind it
-	[InlineData(18, 19, new[] { 0, 0, 0, 0 }, 3, 5)]	// BlockerStone, a water tower behind it
+	[InlineData(18, 19, new[] { 0, 5, 0, 0 }, 3, 5)]	// BlockerStone (5 food), a water tower behind it
 	[InlineData(20, 21, new[] { 12, 8, 0, 0 }, 2, 5)]	// BlockerBridge, a crystall mine over it
 	public void ClearingABlockerOpensTheRoadBehindIt(int wp, int behindWp, int[] cost, int resource, int amount)
 	{

@@ -74,6 +74,15 @@ public class Economics : MonoBehaviour {
     // Action Building
     public static int[] blocker_monster_cost = new int[] {0,2,4,0};
     public static int[] blocker_bridge_cost = new int[] {12,8,0,0};
+    public static int[] blocker_stone_cost = new int[] {0,5,0,0};
+    public static int[] blocker_pit_cost = new int[] {5,0,0,0};
+    public static int[] blocker_marsh_cost = new int[] {5,0,0,0};
+    public static int[] blocker_fire_cost = new int[] {0,0,0,5};
+    public static int[] blocker_bigstone_cost = new int[] {0,5,5,0};
+    public static int[] blocker_bigmonster_cost = new int[] {0,4,8,0};
+    public static int[] blocker_bulksticks_cost = new int[] {0,0,5,0};
+    public static int[] blocker_bulkstone_cost = new int[] {5,0,0,0};
+    public static int[] blocker_bigcrystall_cost = new int[] {5,0,5,0};
 
     // Chapter 1 
     public static int[][] lighthouse_cost = new int[][] {new int[] {0,0,0,0}, new int[] {10,10,0,0}, new int[] {0,10,0,10}, new int[] {0,0,20,0}};

@@ -25,6 +25,10 @@ public class BlockerBigMonster : Building, IBlocker {
 		}
 	}
 
+	public override int[] NeedToRemove () {
+		return Economics.blocker_bigmonster_cost;
+	}
+
 	// the editor counts from 1
 	[System.Serializable]
 	public enum MonsterType {

@@ -19,4 +19,13 @@ public class BlockerBulkSticks : Blocker, IBlocker, IResource {
 				transform.FindChild("Worked/part" + i).gameObject.SetActive(_treetype == i);
 		}
 	}
+
+	public override int[] NeedToRemove () {
+		return Economics.blocker_bulksticks_cost;
+	}
+
+	// the balloon's "Needs" (Building.GetTextHardBlocker)
+	public override int[] ResourceGet () {
+		return NeedToRemove();
+	}
 }

@@ -74,8 +74,8 @@ public class EditorTests : EditorTest
 		OpenEditor("L01");
 		Assert.Equal("L01", LevelController.instance.LevelName);
 		Assert.True(iUI.instance.LevelLoaded);
-		Assert.Equal(7, BuildingsController.instance.Buildings.Length);
-		Assert.Equal(9, WayPointsController.instance.WayPoints.Length);
+		Assert.Equal(9, BuildingsController.instance.Buildings.Length);
+		Assert.Equal(11, WayPointsController.instance.WayPoints.Length);
 		Assert.All(WayPointsController.instance.WayPoints, wp => Assert.True(wp.transform.FindChild("circle") && Handle(wp).GetComponent<Collider>().enabled));
 		Assert.True(Get<MainBuilding>().transform.FindChild("circle"));
 	}
@@ -91,7 +91,7 @@ public class EditorTests : EditorTest
 		Player.PressGui("Reset");
 		Player.Run(3);
 		Assert.Equal(1, Count<Well>());
-		Assert.Equal(7, BuildingsController.instance.Buildings.Length);
+		Assert.Equal(9, BuildingsController.instance.Buildings.Length);
 	}
 
 	[Fact]
@@ -216,12 +216,12 @@ public class EditorTests : EditorTest
 		Player.PressGui("редактировать точки");
 		Player.PressGui("добавить");
 		WayPoint added = WayPointsController.instance.WayPoints.Last();
-		Assert.Equal(9, added.Index);
+		Assert.Equal(11, added.Index);
 		Assert.True(added.transform.FindChild("circle"));
 		Player.MousePosition = new Vector3(400, 500, 0);
 		Player.PressKey(KeyCode.F);
 		WayPoint atCursor = WayPointsController.instance.WayPoints.Last();
-		Assert.Equal(10, atCursor.Index);
+		Assert.Equal(12, atCursor.Index);
 		Assert.Equal(new Vector2(400, 500), (Vector2)atCursor.transform.position);
 	}
 
@@ -287,7 +287,7 @@ public class EditorTests : EditorTest
 		Player.PressGui("редактировать постройки");
 		Player.PressGui("sawmill");
 		Sawmill sawmill = Get<Sawmill>();
-		Assert.Equal(8, BuildingsController.instance.Buildings.Length);
+		Assert.Equal(10, BuildingsController.instance.Buildings.Length);
 		Assert.Equal(Vector3.zero, sawmill.transform.localPosition);
 		Assert.True(sawmill.transform.FindChild("circle"));
 	}
@@ -401,15 +401,15 @@ public class EditorTests : EditorTest
 		Player.SetGuiText(1, "200");	// limit
 		Player.SetGuiText(2, "150");	// pro limit
 		Player.SetGuiText(6, "60");	// 3 stars
-		Player.PressGui("image#7");	// the second bonus button: freeze
-		Player.SetGuiSlider(1, 70);
+		Player.PressGui("image#7");	// the second bonus button: freeze, after L01's speed bonus
+		Player.SetGuiSlider(2, 70);
 		Assert.Equal(200, LevelController.instance.LevelTimeLimitNorm);
 		Assert.Equal(150, LevelController.instance.LevelTimeLimitPro);
 		Assert.Equal(60, LevelController.instance.Stars3);
-		var bonus = BonusController.instance.Bonuses.Single();
+		var bonus = BonusController.instance.Bonuses.Last();
 		Assert.Equal((BonusController.BonusType.freeze, 70), (bonus.Type, bonus.Pos));
 		Player.PressGui("x");
-		Assert.Empty(BonusController.instance.Bonuses);
+		Assert.Same(bonus, BonusController.instance.Bonuses.Single());
 	}
 
 	[Fact]
@@ -439,6 +439,6 @@ public class EditorTests : EditorTest
 		Player.Drag(Handle(wp), 10, 0, 0.2f, KeyCode.Delete);
 		Player.Step();
 		Assert.False(wp);
-		Assert.Equal(8, WayPointsController.instance.WayPoints.Length);
+		Assert.Equal(10, WayPointsController.instance.WayPoints.Length);
 	}
 }

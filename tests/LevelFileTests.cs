@@ -111,7 +111,7 @@ public class LevelFileTests : EditorTest
 		Player.PressGui("+ ITEM");
 		Player.PressGui("+");
 		string made = Level();
-		Assert.Contains("Mine 2/3 at 9", made);
+		Assert.Contains("Mine 2/3 at 11", made);
 		Assert.Contains("order 5 scale 1.5", made);
 
 		Save("T1");

@@ -179,11 +179,15 @@ public class StoryTests : InLevelTest
 		ClickOn(Get("Renewable"));
 		Player.Run(1);
 		Assert.Equal(WindowState.closed, windowTutorial.instance.windowState);
-		Player.Run(10);
+		RunUntil(() => Tutorial.instance.current == "ShowL01_3", 20);
+		Assert.Contains("text1 \"Big crystals block the way.\"", Show(Hint));
+		Assert.NotNull(Player.Find("/UI/root/Tutorial/arrow2"));	// an arrow at each of the two big crystals
 		Assert.True(LevelController.instance.foodResource >= 2);
-		RunUntil(() => Tutorial.instance.current == "ShowL01_5", 20);
-		Assert.Equal(WindowState.opened, windowTutorial.instance.windowState);
+		RunUntil(() => Tutorial.instance.current == "ShowL01_5" && windowTutorial.instance.windowState == WindowState.opened, 20);
 		Assert.Contains("text1 \"The magic gates are within reach.\"", Show(Hint));
+		Click("/UI_windows/windowTutorial/window/header/button_x");
+		RunUntil(() => Tutorial.instance.current == "ShowL01_4" && windowTutorial.instance.windowState == WindowState.opened, 60);	// the bonus bar has reached the speed bonus
+		Assert.Contains("text1 \"The bonus is ready!\"", Show(Hint));
 	}
 
 	[Fact]

@@ -131,9 +131,12 @@ public partial class BuildingsController : MonoBehaviour {
 		if (!(result)){result = (typeof(NeutralDruidsAltar) == building.GetType());
 		if (result){result = (building.Level == 0);}}
 		
-		if (!(result)){result = (typeof(NeutralDruidsAltar1) == building.GetType());}
-		if (!(result)){result = (typeof(NeutralDruidsAltar2) == building.GetType());}
-		if (!(result)){result = (typeof(NeutralDruidsAltar3) == building.GetType());}
+		if (!(result)){result = (typeof(NeutralDruidsAltar1) == building.GetType());
+		if (result){result = (building.Level == 0);}}
+		if (!(result)){result = (typeof(NeutralDruidsAltar2) == building.GetType());
+		if (result){result = (building.Level == 0);}}
+		if (!(result)){result = (typeof(NeutralDruidsAltar3) == building.GetType());
+		if (result){result = (building.Level == 0);}}
 		
 		
 		if (!(result)){result = (typeof(NeutralLighthouse) == building.GetType());
@@ -263,7 +266,8 @@ public partial class BuildingsController : MonoBehaviour {
 		if (!(result)){result = (typeof(NeutralHangryWolf) == building.GetType());
 		if (result){result = (building.Level == 0);}}
 		if (!(result)){result = (typeof(NeutralSnowball) == building.GetType());}
-		if (!(result)){result = (typeof(NeutralMill) == building.GetType());}
+		if (!(result)){result = (typeof(NeutralMill) == building.GetType());
+		if (result){result = (building.Level == 0);}}
 		if (!(result)){result = (typeof(NeutralIceWaterfall) == building.GetType());}
 		if (!(result)){result = (typeof(NeutralGeyser) == building.GetType());
 		if (result){result = (building.Level == 0);}}
@@ -347,15 +351,18 @@ public partial class BuildingsController : MonoBehaviour {
 		if (result){result = (building.Level == 0);}}
 		if (!(result)){result = (typeof(NeutralSnail) == building.GetType());
 		if (result){result = (building.Level == 0);}}
-		if (!(result)){result = (typeof(NeutralMushrooms) == building.GetType());}
+		if (!(result)){result = (typeof(NeutralMushrooms) == building.GetType());
+		if (result){result = (building.Level == 0);}}
 		if (!(result)){result = (typeof(NeutralFlower) == building.GetType());
 		if (result){result = (building.Level == 0);}}
 		if (!(result)){result = (typeof(NeutralGate2) == building.GetType());
 		if (result){result = (building.Level < 3);}}
-		if (!(result)){result = (typeof(NeutralSmallTreeAnt) == building.GetType());}
+		if (!(result)){result = (typeof(NeutralSmallTreeAnt) == building.GetType());
+		if (result){result = (building.Level == 0);}}
 		if (!(result)){result = (typeof(NeutralLianaCage) == building.GetType());
 		if (result){result = (building.Level < 3);}}
-		if (!(result)){result = (typeof(NeutralTreeAntHand) == building.GetType());}
+		if (!(result)){result = (typeof(NeutralTreeAntHand) == building.GetType());
+		if (result){result = (building.Level == 0);}}
 		
 		if (!(result)){result = (typeof(NeutralPylon) == building.GetType());
 		if (result){result = (building.Level < 2);}}

@@ -286,7 +286,8 @@ public class UnitsController : MonoBehaviour {
 		if (MyGryphon)MyGryphon.CurrentState = Gryphon.UnitState.Idle;
 		foreach (Worker w in Workers) if (w.CurrentState != Worker.UnitState.Wait)w.CurrentState = Worker.UnitState.Happy;
 		yield return new WaitForSeconds(3);
-		while (Dialogue.instance.IsShown() || Cutscenes.instance.IsPlaying || CinemaController.instance.IsPlaying || windowCreature.instance.windowState != WindowState.closed) yield return null;
+		while (Dialogue.instance.IsShown() || Cutscenes.instance.IsPlaying || CinemaController.instance.IsPlaying || windowCreature.instance.windowState != WindowState.closed
+			|| windowItem.instance.windowState != WindowState.closed || windowItem2.instance.windowState != WindowState.closed || windowItemMulty.instance.windowState != WindowState.closed) yield return null;
 		GameController.instance.Win();
 	}
 }

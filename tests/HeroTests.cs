@@ -349,7 +349,7 @@ public class HeroTests : InLevelTest
 	}
 
 	// L38: the staff of the fifth crystal (ItemPosoh5) can be taken once Aerin has broken both chains that hold it, which
-	// she can do only with the handle, for 10 food each
+	// she can do only with the handle, for 10 food each; its window, with the staff's pieces so far, shows before the win
 	[Fact]
 	public void TheFifthStaffIsFreeToTakeOnceAerinHasBrokenBothChainsWithTheHandle()
 	{
@@ -372,6 +372,12 @@ public class HeroTests : InLevelTest
 		RunUntil(() => windowItem2.instance.windowState == WindowState.opened, 20);
 		Assert.Null(Get("ItemPosoh5"));
 		Assert.True(Tasks.instance.GetTask(1).done);
+		Assert.NotNull(Player.Find("/UI_windows/windowItem2/window/content/Front/posoh4"));
+		Player.Run(5);
+		Assert.Equal(WindowState.closed, windowWinner.instance.windowState);
+		Click("/UI_windows/windowItem2/window/footer/button_ok");
+		RunUntil(() => windowWinner.instance.windowState == WindowState.opened);
+		Assert.True(Inventory.instance.Get("posoh5"));
 	}
 
 	// L25: the locked gate (NeutralGate) opens only once Aerin has picked up its key, which it takes

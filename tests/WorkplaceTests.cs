@@ -71,6 +71,9 @@ public class WorkplaceTests : InLevelTest
 		ClickOn(Get("NeutralMushrooms"));
 		RunUntil(() => Get("NeutralMushrooms").Level == 1 && AerinHome);
 		Assert.Equal(4, Achievements.instance.Scores["Alice"].wizard);
+		ClickOn(Get("NeutralMushrooms"));
+		Player.Run(1);
+		Assert.True(AerinHome);
 		Building roots = Get("NeutralRoots");
 		int score = Score;
 		ClickOn(roots);
@@ -116,6 +119,7 @@ public class WorkplaceTests : InLevelTest
 			ClickOn(Get(part));
 			RunUntil(() => windowItemMulty.instance.windowState == WindowState.opened);
 			Assert.Contains("\"Glasses\"", Show("/UI_windows/windowItemMulty"));
+			Assert.NotNull(Player.Find("/UI_windows/windowItemMulty/window/content/glasses/Front/" + part.Substring(4).ToLower()));
 			Click("/UI_windows/windowItemMulty/window/footer/button_ok");
 			RunUntil(() => windowItemMulty.instance.windowState == WindowState.closed && AerinHome);
 		}
@@ -140,7 +144,8 @@ public class WorkplaceTests : InLevelTest
 		Assert.Equal(1, Achievements.instance.Scores["Alice"].Village);
 	}
 
-	// L16: the snail waits until its place has a leaf; sent off, it crawls to the point beside its place
+	// L16: the snail waits until its place has a leaf; sent off, it crawls to the point beside its place. The pickups are
+	// no tasks: the leaf picked last and the scarecrow dressed with all three parts come before the win
 	[Fact]
 	public void TheSnailCrawlsToItsPlaceOnceItHasALeaf()
 	{
@@ -149,14 +154,38 @@ public class WorkplaceTests : InLevelTest
 		ClickOn(snail);
 		Player.Run(1);
 		Assert.True(AerinHome);
-		ClickOn(Get("Item_Leaf"));
-		RunUntil(() => Inventory.instance.Get("leaf") && AerinHome);
+		foreach (string item in new[] { "Item_Scarecrow_Pumpkin", "Item_Scarecrow_Rag", "Item_Scarecrow_Rake", "Item_Leaf" })
+		{
+			ClickOn(Get(item));
+			RunUntil(() => !Get(item) && AerinHome);
+		}
+		Assert.False(Tasks.instance.GetTask(0).done || Tasks.instance.GetTask(1).done);
 		ClickOn(place);
 		RunUntil(() => place.Level == 1 && AerinHome);
 		Assert.False(Inventory.instance.Get("leaf"));
 		ClickOn(snail);
 		RunUntil(() => snail.Level == 1, 60);
 		Assert.Equal(place.ConnectedPoint.ConnectedWayPoints[0], snail.ConnectedPoint);
+		Assert.True(Tasks.instance.GetTask(1).done);
+		Assert.False(UnitsController.instance.AnimHappy);
+		ClickOn(Get("NeutralScarecrow"));
+		RunUntil(() => UnitsController.instance.AnimHappy);
+		Assert.Equal(1, Get("NeutralScarecrow").Level);
+	}
+
+	// L14: a worker mends a druids' altar for its price; mended, a click sends nobody and takes nothing
+	[Fact]
+	public void AMendedDruidsAltarTakesNoWorkerAgain()
+	{
+		EnterLevel("L14");
+		Building altar = Get("NeutralDruidsAltar1");
+		int crystals = LevelController.instance.crystallResource;
+		ClickOn(altar);
+		RunUntil(() => altar.Level == 1 && WorkersHome);
+		ClickOn(altar);
+		Player.Run(1);
+		Assert.True(WorkersHome);
+		Assert.Equal(crystals - 5, LevelController.instance.crystallResource);
 	}
 
 	// L13: the snow on the slope comes down only when the pit beside it is filled; then a worker clears it

@@ -306,7 +306,7 @@ public class EditorController: MonoBehaviour {
 		curPos.y = Screen.height - curPos.y;
 		
 		MouseOnGUI = (paramWindowOpen && paramWindowRect.Contains(curPos)) 
-			|| (windowRect.Contains(curPos)) || (taskWindowRect.Contains(curPos));
+			|| (windowRect.Contains(curPos)) || (windowTasks && taskWindowRect.Contains(curPos));
 	}
 	
 	public virtual IEnumerator CloseEditor() {

@@ -254,9 +254,9 @@ if (((Array)shortestPath).Length == 0)
 Debug.Log((object)"Сюда не пройти");
 return false;
 }
-if (!(segmentFrom == shortestPath[1]))
+if (((Array)shortestPath).Length < 2 || !(segmentFrom == shortestPath[1]))
 {
-currentPosition = shortestPath[0];
+currentPosition = segmentFrom;
 }
 pos = Vector2.Distance(currentPosition.transform.position, transform.position);
 path = (WayPoint[])RuntimeServices.AddArrays(typeof(WayPoint), new WayPoint[]{currentPosition}, shortestPath);

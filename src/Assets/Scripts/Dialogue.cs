@@ -117,18 +117,17 @@ public class Dialogue : MonoBehaviour {
 		
 		string result = string.Empty;
 		
+		WWW www = null;
 		if (filePath.Contains("://"))
 		{
-			WWW www = new WWW(filePath);															// Con el link
+			www = new WWW(filePath);															// Con el link
 			yield return www;
-			xml.LoadXml(www.text);
 		}
-		else
-		{
 			try
 			{
                 var _phrase = new UnityScript.Lang.Array();
-				xml.Load(filePath);
+				if (www != null) xml.LoadXml(www.text);
+				else xml.Load(filePath);
 				
 				XmlNode _globalNode = xml.SelectSingleNode("Speeches");
 				
@@ -159,7 +158,6 @@ public class Dialogue : MonoBehaviour {
 			{
 				print(e);
 			}
-		}
 	}
 
     public virtual void Clear()

@@ -749,7 +749,7 @@ public class LevelController : MonoBehaviour
 		}
 		else
 		{
-			this._needmore = resources;
+			this._needmore = (int[])resources.Clone();
 			if (this.treeResource >= resources[0] && this.foodResource >= resources[1] && this.crystallResource >= resources[2] && this.waterResource >= resources[3])
 			{
 				this.treeResource = this.treeResource - resources[0];

@@ -362,6 +362,22 @@ public class LevelRulesTests : LevelTest
 		Assert.Equal(3, MapController.instance.Locations.First(l => l.name == "L04").stars);
 	}
 
+	// the level started again from the in-game menu while the workers rejoice: the win does not come over the new start
+	[Fact]
+	public void AReplayWhileTheWorkersRejoiceGivesNoWin()
+	{
+		EnterLevel("L04", tips: false);
+		Collect(2);
+		ClickOn(At(3));
+		RunUntil(() => UnitsController.instance.AnimHappy, 10);
+		Click("/UI/root/resources_panel/btnPause");
+		Player.Run(1);
+		Click("/UI_windows/windowInGameMenu/window/content/button_replay");
+		Enter();
+		Player.Run(5);
+		Assert.False(Won);
+	}
+
 	// iUI.CalculateStars: 3 stars with at least half of the time left (stars3 50), 2 with a quarter (stars2 25), else 1.
 	[Theory]
 	[InlineData(27, 2)]	// won at about 37 s of 60: 38 % left

@@ -26,6 +26,7 @@ public class UnitsController : MonoBehaviour {
 	private Building[] unpaid = new Building[0];
 	private Worker handover;
 	private bool _animHappy = false;
+	private int happyRun = 0;
 	
 	public virtual void Awake () {
 		instance = this;
@@ -80,6 +81,7 @@ public class UnitsController : MonoBehaviour {
 		buildingStack = new Building[0];
 		unpaid = new Building[0];
 		_animHappy = false;
+		happyRun++;
 	}
 	
 	// a worker at home; while a worker that just finished looks for the next queued job, that worker
@@ -230,9 +232,11 @@ public class UnitsController : MonoBehaviour {
 	// the first queued worker job that can be done now goes to this worker: one that has just finished (Worker.WaitASec)
 	// or one at home (UpdateUnits); like the heroes' queue (Building.MirtessaFinished) through the building's click
 	public virtual bool TakeNextJob (Worker worker) {
-		Building next = buildingStackGet_worker();
-		if (!next)return false;
 		handover = worker;
+		Building next = null;
+		BuildingsController bc = BuildingsController.instance;
+		foreach (Building b in buildingStack) if (b && bc.ForWorker(b) && !bc.ForAerin(b) && !bc.ForMirtessa(b) && !bc.ForGryphon(b) && CanRun(b, typeof(Worker))){ next = b; break; }
+		if (!next){ handover = null; return false; }
 		bool taken = next.TryReach() == Building.ReachableType.reachable;
 		if (taken){
 			// not paid yet: out of the queue, the click pays the price of what it does now (or is refused, as any click)
@@ -281,6 +285,7 @@ public class UnitsController : MonoBehaviour {
 	
 	// everybody rejoices, then the winner window (Tasks.PreCheckWin starts it when all the tasks are done)
 	public virtual IEnumerator Happy () {
+		int run = happyRun;
 		if (MyAerin)MyAerin.CurrentState = Aerin.UnitState.Happy;
 		if (MyMirtessa)MyMirtessa.CurrentState = Mirtessa.UnitState.Happy;
 		if (MyGryphon)MyGryphon.CurrentState = Gryphon.UnitState.Idle;
@@ -288,6 +293,7 @@ public class UnitsController : MonoBehaviour {
 		yield return new WaitForSeconds(3);
 		while (Dialogue.instance.IsShown() || Cutscenes.instance.IsPlaying || CinemaController.instance.IsPlaying || windowCreature.instance.windowState != WindowState.closed
 			|| windowItem.instance.windowState != WindowState.closed || windowItem2.instance.windowState != WindowState.closed || windowItemMulty.instance.windowState != WindowState.closed) yield return null;
+		if (run != happyRun)yield break;
 		GameController.instance.Win();
 	}
 }

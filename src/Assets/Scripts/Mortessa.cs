@@ -170,7 +170,7 @@ public class Mortessa : Unit
 
             if(pt.Length > 1 && segmentFrom == pt[1])
             {}
-            else pos1 = pt[0];
+            else pos1 = segmentFrom;
 
             pos = Vector2.Distance(pos1.transform.position, transform.position);
 

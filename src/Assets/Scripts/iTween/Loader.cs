@@ -695,7 +695,7 @@ public partial class Loader : MonoBehaviour
 					if (buildingNode.Attributes ["inverted"] != null)
 						building.Inverted = true;
 					if (buildingNode.Attributes ["angle3d"] != null)
-						building.Angle3d = float.Parse (buildingNode.Attributes ["angle3d"].Value);
+						building.Angle3d = float.Parse (buildingNode.Attributes ["angle3d"].Value, System.Globalization.CultureInfo.InvariantCulture);
 					if (buildingNode.Attributes ["distance3d"] != null)
 						building.Distance3d = (int)float.Parse (buildingNode.Attributes ["distance3d"].Value);
 					if (buildingNode.Attributes ["lampnum"] != null)
@@ -863,13 +863,13 @@ public partial class Loader : MonoBehaviour
 						if (an.CurrentAnimalType == NeutralAnimal.AnimalType.Butterfly) {
 							Color butt_color = new Color (1, 1, 1, 1);
 							if (buildingNode.Attributes ["color_r"] != null)
-								butt_color.r = float.Parse (buildingNode.Attributes ["color_r"].Value);
+								butt_color.r = float.Parse (buildingNode.Attributes ["color_r"].Value, System.Globalization.CultureInfo.InvariantCulture);
 							if (buildingNode.Attributes ["color_g"] != null)
-								butt_color.g = float.Parse (buildingNode.Attributes ["color_g"].Value);
+								butt_color.g = float.Parse (buildingNode.Attributes ["color_g"].Value, System.Globalization.CultureInfo.InvariantCulture);
 							if (buildingNode.Attributes ["color_b"] != null)
-								butt_color.b = float.Parse (buildingNode.Attributes ["color_b"].Value);
+								butt_color.b = float.Parse (buildingNode.Attributes ["color_b"].Value, System.Globalization.CultureInfo.InvariantCulture);
 							if (buildingNode.Attributes ["color_a"] != null)
-								butt_color.a = float.Parse (buildingNode.Attributes ["color_a"].Value);
+								butt_color.a = float.Parse (buildingNode.Attributes ["color_a"].Value, System.Globalization.CultureInfo.InvariantCulture);
 							an.color = butt_color;
 						}
 					}
@@ -980,11 +980,11 @@ public partial class Loader : MonoBehaviour
 					if (decorNode.Attributes ["order"] != null)
 						decor.Order = int.Parse (decorNode.Attributes ["order"].Value);
 					if (decorNode.Attributes ["scale"] != null)
-						decor.Scale = float.Parse (decorNode.Attributes ["scale"].Value);
+						decor.Scale = float.Parse (decorNode.Attributes ["scale"].Value, System.Globalization.CultureInfo.InvariantCulture);
 					if (decorNode.Attributes ["scalex"] != null)
-						decor.ScaleX = float.Parse (decorNode.Attributes ["scalex"].Value);
+						decor.ScaleX = float.Parse (decorNode.Attributes ["scalex"].Value, System.Globalization.CultureInfo.InvariantCulture);
 					if (decorNode.Attributes ["scaley"] != null)
-						decor.ScaleY = float.Parse (decorNode.Attributes ["scaley"].Value);
+						decor.ScaleY = float.Parse (decorNode.Attributes ["scaley"].Value, System.Globalization.CultureInfo.InvariantCulture);
 					if (decorNode.Attributes ["light"] != null)
 						decor.DecorLight = int.Parse (decorNode.Attributes ["light"].Value);
 					Color32 color = new Color32 (255, 255, 255, 255);
@@ -1077,15 +1077,15 @@ public partial class Loader : MonoBehaviour
 							string[] arr = null;
 							sss = e.Attributes ["startP"].Value;
 							arr = sss.Split (',');
-							cinemaEvent.camStartPos = new Vector2 (float.Parse (arr [0]), float.Parse (arr [1]));
+							cinemaEvent.camStartPos = new Vector2 (float.Parse (arr [0], System.Globalization.CultureInfo.InvariantCulture), float.Parse (arr [1], System.Globalization.CultureInfo.InvariantCulture));
 							sss = e.Attributes ["endP"].Value;
 							arr = sss.Split (',');
-							cinemaEvent.camEndPos = new Vector2 (float.Parse (arr [0]), float.Parse (arr [1]));
+							cinemaEvent.camEndPos = new Vector2 (float.Parse (arr [0], System.Globalization.CultureInfo.InvariantCulture), float.Parse (arr [1], System.Globalization.CultureInfo.InvariantCulture));
 
 							sss = e.Attributes ["scale"].Value;
 							arr = sss.Split (',');
-							cinemaEvent.camStartScale = float.Parse (arr [0]);
-							cinemaEvent.camEndScale = float.Parse (arr [1]);
+							cinemaEvent.camStartScale = float.Parse (arr [0], System.Globalization.CultureInfo.InvariantCulture);
+							cinemaEvent.camEndScale = float.Parse (arr [1], System.Globalization.CultureInfo.InvariantCulture);
 							break;
 						}
 					case cinemaTypes.dialogue:

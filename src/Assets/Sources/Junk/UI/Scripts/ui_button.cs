@@ -57,7 +57,7 @@ public class ui_button : MonoBehaviour {
 
 	public virtual void Update (){
 		if(hl == null)return; 
-		if(cl.MouseOver) alfa += Time2.deltaTime * 2;
+		if(cl != null && cl.MouseOver) alfa += Time2.deltaTime * 2;
 		else alfa -= Time2.deltaTime * 2;
 		alfa = Mathf.Clamp (alfa, 0, 1);
 		if(hl.color.a != alfa){

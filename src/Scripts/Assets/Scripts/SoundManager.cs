@@ -36,9 +36,9 @@ public class SoundManager : MonoBehaviour {
             yield return www;
             xml.LoadXml(www.text);
         }
-        else if (System.IO.File.Exists(filePath)) {
+        if (filePath.Contains("://") || System.IO.File.Exists(filePath)) {
             try {
-                xml.Load(filePath);
+                if (!filePath.Contains("://")) xml.Load(filePath);
                 var type = default(SoundType);
                 var sounds = xml.SelectSingleNode("Sounds");
                 foreach (XmlNode sound in sounds.SelectNodes("sound")) {
@@ -122,6 +122,11 @@ public class SoundManager : MonoBehaviour {
         url = url.Substring(0, url.Length - 4);
         // load the resource
         sc.clip = (Resources.Load(url, typeof(AudioClip)) as AudioClip);
+        if (sc.clip == null) {
+            Debug.LogWarning("Sound resource not found: " + url);
+            sc.state = 2;
+            yield break;
+        }
         // wait for file load
         while (!sc.clip.isReadyToPlay) yield return null;
         Log("load compleete: ", sc.name);

@@ -50,7 +50,7 @@ public class NeutralBigFlowerBush : Building, INeutral
     {
         base.MirtessaFinished();
         this.WaitingFor = null;
-         if(FindObjectsOfType(this.GetType()).Length-1==0)
+         if(UnhealedCount()-1==0)
 		    if(Tasks.instance.CheckEvent(this.GetType() + ":DELETE:ALL"))
 			{}
 		  
@@ -66,6 +66,14 @@ public class NeutralBigFlowerBush : Building, INeutral
 		   yield return new WaitForSeconds(0.5f);
 		   animator.Play("garden_trees_cycle");
 	  }
+
+    private int UnhealedCount()
+    {
+        int count = 0;
+        foreach (UnityEngine.Object o in FindObjectsOfType(this.GetType()))
+            if (((Building)o).Level == 0) count++;
+        return count;
+    }
 
     public override int TimeToUpgrade()
     {

@@ -43,7 +43,7 @@ public class NeutralBigTree : Building, INeutral
     {		
         base.MirtessaFinished();
         this.WaitingFor = null;
-        if(FindObjectsOfType(this.GetType()).Length-1==0)
+        if(UnhealedCount()-1==0)
 		    if(Tasks.instance.CheckEvent(this.GetType() + ":DELETE:ALL"))
 			{}
 		  
@@ -79,6 +79,14 @@ public class NeutralBigTree : Building, INeutral
 		   grass.color=full;
 		   
 	  }
+
+    private int UnhealedCount()
+    {
+        int n = 0;
+        foreach (NeutralBigTree t in FindObjectsOfType(this.GetType()))
+            if (t.Level != 1) n++;
+        return n;
+    }
 
     public override int TimeToUpgrade()
     {

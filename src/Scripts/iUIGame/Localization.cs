@@ -35,10 +35,9 @@ public class Localization : MonoBehaviour {
 			yield return www;
 			xml.LoadXml(www.text);
 		}
-		else {
-			if (System.IO.File.Exists(filePath)) {
+			if (filePath.Contains("://") || System.IO.File.Exists(filePath)) {
 	            try {
-	                xml.Load(filePath);
+	                if (!filePath.Contains("://")) xml.Load(filePath);
 					XmlNode _globalNode = xml.SelectSingleNode("config");
 					XmlNode logo = _globalNode.SelectSingleNode("logoDelta");
 					if (logo!=null) {
@@ -52,6 +51,5 @@ public class Localization : MonoBehaviour {
 	                Debug.Log(e);
 	            }
 			} else Debug.Log("Нет файла конфигурации с дополнительными параметрами");
-		}
 	}
 }

@@ -408,7 +408,7 @@ public partial class Loader : MonoBehaviour
 			if (buildings[b].Angle3d != 0)
 			{
 				System.Xml.XmlAttribute att30 = doc.CreateAttribute("angle3d");
-				att30.Value = buildings[b].Angle3d.ToString();
+				att30.Value = buildings[b].Angle3d.ToString(System.Globalization.CultureInfo.InvariantCulture);
 				node20.Attributes.Append(att30);
 			}
 			if (buildings[b].Distance3d != 0)
@@ -441,19 +441,19 @@ public partial class Loader : MonoBehaviour
 				if (c.r != 1)
 				{
 					System.Xml.XmlAttribute attR = doc.CreateAttribute("color_r");
-					attR.Value = c.r.ToString();
+					attR.Value = c.r.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					node20.Attributes.Append(attR);
 				}
 				if (c.g != 1)
 				{
 					System.Xml.XmlAttribute attG = doc.CreateAttribute("color_g");
-					attG.Value = c.g.ToString();
+					attG.Value = c.g.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					node20.Attributes.Append(attG);
 				}
 				if (c.b != 1)
 				{
 					System.Xml.XmlAttribute attB = doc.CreateAttribute("color_b");
-					attB.Value = c.b.ToString();
+					attB.Value = c.b.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					node20.Attributes.Append(attB);
 				}
 			}
@@ -672,19 +672,19 @@ public partial class Loader : MonoBehaviour
 			if (decors[l].Scale != 1)
 			{
 				System.Xml.XmlAttribute att57 = doc.CreateAttribute("scale");
-				att57.Value = decors[l].Scale.ToString();
+				att57.Value = decors[l].Scale.ToString(System.Globalization.CultureInfo.InvariantCulture);
 				decosnode.Attributes.Append(att57);
 			}
 			if (decors[l].ScaleX != 1)
 			{
 				System.Xml.XmlAttribute att58 = doc.CreateAttribute("scalex");
-				att58.Value = decors[l].ScaleX.ToString();
+				att58.Value = decors[l].ScaleX.ToString(System.Globalization.CultureInfo.InvariantCulture);
 				decosnode.Attributes.Append(att58);
 			}
 			if (decors[l].ScaleY != 1)
 			{
 				System.Xml.XmlAttribute att59 = doc.CreateAttribute("scaley");
-				att59.Value = decors[l].ScaleY.ToString();
+				att59.Value = decors[l].ScaleY.ToString(System.Globalization.CultureInfo.InvariantCulture);
 				decosnode.Attributes.Append(att59);
 			}
 			if (decors[l].DecorLight != 255)
@@ -819,11 +819,11 @@ public partial class Loader : MonoBehaviour
 					cevt_autoSwitch.Value = (cev.dialogueAutoSwitch == false) ? "0" : "1";
 					
 					System.Xml.XmlAttribute cevt_startP = doc.CreateAttribute("startP");
-					cevt_startP.Value = cev.camStartPos.x.ToString()+","+cev.camStartPos.y.ToString();
+					cevt_startP.Value = cev.camStartPos.x.ToString(System.Globalization.CultureInfo.InvariantCulture)+","+cev.camStartPos.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					System.Xml.XmlAttribute cevt_endP = doc.CreateAttribute("endP");
-					cevt_endP.Value = cev.camEndPos.x.ToString()+","+cev.camEndPos.y.ToString();
+					cevt_endP.Value = cev.camEndPos.x.ToString(System.Globalization.CultureInfo.InvariantCulture)+","+cev.camEndPos.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					System.Xml.XmlAttribute cevt_scale = doc.CreateAttribute("scale");
-					cevt_scale.Value = cev.camStartScale.ToString()+","+cev.camEndScale.ToString();
+					cevt_scale.Value = cev.camStartScale.ToString(System.Globalization.CultureInfo.InvariantCulture)+","+cev.camEndScale.ToString(System.Globalization.CultureInfo.InvariantCulture);
 					
 					System.Xml.XmlAttribute cevt_unitType = doc.CreateAttribute("unitType");
 					cevt_unitType.Value = cev.unitType.ToString();

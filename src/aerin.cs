@@ -354,7 +354,7 @@ public class Aerin : Unit
 				Debug.Log("Сюда не пройти");
 				return false;
 			}
-			if (segmentFrom != shortestPath[1])
+			if (shortestPath.Length == 1 || segmentFrom != shortestPath[1])
 			{
 				wayPoint = segmentFrom;
 			}

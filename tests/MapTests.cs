@@ -198,6 +198,20 @@ public class MapTests : MapTest
 		}
 	}
 
+	// Resume pressed while the menu still opens: the menu closes all the same
+	[Fact]
+	public void TheInGameMenuClosesWhenResumedWhileItOpens()
+	{
+		OpenMap();
+		PlayLevel("L01");
+		Click("/UI/root/resources_panel/btnPause");
+		Player.Run(0.1f);
+		Assert.Equal(WindowState.opening, windowInGameMenu.instance.windowState);
+		Click("/UI_windows/windowInGameMenu/window/content/button_resume");
+		Player.Run(3);
+		Assert.Equal(WindowState.closed, windowInGameMenu.instance.windowState);
+	}
+
 	[Fact]
 	public void TheHelpButtonOfTheResourcesPanelOpensTheHelpInALevel()
 	{

@@ -293,12 +293,16 @@ public partial class ui_window : MonoBehaviour
         if (go)
         {
             Destroy(go.renderer.material.mainTexture);
+            Destroy(go.renderer.material);
             Destroy(go);
         }
         
-        transform.FindChild("window").active = true;
+        if (_windowState == WindowState.opening)
+        {
+            transform.FindChild("window").active = true;
 
-        _windowState = WindowState.opened;
+            _windowState = WindowState.opened;
+        }
         
         if (createFade)
             if (_fadeClick != null)
@@ -346,6 +350,7 @@ public partial class ui_window : MonoBehaviour
             yield return null;
         }
         Destroy(go.renderer.material.mainTexture);
+        Destroy(go.renderer.material);
         Destroy(go);
         if (window_fade)
             DestroyImmediate(window_fade.gameObject);
@@ -391,6 +396,7 @@ public partial class ui_window : MonoBehaviour
         if (old)
         {
             Destroy(old.gameObject.renderer.material.mainTexture);
+            Destroy(old.gameObject.renderer.material);
             DestroyImmediate(old.gameObject);  
         }
         
@@ -445,6 +451,7 @@ public partial class ui_window : MonoBehaviour
         
         transform.FindChild("window").active = false;
         cam_ui.targetTexture = null;
+        Destroy(tex);
         
         cam_ui.clearFlags = CameraClearFlags.Depth;
         

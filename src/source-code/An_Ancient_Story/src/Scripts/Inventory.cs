@@ -117,15 +117,21 @@ public class Inventory : MonoBehaviour
             int s = (int)(timer - tmr);
             txt.text = s.ToString();
             yield return null;
+            if (Array.IndexOf(_items, i) < 0) yield break;
         }
-        Del(i.id);
+        ArrayList l = new ArrayList();
+        l.AddRange(_items);
+        Destroy(i.go);
+        l.Remove(i);
+        ItemOut();
+        _items = (Item[])l.ToArray(typeof(Item));
+        Rearange();
     }
 
     public virtual void Add(string id, float timer)
     {
         Add(id);
-        foreach (Item i in _items)
-            if (id == i.id) StartCoroutine(AddTimer(i, timer));
+        StartCoroutine(AddTimer(_items[_items.Length - 1], timer));
     }
 
     public virtual void Add(string id)

@@ -26,7 +26,7 @@ public abstract class LevelTest : GameTest
 // The worker jobs of a level (L03): collect, take from the altar and the store, repair, upgrade, remove a blocker, exchange, the queue.
 public class WorkerTests : LevelTest
 {
-	// J1: a click on a ground resource sends the worker; it carries the resource home, the counter rises, the resource is gone.
+	// a click on a ground resource sends the worker; it carries the resource home, the counter rises, the resource is gone.
 	[Theory]
 	[InlineData(4, 0, 2)]	// RTree
 	[InlineData(5, 1, 2)]	// RFood
@@ -48,7 +48,7 @@ public class WorkerTests : LevelTest
 		Assert.Null(At(wp));
 	}
 
-	// J2: the altar gives 2 of its resource, is empty until its time (resourcetime 10 s) has passed, then gives again.
+	// the altar gives 2 of its resource, is empty until its time (resourcetime 10 s) has passed, then gives again.
 	[Fact]
 	public void TheAltarGivesItsResourceAndGrowsBackAfterItsTime()
 	{
@@ -70,7 +70,7 @@ public class WorkerTests : LevelTest
 		Assert.Equal(Plus(before, 3, 4), Res);
 	}
 
-	// J3: the warehouse (8 wood) gives 5 per trip, then what is left; empty it is not ready and sends nobody.
+	// the warehouse (8 wood) gives 5 per trip, then what is left; empty it is not ready and sends nobody.
 	[Fact]
 	public void TheStoreGivesFivePerTripUntilItIsEmpty()
 	{
@@ -92,7 +92,7 @@ public class WorkerTests : LevelTest
 		Assert.Equal(Worker.UnitState.Wait, Workers[0].CurrentState);
 	}
 
-	// J4: repairing a producer costs its price; after the work it produces 1 of its resource every 10 s, flown to the counter.
+	// repairing a producer costs its price; after the work it produces 1 of its resource every 10 s, flown to the counter.
 	[Theory]
 	[InlineData(8, 0)]	// Sawmill (the Generator family): wood
 	[InlineData(9, 3)]	// Well: water
@@ -115,7 +115,7 @@ public class WorkerTests : LevelTest
 		Assert.Equal(1, LevelController.instance.CollectedResources[resource]);
 	}
 
-	// J16 incgenerate (L03's bar: at 5 s): a producer gives twice as much while it lasts
+	// the incgenerate bonus (L03's bar: at 5 s): a producer gives twice as much while it lasts
 	[Fact]
 	public void TheIncGenerateBonusDoublesWhatAProducerGives()
 	{
@@ -131,7 +131,7 @@ public class WorkerTests : LevelTest
 		Assert.Equal(Plus(before, 3, 2), Res);
 	}
 
-	// J5: upgrading the town hall (level 1 -> 2, 5 wood and 5 crystalls) gives the level a second worker.
+	// upgrading the town hall (level 1 -> 2, 5 wood and 5 crystalls) gives the level a second worker.
 	[Fact]
 	public void UpgradingTheTownHallGivesASecondWorker()
 	{
@@ -147,7 +147,7 @@ public class WorkerTests : LevelTest
 		Assert.Equal(200, Score);
 	}
 
-	// J5 refused (L02: 5 crystalls short): nothing is paid, and the balloon over the town hall, the mouse still there after the click, says what is missing
+	// the town hall's upgrade refused (L02: 5 crystalls short): nothing is paid, and the balloon over the town hall, the mouse still there after the click, says what is missing
 	[Fact]
 	public void AnUpgradeWithoutItsPriceIsRefusedWithWhatIsMissing()
 	{
@@ -160,7 +160,7 @@ public class WorkerTests : LevelTest
 		Assert.Contains("\"Not enough resources: 5 crystals\"", Show("/UI/root/buildingInfo_panel"));
 	}
 
-	// J6 and the path rule: what is behind a blocker can't be reached; clearing the blocker for its price opens the road.
+	// the path rule: what is behind a blocker can't be reached; clearing the blocker for its price opens the road.
 	// The bubble (its own work) and the stone (the Blocker work) go; the broken bridge (Blocker, 12 wood 8 food) is mended and stays.
 	[Theory]
 	[InlineData(3, 12, new[] { 0, 0, 0, 5 }, 0, 2)]	// BlockerBubble, a tree behind it
@@ -187,7 +187,7 @@ public class WorkerTests : LevelTest
 		Assert.Equal(Plus(paid, resource, amount), Res);
 	}
 
-	// J7 and the path rule: the broken bridge (10 wood) closes the road to the berry bush behind it; repaired, it opens it.
+	// the path rule: the broken bridge (10 wood) closes the road to the berry bush behind it; repaired, it opens it.
 	[Fact]
 	public void RepairingTheBridgeOpensTheRoadOverIt()
 	{
@@ -208,7 +208,7 @@ public class WorkerTests : LevelTest
 		Assert.Null(At(17));
 	}
 
-	// J7: a neutral object (the dam, 20 food a level) is repaired by a worker: its level rises.
+	// a neutral object (the dam, 20 food a level) is repaired by a worker: its level rises.
 	[Fact]
 	public void RepairingTheDamRaisesItsLevel()
 	{
@@ -223,7 +223,7 @@ public class WorkerTests : LevelTest
 		Assert.Equal(new[] { before[0], before[1] - 20, before[2], before[3] }, Res);
 	}
 
-	// J7 with its price and picture: the old road (L28, NeutralMostovaya) is paid (20 wood) when the worker goes, and paved
+	// a neutral object's price and picture: the old road (L28, NeutralMostovaya) is paid (20 wood) when the worker goes, and paved
 	// it fades from broken to paved.
 	[Fact]
 	public void PavingTheOldRoadIsPaidAndShowsItPaved()
@@ -239,7 +239,7 @@ public class WorkerTests : LevelTest
 		Assert.Null(Player.Find("/LevelController/BuildingsController/neutralmostovaya(Clone)/Broken"));
 	}
 
-	// J8: the market takes 5 crystalls and the worker brings home 5 of the market's resource (food).
+	// the market takes 5 crystalls and the worker brings home 5 of the market's resource (food).
 	[Fact]
 	public void TheMarketExchangesCrystallsForItsResource()
 	{
@@ -268,7 +268,7 @@ public class WorkerTests : LevelTest
 		Assert.Equal(before, Res);
 	}
 
-	// J15 and the queue's marks: with the only worker busy, a click queues the job and a flag over the building shows its place
+	// the queue and its marks: with the only worker busy, a click queues the job and a flag over the building shows its place
 	// in the queue. A job queued on an idle building (the well) is paid then and done later, unpaid again; a second click on
 	// the building the worker walks to (the sawmill) queues its upgrade, paid at the upgrade's price when the worker takes it.
 	[Fact]
@@ -339,7 +339,7 @@ public class LevelRulesTests : LevelTest
 		Click("/UI/root/bonus_panel/back/fill/bon" + n);
 	}
 
-	// J17: each task is marked done when it happens; with the last one the workers rejoice and the winner window opens with the stars.
+	// each task is marked done when it happens; with the last one the workers rejoice and the winner window opens with the stars.
 	[Fact]
 	public void DoingAllTheTasksWinsTheLevelWithStars()
 	{
@@ -392,7 +392,7 @@ public class LevelRulesTests : LevelTest
 		Assert.Equal(stars, windowWinner.instance.stars);
 	}
 
-	// J18: when the clock reaches the limit (60 s; 50 s counted 1.15 times faster in expert mode) the level is lost; the looser
+	// when the clock reaches the limit (60 s; 50 s counted 1.15 times faster in expert mode) the level is lost; the looser
 	// window's Replay starts it again, its Ok goes back to the map.
 	[Theory]
 	[InlineData(2, 60f, "button_replay")]
@@ -436,7 +436,7 @@ public class LevelRulesTests : LevelTest
 		Assert.Equal(0, windowWinner.instance.stars);
 	}
 
-	// J16: the bar fills with the level's time; the speed bonus, once reached and clicked, makes the workers walk twice as fast
+	// the bar fills with the level's time; the speed bonus, once reached and clicked, makes the workers walk twice as fast
 	[Fact]
 	public void TheSpeedBonusFromTheBarMakesTheWorkersQuicker()
 	{

@@ -15,15 +15,15 @@ public partial class Loader : MonoBehaviour
 			yield return www;
 			try {
 				xml.LoadXml (www.text);
-			} catch (System.Xml.XmlException cam) {
-				Debug.LogError (cam);
+			} catch (System.Xml.XmlException ex) {
+				Debug.LogError (ex);
 				yield break;
 			}
 		} else {
 			try {
 				xml.Load (filePath);
-			} catch (System.Xml.XmlException cmd) {
-				Debug.LogError (cmd);
+			} catch (System.Xml.XmlException ex) {
+				Debug.LogError (ex);
 				yield break;
 			}
 		}
@@ -130,14 +130,14 @@ public partial class Loader : MonoBehaviour
 			foreach (System.Xml.XmlNode wpNode in root ["waypoints"].SelectNodes("waypoint")) {
 				wp = WayPointsController.instance.Add ();
 				wp.Index = int.Parse (wpNode.Attributes ["index"].Value);
-				float sc = Mathf.Round (float.Parse (wpNode.Attributes ["x"].Value) / 2);
-				Vector3 sp = wp.transform.localPosition;
-				sp.x = sc;
-				wp.transform.localPosition = sp;
-				float to = Mathf.Round (float.Parse (wpNode.Attributes ["y"].Value) / 2);
-				Vector3 up = wp.transform.localPosition;
-				up.y = to;
-				wp.transform.localPosition = up;
+				float x = Mathf.Round (float.Parse (wpNode.Attributes ["x"].Value) / 2);
+				Vector3 posX = wp.transform.localPosition;
+				posX.x = x;
+				wp.transform.localPosition = posX;
+				float y = Mathf.Round (float.Parse (wpNode.Attributes ["y"].Value) / 2);
+				Vector3 posY = wp.transform.localPosition;
+				posY.y = y;
+				wp.transform.localPosition = posY;
 				connected = new int[wpNode.SelectNodes ("connected").Count];
 				if (wpNode.Attributes ["exit"] != null) {
 					LevelController.instance.WayOut = wp;
@@ -657,14 +657,14 @@ public partial class Loader : MonoBehaviour
 					building = BuildingsController.instance.Add (BuildingsController.buildingType.neutralmine);
 
 				if (building) {
-					float xx = Mathf.Round (float.Parse (buildingNode.Attributes ["x"].Value) / 2);
-					Vector3 yy = building.transform.localPosition;
-					yy.x = xx;
-					building.transform.localPosition = yy;
-					float act = Mathf.Round (float.Parse (buildingNode.Attributes ["y"].Value) / 2);
-					Vector3 add = building.transform.localPosition;
-					add.y = act;
-					building.transform.localPosition = add;
+					float x = Mathf.Round (float.Parse (buildingNode.Attributes ["x"].Value) / 2);
+					Vector3 posX = building.transform.localPosition;
+					posX.x = x;
+					building.transform.localPosition = posX;
+					float y = Mathf.Round (float.Parse (buildingNode.Attributes ["y"].Value) / 2);
+					Vector3 posY = building.transform.localPosition;
+					posY.y = y;
+					building.transform.localPosition = posY;
 					if (buildingNode.Attributes ["Order"] != null)
 						building.Order = int.Parse (buildingNode.Attributes ["Order"].Value);
 					if (buildingNode.Attributes ["connectedTo"] != null)
@@ -969,14 +969,14 @@ public partial class Loader : MonoBehaviour
 				if (decor) {
 					decor.Name = decorNode.Attributes ["name"].Value;
 					decor.CollectionName = decorNode.Attributes ["collection"].Value;
-					float and = Mathf.Round (float.Parse (decorNode.Attributes ["x"].Value) / 2);
-					Vector3 ant = decor.transform.localPosition;
-					ant.x = and;
-					decor.transform.localPosition = ant;
-					float axe = Mathf.Round (float.Parse (decorNode.Attributes ["y"].Value) / 2);
-					Vector3 bar = decor.transform.localPosition;
-					bar.y = axe;
-					decor.transform.localPosition = bar;
+					float x = Mathf.Round (float.Parse (decorNode.Attributes ["x"].Value) / 2);
+					Vector3 posX = decor.transform.localPosition;
+					posX.x = x;
+					decor.transform.localPosition = posX;
+					float y = Mathf.Round (float.Parse (decorNode.Attributes ["y"].Value) / 2);
+					Vector3 posY = decor.transform.localPosition;
+					posY.y = y;
+					decor.transform.localPosition = posY;
 					if (decorNode.Attributes ["order"] != null)
 						decor.Order = int.Parse (decorNode.Attributes ["order"].Value);
 					if (decorNode.Attributes ["scale"] != null)

@@ -361,7 +361,7 @@ public partial class Building : UnityEngine.MonoBehaviour {
 			eulerAngles.y = ((float)(this._angle3d));
 			localRotation.eulerAngles = eulerAngles;
 			this._ob3d.localRotation = localRotation;
-			this._ob3d.localPosition = new UnityEngine.Vector3((UnityEngine.Mathf.Sin(this._angle3d * 3.1415927f / 180f) * -this._distance3d), (UnityEngine.Mathf.Cos(this._angle3d * 3.1415927f / 180f) * -this._distance3d), ((float)(0)));
+			this._ob3d.localPosition = new UnityEngine.Vector3((UnityEngine.Mathf.Sin(this._angle3d * UnityEngine.Mathf.PI / 180f) * -this._distance3d), (UnityEngine.Mathf.Cos(this._angle3d * UnityEngine.Mathf.PI / 180f) * -this._distance3d), ((float)(0)));
 			if (this as NeutralCatapult)
 			{
 				int depth = ((int)(-250));
@@ -405,7 +405,7 @@ public partial class Building : UnityEngine.MonoBehaviour {
 			if (! this._ob3d)
 				return;
 			this._distance3d = value;
-			this._ob3d.localPosition = new UnityEngine.Vector3((UnityEngine.Mathf.Sin(this._angle3d * 3.1415927f / 180f) * -this._distance3d), (UnityEngine.Mathf.Cos(this._angle3d * 3.1415927f / 180f) * -this._distance3d), ((float)(0)));
+			this._ob3d.localPosition = new UnityEngine.Vector3((UnityEngine.Mathf.Sin(this._angle3d * UnityEngine.Mathf.PI / 180f) * -this._distance3d), (UnityEngine.Mathf.Cos(this._angle3d * UnityEngine.Mathf.PI / 180f) * -this._distance3d), ((float)(0)));
 			if (this as NeutralCatapult)
 			{
 				int depth = ((int)(-250));

@@ -94,8 +94,8 @@ public class MapController : MonoBehaviour {
 		float tmr = 0;
 		while (tmr<1) {
 			tmr+=Time.deltaTime*5;
-			btn.localScale = Vector3.one+(Vector3)(Vector2.one*Mathf.Sin(tmr*3.1415927f)*0.1f);
-			selected.localScale = Vector3.one+(Vector3)(Vector2.one*Mathf.Sin(tmr*3.1415927f)*0.1f);
+			btn.localScale = Vector3.one+(Vector3)(Vector2.one*Mathf.Sin(tmr*Mathf.PI)*0.1f);
+			selected.localScale = Vector3.one+(Vector3)(Vector2.one*Mathf.Sin(tmr*Mathf.PI)*0.1f);
 			yield return null;
 		}
 		

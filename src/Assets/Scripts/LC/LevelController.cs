@@ -371,7 +371,7 @@ public class LevelController : MonoBehaviour
 		while (tmr < 5)
 		{
 			tmr += UnityEngine.Time.deltaTime;
-			float scale = 1 + UnityEngine.Mathf.Sin(tmr*5%3.1415927f)*0.2f;
+			float scale = 1 + UnityEngine.Mathf.Sin(tmr*5%UnityEngine.Mathf.PI)*0.2f;
 			star.parent.localScale = new Vector3(scale, scale, 1);
 			if (UnitsController.instance.AnimHappy)
 			{

@@ -70,8 +70,8 @@ public class NeutralBigFlowerBush : Building, INeutral
     private int UnhealedCount()
     {
         int count = 0;
-        foreach (UnityEngine.Object o in FindObjectsOfType(this.GetType()))
-            if (((Building)o).Level == 0) count++;
+        foreach (NeutralBigFlowerBush b in FindObjectsOfType(this.GetType()))
+            if (b.Level == 0) count++;
         return count;
     }
 

@@ -224,9 +224,13 @@ public class UnitsController : MonoBehaviour {
 	}
 	
 	public virtual Building buildingStackGet_worker () {
-		BuildingsController bc = BuildingsController.instance;
-		foreach (Building b in buildingStack) if (b && bc.ForWorker(b) && !bc.ForAerin(b) && !bc.ForMirtessa(b) && !bc.ForGryphon(b))return b;
+		foreach (Building b in buildingStack) if (WorkerJob(b))return b;
 		return null;
+	}
+	
+	private bool WorkerJob (Building b) {
+		BuildingsController bc = BuildingsController.instance;
+		return b && bc.ForWorker(b) && !bc.ForAerin(b) && !bc.ForMirtessa(b) && !bc.ForGryphon(b);
 	}
 	
 	// the first queued worker job that can be done now goes to this worker: one that has just finished (Worker.WaitASec)
@@ -234,8 +238,7 @@ public class UnitsController : MonoBehaviour {
 	public virtual bool TakeNextJob (Worker worker) {
 		handover = worker;
 		Building next = null;
-		BuildingsController bc = BuildingsController.instance;
-		foreach (Building b in buildingStack) if (b && bc.ForWorker(b) && !bc.ForAerin(b) && !bc.ForMirtessa(b) && !bc.ForGryphon(b) && CanRun(b, typeof(Worker))){ next = b; break; }
+		foreach (Building b in buildingStack) if (WorkerJob(b) && CanRun(b, typeof(Worker))){ next = b; break; }
 		if (!next){ handover = null; return false; }
 		bool taken = next.TryReach() == Building.ReachableType.reachable;
 		if (taken){

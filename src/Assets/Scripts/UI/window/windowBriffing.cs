@@ -22,6 +22,7 @@ public class windowBriffing : ui_window
 	public override void Start()
 	{
 		((clickable)transform.FindChild("window/footer/button").GetComponent(typeof(clickable))).OnClick = _ => Ok();
+		info = transform.FindChild("window/content/info");
 	}
 
 	public override void Show()
